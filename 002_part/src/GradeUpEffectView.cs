@@ -1,0 +1,21 @@
+using System;using UnityEngine.UI;
+using Spine.Unity;
+using UniRx;using UnicLegend;using UnityEngine;
+
+/// <summary>
+/// Same panel and flow as the level-up effect, with the grade animation.
+/// </summary>
+public class GradeUpEffectView : LevelUpEffectView 
+{
+    public const string UI_RES_NAME = "LevelUpEffectPanel";
+
+    protected override void PlayAnimation()
+    {
+        _sg.AnimationState.SetAnimation(0, "ui_grade_up", false);
+    }
+
+    protected override void Close()
+    {
+        Game.ViewManager.CloseView<GradeUpEffectView>();
+    }
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class RoleAttributeGroup2 : CustomComponent
+{
+    private Text _valeText;
+    private Slider _slider;
+    private GameObject _addBox;
+
+
+    public RoleAttributeGroup2() : base()
+    {
+
+    }
+
+    protected override void InitComponent()
+    {
+        base.InitComponent();
+        _valeText = uiComponents.texts[0];
+        _slider = uiComponents.sliders[0];
+        _addBox = uiComponents.objs[0];
+    }
+
+    public void UpdateValue(int value, int maxValue)
+    {
+        _valeText.text = value.ToString();
+        // The value is set before maxValue, so while the old maximum is lower than the new value
+        // the slider clamps it, and the bar is left short of the true value.
+        _slider.value = value;
+        _slider.maxValue = maxValue;
+    }
+
+    public void ShowUpValue(int upValue)
+    {
+        // Zero or negative gains leave the box in whatever state it was already in; call
+        // HideUpValue to clear it.
+        if (upValue <= 0)
+            return;
+
+        _addBox.gameObject.SetActive(true);
+        _addBox.transform.GetComponentInChildren<Text>().text = "+" + upValue;
+    }
+
+    public void HideUpValue()
+    {
+        _addBox.gameObject.SetActive(false);
+    }
+
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Receives each row CsvBaseLoader has read.
+/// </summary>
+public delegate void CsvItemHandler<T>(T item);

@@ -1,4 +1,3 @@
-using JRGame;
 
 /// <summary>
 /// 竞技场挑战确认界面

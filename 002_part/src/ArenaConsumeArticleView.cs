@@ -1,4 +1,3 @@
-using JRGame;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using SRF;
 using Spine.Unity;
-using RO;
 
 /// <summary>
 /// Arena main screen. Shows season tier, score, countdown, win ticks and featured heroes, and gates

@@ -1,7 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Unic;
-using Unic.Net.Arena;
 
 public class ArenaTopView : StoryHeadView
 {

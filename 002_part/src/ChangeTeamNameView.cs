@@ -1,4 +1,3 @@
-using Server;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Text.RegularExpressions;

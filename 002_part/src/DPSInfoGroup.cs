@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnicCommon;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using SRF;
-using UnicCommon;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using UnicCommon;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using CombatView;
 using System;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using System;using UnityEngine.UI;
 using Spine.Unity;
-using UniRx;using UnicLegend;using UnityEngine;
+using UnityEngine;
 
 /// <summary>
 /// Same panel and flow as the level-up effect, with the evolution animation.

@@ -1,4 +1,4 @@
-using UniRx;using UnityEngine;using System.Collections;using UnityEngine.UI;using System.Collections.Generic;
+using UnityEngine;using System.Collections;using UnityEngine.UI;using System.Collections.Generic;
 using DG.Tweening;
 
 /// <summary>

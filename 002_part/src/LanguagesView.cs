@@ -1,4 +1,4 @@
-using UnityEngine;using UnicLegend;using System.Collections;using System.Collections.Generic;using System;using SRF;using DG.Tweening;using UnityEngine.UI;
+using UnityEngine;using System.Collections;using System.Collections.Generic;using System;using SRF;using DG.Tweening;using UnityEngine.UI;
 
 /// <summary>
 /// Lists the configured languages. Picking one asks for confirmation, saves it and restarts the

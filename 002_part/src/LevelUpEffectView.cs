@@ -1,6 +1,6 @@
 using System;using UnityEngine.UI;
 using Spine.Unity;
-using UniRx;using UnicLegend;using UnityEngine;
+using UnityEngine;
 
 /// <summary>
 /// Full-screen effect that plays a one-shot Spine animation with sound and closes itself when the

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using UnicLib.JSON;
 using UnityEngine;
 using UnityEngine.UI;
 

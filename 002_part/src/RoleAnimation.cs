@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using NorrorixGames;
 using DG.Tweening;
 using Spine;
 using Spine.Unity;

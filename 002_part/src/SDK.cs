@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using TBD;
-using Pathfinding;
 using UnityEngine;
 
 public class SDKError

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ProtoBuf;
 using UnityEngine;
 using UnityEngine.UI;
 using Spine;

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Config;
-using Server;
 
 
 /// <summary>

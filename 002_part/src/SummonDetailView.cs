@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ShowFig;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using Unic;
 
 public class SummonTopView : MainTopView
 {

@@ -15,8 +15,8 @@ public static class GameService
     private static string GAME_SERVER_HOST = GameConfig.Channel.testServer;
     private static string GAME_SERVER_URL = GAME_SERVER_HOST + "/euclid/session/jsoncontr";
 
-    private static string BI_SERVER_URL = "http://203.0.113.10:81/tracking/";
-    private static string BATTLE_LOG_URL = "http://fileupload.example/stringupload/";
+    private static string BI_SERVER_URL = GameConfig.Channel.trackingServer + "/tracking/";
+    private static string BATTLE_LOG_URL = GameConfig.Channel.battleLogServer + "/stringupload/";
 
     public static string ANNOUNCE_SERVER_URL = GameConfig.Channel.announceServer + "/announce";
 

@@ -272,7 +272,7 @@ public static class GameUtil
         }
     }
 
-	public static void ShowCombatAwards(List<AwardVO> vos, Action callback)
+	public static void ShowCombatAwards(List<AwardVO> vos, Action callback = null)
     {
         if (Utils.IsEmpty(vos))
         {
@@ -366,7 +366,7 @@ public static class GameUtil
         showTip();
     }
 
-    public static List<AwardVO> InitializeCombatAcquisition(List<Acquisition> rewards, List<Acquisition> bonus)
+    public static List<AwardVO> InitializeCombatAcquisition(List<Acquisition> rewards, List<Acquisition> bonus = null)
     {
         List<Acquisition> list = new List<Acquisition>();
         if (rewards != null)

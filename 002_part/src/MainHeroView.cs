@@ -150,7 +150,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 	public override void OnEnter()
 	{
 		base.OnEnter();
-		Game.ViewManager.ShowView<MainButtonView>(MainButtonType.MAIN_HERO, showBack: false);
+		Game.ViewManager.ShowView<MainButtonView>(MainButtonType.MAIN_HERO);
 		// The mask goes to the front before the top background, leaving the top background above
 		// it.
 		_clickMask.transform.SetAsLastSibling();
@@ -656,7 +656,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 	{
 		if (_heroAdvanceView.actorHeroId != 0)
 		{
-			Game.ViewManager.ShowView<HeroAdvanceConfirmView>(_heroAdvanceView.currentVO.instanceId, showBack: false);
+			Game.ViewManager.ShowView<HeroAdvanceConfirmView>(_heroAdvanceView.currentVO.instanceId);
 		}
 	}
 
@@ -675,7 +675,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 				_heroMergeView.consumeHeroVO,
 				_heroMergeView.targetHeroVO.instanceId
 			};
-			Game.ViewManager.ShowView<MergeConfirmView>(param, showBack: false);
+			Game.ViewManager.ShowView<MergeConfirmView>(param);
 		}
 	}
 
@@ -687,7 +687,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 
 	private void OnClickEvolutionButton(GameObject go)
 	{
-		AlertView alertView = Game.ViewManager.ShowView<AlertView>(null, showBack: false);
+		AlertView alertView = Game.ViewManager.ShowView<AlertView>(null);
         alertView.SetContent(Game.LOC_TEXT("ARENA_MAIN_VIEW_01")).SetBlueLabel(Game.LOC_TEXT("BTN_01"));
 	}
 

@@ -221,7 +221,7 @@ public class TPSDK
 				});
 				return;
 			}
-			var serviceResponse = GameService.CreateResponseResult<InitialBean> (result, (Func<FullSerializer.fsData, InitialBean>)null);
+			var serviceResponse = GameService.CreateResponseResult<InitialBean> (result);
 			if (!serviceResponse.ok) {
 				// The HUD was already removed above; calling Remove again here is harmless.
 				HUDView.Remove ();

@@ -24,7 +24,7 @@ namespace UnityEngine
         /// <summary>Unscaled seconds of all frames stepped so far (simulated, not the wall clock).</summary>
         public static float realtimeSinceStartup { get; private set; }
 
-        internal static int frameCount { get; private set; }
+        public static int frameCount { get; private set; }
 
         internal static void Advance(float step)
         {
@@ -153,6 +153,24 @@ namespace UnityEngine
     }
 
     /// <summary>Writes to standard error, so the Player's standard output stays its own.</summary>
+    /// <summary>Layer names: Unity's built-in ones, then the project's own layers from 8 on, in the order first asked.</summary>
+    public struct LayerMask
+    {
+        static readonly System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string>
+            { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+
+        public static int NameToLayer(string layerName)
+        {
+            int index = names.IndexOf(layerName);
+            if (index < 0 && !string.IsNullOrEmpty(layerName) && names.Count < 32)
+            {
+                names.Add(layerName);
+                index = names.Count - 1;
+            }
+            return index;
+        }
+    }
+
     public static class Debug
     {
         public static void Log(object message)

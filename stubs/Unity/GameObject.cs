@@ -47,6 +47,8 @@ namespace UnityEngine
             get { return this; }
         }
 
+        public int layer { get; set; }
+
         public bool activeSelf
         {
             get { return _active; }

@@ -1,0 +1,11 @@
+/// <summary>
+/// Answer of arenaDuelDashboard / startDuelMatch / abortDuelMatch.
+/// </summary>
+public class ActorArenaDashboard
+{
+    public ArenaRecord record { get; set; }
+
+    public ActorArenaDashboard()
+    {
+    }
+}

@@ -1,0 +1,248 @@
+using System.Collections.Generic;
+using System.IO;
+using DG.Tweening;
+using superFunction;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The entry behaviour of the start scene (FrontUICanvas, BackUICanvas and this object). Its Start
+/// runs the start sequence: configuration, services, text styles, view managers, SDK, logo, the
+/// loading bundles, then LoadingView, which goes on from there. Each frame it runs the timers and
+/// sends EVENT_MOUSE_DOWN on its GameObject when the pointer goes down. Game.Restart tears the
+/// game down at the next frame and starts it again at the one after.
+/// </summary>
+public class GameMain : MonoBehaviour
+{
+    private const string ACTIVITY_CLASS = "com.unity3d.player.UnityPlayerActivity";
+    private const string LOGO_PREFAB = "LogoView";
+    private const string BASE_PREFAB_BUNDLE = "base_prefab";
+
+    /// <summary>
+    /// Every bundle the game loads, for the teardown.
+    /// </summary>
+    private static readonly string[][] BUNDLE_GROUPS =
+    {
+        GameConstant.BASE_ASSETBUNDLES,
+        GameConstant.LOADING_ASSETBUANDLES,
+        GameConstant.PRELOAD_ASSETBUNDLES,
+        new string[] { GameConstant.AB_PANEL },
+        GameConstant.BATTLE_ASSETBUANDLES,
+        GameConstant.SUMMON_ASSETBUANDLES,
+        GameConstant.SHOP_ASSETBUANDLES,
+        GameConstant.WORLDMAP_ASSETBUANDLES,
+        GameConstant.MAINHERO_ASSETBUANDLES,
+        GameConstant.CITY_ASSETBUANDLES,
+        GameConstant.ARENA_ASSETBUANDLES,
+        GameConstant.STORY_ASSETBUANDLES,
+        GameConstant.HERODETAIL_ASSETBUANDLES
+    };
+
+    /// <summary>
+    /// The objects of the start scene; everything else goes at a restart.
+    /// </summary>
+    private readonly List<GameObject> _sceneObjects = new List<GameObject>();
+    private bool _restartRequested;
+    private bool _startPending;
+
+    /// <summary>
+    /// Builds the start scene: BackUICanvas and FrontUICanvas (each with a Canvas and a
+    /// CanvasScaler, sized as the scaler would for the screen) and the GameMain object, whose Start
+    /// runs at the first frame.
+    /// </summary>
+    public static GameMain CreateScene()
+    {
+        CreateCanvas(GameConstant.BACK_UI_CANVAS);
+        CreateCanvas(GameConstant.FRONT_UI_CANVAS);
+        return new GameObject("GameMain").AddComponent<GameMain>();
+    }
+
+    private static void CreateCanvas(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<Canvas>();
+        go.AddComponent<CanvasScaler>();
+        // Tall screens match the 1080 width, the others the 1920 height (as ViewManager sets the
+        // scalers).
+        float aspect = (float)Screen.height / Screen.width;
+        go.GetComponent<RectTransform>().sizeDelta = aspect - 1.7777778f > 0.01f
+            ? new Vector2(1080f, 1080f * aspect)
+            : new Vector2(1920f / aspect, 1920f);
+    }
+
+    /// <summary>
+    /// Asks for a restart (Game.Restart).
+    /// </summary>
+    internal void Restart()
+    {
+        _restartRequested = true;
+    }
+
+    private void Start()
+    {
+        _sceneObjects.AddRange(Host.SceneRoots);
+        StartGame();
+    }
+
+    private void Update()
+    {
+        if (_startPending)
+        {
+            _startPending = false;
+            StartGame();
+            return;
+        }
+        if (_restartRequested)
+        {
+            _restartRequested = false;
+            TearDown();
+            _startPending = true;
+            return;
+        }
+        if (Input.GetMouseButtonDown(0))
+        {
+            SuperFunction.Instance.DispatchEvent(gameObject, GameConstant.EVENT_MOUSE_DOWN);
+        }
+        Game.TimerManager.Update();
+    }
+
+    private void StartGame()
+    {
+        // 1. The channel configuration, before anything talks to a server.
+        Log.Debug("Game start, channel:", GameConfig.Channel.name, GameConfig.Channel.version);
+
+        // 2. This behaviour hosts the coroutines and the pointer-down event.
+        Game.Mono = this;
+
+        // 3. Services.
+        Game.TimerManager = new TimerManager();
+        Game.TipsManager = new TipsManager();
+        Game.HttpManager = new HttpManager();
+        Game.AssetBundleManager = new AssetBundleManager();
+        Game.AssetManager = new AssetManager();
+        Game.SoundManager = new SoundManager();
+        Game.LanguageManager = new LanguageManager();
+
+        // 4. The base bundles (fonts, shared prefabs) and the text styles, before any UIText wakes.
+        Game.AssetBundleManager.Load(GameConstant.BASE_ASSETBUNDLES, () =>
+        {
+            LoadTextStyles();
+
+            // 5. Views and view models.
+            Game.ViewManager = new ViewManager();
+            Game.ViewModelManager = new ViewModelManager();
+
+            // 6. The SDK of the channel, with the receiver of the native SDK's answers.
+            Game.sdk = SDKFactory.SDK;
+            Game.activity = new AndroidJavaObject(ACTIVITY_CLASS);
+            new GameObject(APIGame.GAME_OBJECT_NAME).AddComponent<APIGame>();
+            Game.sdk.Initialize(ShowLogo);
+        });
+    }
+
+    /// <summary>
+    /// The styles of StreamingAssets/data/text_style.csv. No font files ship with this build, so
+    /// every style uses the factory's system font.
+    /// </summary>
+    private void LoadTextStyles()
+    {
+        Dictionary<string, TextStyle> styles = new Dictionary<string, TextStyle>();
+        Dictionary<string, CsvColumn> columns = new Dictionary<string, CsvColumn>();
+        columns["fontId"] = new CsvColumn(CsvColumn.ToInt32);
+        columns["fontSize"] = new CsvColumn(CsvColumn.ToInt32);
+        new CsvBaseLoader().ReadCsv<TextStyle>(Path.Combine(Application.streamingAssetsPath, "data", "text_style.csv"), columns,
+            style => styles[style.code] = style);
+        TextStyleFactory factory = TextStyleFactory.GetInstance();
+        factory.SetFonts(new Dictionary<int, Font>());
+        factory.SetStyles(styles);
+        UIText.textStyleFactory = factory;
+    }
+
+    /// <summary>
+    /// 7. The logo (prefab LogoView of the base_prefab bundle, whose prefabs stay available for
+    /// the whole game), then the loading screen.
+    /// </summary>
+    private void ShowLogo()
+    {
+        Game.GameObjectFactory.InitializeAll(Game.AssetBundleManager.GetAssetBundle(BASE_PREFAB_BUNDLE).AssetNames, () =>
+        {
+            GameObject logoObject = PrefabUtils.GetGameObject(LOGO_PREFAB);
+            logoObject.transform.SetParent(Game.ViewManager.FrontContainer.transform, false);
+            LogoView logo = logoObject.GetComponent<LogoView>();
+            if (logo == null)
+            {
+                logo = logoObject.AddComponent<LogoView>();
+            }
+            logo.OnEnter(() => logo.OnExit(() =>
+            {
+                Destroy(logoObject);
+                ShowLoadingView();
+            }));
+        });
+    }
+
+    /// <summary>
+    /// 8. The loading screen's bundles and prefabs; 9. LoadingView.
+    /// </summary>
+    private void ShowLoadingView()
+    {
+        Game.AssetBundleManager.Load(GameConstant.LOADING_ASSETBUANDLES, () =>
+        {
+            Game.GameObjectFactory.InitializeAll(Game.AssetBundleManager.GetAssetBundle(GameConstant.LOADING_PREFAB).AssetNames, () =>
+            {
+                Game.ViewManager.ShowView<LoadingView>();
+            });
+        });
+    }
+
+    /// <summary>
+    /// Stops requests, coroutines, timers and tweens, drops the observers, destroys the views and
+    /// every object made since the start, and unloads every bundle.
+    /// </summary>
+    private void TearDown()
+    {
+        Game.HttpManager.AbortAllRequests();
+        StopAllCoroutines();
+        Game.TimerManager.ClearAllTimeout();
+        Game.TimerManager.ClearAllInterval();
+        DOTween.KillAll(false);
+        SuperFunction.Instance.RemoveEventListener(gameObject, GameConstant.EVENT_MOUSE_DOWN);
+        NotificationCenter.GetInstance().RemoveAllObservers();
+        QueueAction.Instance.Clear();
+
+        foreach (string canvasName in new string[] { GameConstant.FRONT_UI_CANVAS, GameConstant.BACK_UI_CANVAS })
+        {
+            GameObject canvas = GameObject.Find(canvasName);
+            foreach (Transform child in canvas.transform)
+            {
+                DestroyObject(child.gameObject);
+            }
+        }
+        foreach (GameObject root in Host.SceneRoots)
+        {
+            if (!_sceneObjects.Contains(root))
+            {
+                DestroyObject(root);
+            }
+        }
+
+        Game.ViewManager.Dispose();
+        foreach (string[] group in BUNDLE_GROUPS)
+        {
+            foreach (string bundleName in group)
+            {
+                Game.GameObjectFactory.Dispose(bundleName);
+                Game.AssetBundleManager.Unload(bundleName);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Hidden at once (no more Update or coroutines), destroyed at the end of the frame.
+    /// </summary>
+    private static void DestroyObject(GameObject go)
+    {
+        go.SetActive(false);
+        Destroy(go);
+    }
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Receives the outcome of an HTTP request.
+/// </summary>
+public delegate void ResponseHandler(ResponseResult result);

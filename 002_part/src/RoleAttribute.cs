@@ -1,0 +1,30 @@
+/// <summary>
+/// Role attribute table row (GameConstant.ROLE_ATTRIBUTE_TYPE_*: 2 stamina, 11 hp ... 18 level).
+/// </summary>
+public class RoleAttribute : IModel
+{
+    public int id { get; set; }
+    public string name { get; set; }
+    public string description { get; set; }
+    public string resourceCode { get; set; }
+
+    public RoleAttribute()
+    {
+    }
+
+    public Resource resource
+    {
+        get { return DataHelper.GetResource(resourceCode); }
+    }
+
+    public void SetValueForKey(string key, object val)
+    {
+        switch (key)
+        {
+            case "id": id = (int)val; break;
+            case "name": name = val.ToString(); break;
+            case "description": description = val.ToString(); break;
+            case "resourceCode": resourceCode = val.ToString(); break;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Receives a decoded server answer.
+/// </summary>
+public delegate void ServiceResponseHandler(ServiceResponse response);

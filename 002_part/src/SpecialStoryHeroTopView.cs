@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// Top bar of one special hero chapter; back returns to the special story list.
+/// uiComponents: the HeadPanel layout read by StoryHeadView.
+/// </summary>
+public class SpecialStoryHeroTopView : StoryHeadView
+{
+    public new const string UI_RES_NAME = "HeadPanel";
+
+    public override void InitComponent()
+    {
+        base.InitComponent();
+        _mapBtn.gameObject.SetActive(false);
+        _bImage.gameObject.SetActive(false);
+        _aImage.gameObject.SetActive(true);
+        _bg_1.gameObject.SetActive(false);
+        _bg_2.gameObject.SetActive(true);
+    }
+
+    protected override void OnBackBtnClick(GameObject go)
+    {
+        Game.ViewManager.OpenSpecialStoryView();
+    }
+}

@@ -19,6 +19,14 @@ public class HttpManager
 
     private readonly List<CancellationTokenSource> _requests = new List<CancellationTokenSource>();
 
+    /// <summary>
+    /// Requests sent whose callback has not run yet (the host keeps running frames while any is).
+    /// </summary>
+    public int pendingCount
+    {
+        get { return _requests.Count; }
+    }
+
     public void GET(string url, Action<ResponseResult> callback, int timeoutSeconds = DEFAULT_TIMEOUT_SECONDS)
     {
         Send(() => new HttpRequestMessage(HttpMethod.Get, url), timeoutSeconds, callback);

@@ -45,6 +45,12 @@ namespace ServerStandIn
         /// <summary>"http://127.0.0.1:port": every client address (user, main, test, resource, announce servers) points here.</summary>
         public string BaseUrl { get { return "http://127.0.0.1:" + Port; } }
 
+        /// <summary>
+        /// Only tests set this: called with the path and arguments of every request; a string it
+        /// returns is the answer (status 200) instead of the stand-in's own, e.g. an error envelope.
+        /// </summary>
+        public Func<string, Dictionary<string, string>, string> Answer;
+
         /// <summary>Id of the last order made by /addorder (0 if none).</summary>
         public long LastOrderId { get; private set; }
 
@@ -225,7 +231,12 @@ namespace ServerStandIn
             HttpListenerRequest request = context.Request;
             string path = request.Url.AbsolutePath.TrimEnd('/');
             Dictionary<string, string> args = ReadArgs(request);
-            string answer;
+            string answer = Answer == null ? null : Answer(path, args);
+            if (answer != null)
+            {
+                Reply(context, 200, "application/json", answer);
+                return;
+            }
             string contentType = "application/json";
             lock (_lock)
             {

@@ -69,11 +69,15 @@ namespace UnityEngine
     {
         static string _udid;
 
-        /// <summary>Stable for this machine and user.</summary>
+        /// <summary>Host.DeviceId when the host set one, else stable for this machine and user.</summary>
         public static string deviceUniqueIdentifier
         {
             get
             {
+                if (Host.DeviceId != null)
+                {
+                    return Host.DeviceId;
+                }
                 if (_udid == null)
                 {
                     byte[] hash = SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName));

@@ -23,6 +23,9 @@ namespace UnityEngine
         /// <summary>Raised once per frame, after LateUpdate (the tween stand-in ticks on it).</summary>
         public static event Action Frame;
 
+        /// <summary>The device's id (SystemInfo.deviceUniqueIdentifier); null means a hash of this machine and user.</summary>
+        public static string DeviceId { get; set; }
+
         /// <summary>Set by Application.Quit().</summary>
         public static bool QuitRequested { get; internal set; }
 

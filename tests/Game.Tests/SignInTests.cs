@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using Xunit;
+
+// J1 start and sign in, J2 log out, J4 announcement, and the error branches of the sign-in path.
+public class SignInTests
+{
+    [Fact]
+    public void ReturningPlayerReadsTheAnnouncementAndReachesTheMainCityWithTheServersValues()
+    {
+        TestGame.Start();
+        Assert.Equal("Welcome", TestGame.Text("AnnouncePanel/Title"));
+        TestGame.Tap("AnnouncePanel/Button");
+        Assert.False(TestGame.Shows("AnnouncePanel"));
+
+        TestGame.Tap("TapToStartPanel");
+
+        Assert.True(TestGame.RunUntil(() => TestGame.Shows("MainCityPanel")), TestGame.Screen());
+        Assert.Equal("10001", TestGame.Text("MainTopPanel/Name"));
+        Assert.Equal("60/99", TestGame.Text("MainTopPanel/Stamina/Text"));
+        Assert.Equal("120", TestGame.Text("MainTopPanel/Crystal/Text"));
+        Assert.True(TestGame.Shows("MainButtonPanel/Setting"));
+    }
+
+    [Fact]
+    public void TheNoticeButtonShowsTheAnnouncementAgainAndALockedOneStaysOpen()
+    {
+        TestGame.Start();
+        TestGame.Tap("AnnouncePanel/Button");
+        TestGame.Server.Answer = (path, args) => path == "/announce" ? "{\"channel\":\"x;unic_test\",\"title\":\"T\",\"content\":\"C\",\"locked\":true}" : null;
+
+        TestGame.Tap("TapToStartPanel/AnnounceButton");
+        TestGame.Tap("AnnouncePanel/Button");
+
+        Assert.Equal("C", TestGame.Text("AnnouncePanel/Content"));
+    }
+
+    [Fact]
+    public void ChangeAccountLogsOutToTheStartScreenAndASecondLoginWorks()
+    {
+        TestGame.Login();
+        TestGame.Tap("MainButtonPanel/Setting");
+        TestGame.Tap("MainSettingPanel/Account");
+        TestGame.Tap("AlertPanel/Buttons/Blue");
+
+        Assert.True(TestGame.Shows("TapToStartPanel"), TestGame.Screen());
+        Assert.False(TestGame.Shows("MainSettingPanel") || TestGame.Shows("MainButtonPanel"));
+        TestGame.Tap("AnnouncePanel/Button");
+        TestGame.Tap("TapToStartPanel");
+        Assert.True(TestGame.RunUntil(() => TestGame.Shows("MainCityPanel")), TestGame.Screen());
+    }
+
+    [Fact]
+    public void SessionTimeoutShowsTheErrorAndItsOkLogsOut()
+    {
+        TestGame.Login();
+        TestGame.Server.Answer = (path, args) => args.ContainsKey("token") ? TestGame.Error(9009) : null;
+        TestGame.Tap("MainCityPanel/Mail");
+        TestGame.Tap("AlertPanel/Buttons/Blue");
+
+        Assert.True(TestGame.Shows("TapToStartPanel"), TestGame.Screen());
+        Assert.False(TestGame.Shows("MainCityPanel"));
+    }
+
+    [Fact]
+    public void MasterError1008LogsOutInsteadOfSigningIn()
+    {
+        TestGame.Login();
+        Assert.False(TPSDK.IsLogout);
+        TestGame.Start();
+        TestGame.Server.Answer = (path, args) => args.GetValueOrDefault("cmd") == "initData" ? TestGame.Error(1008) : null;
+        TestGame.Tap("AnnouncePanel/Button");
+        TestGame.Tap("TapToStartPanel");
+
+        Assert.True(TPSDK.IsLogout);
+        Assert.True(TestGame.Shows("TapToStartPanel"));
+        Assert.False(TestGame.Shows("MainCityPanel") || TestGame.Shows("AlertPanel"));
+    }
+
+    [Fact]
+    public void ServerDownShowsTheConnectionAlertAndRetrySignsIn()
+    {
+        TestGame.Start();
+        TestGame.Tap("AnnouncePanel/Button");
+        int port = TestGame.Server.Port;
+        TestGame.Server.Stop();
+        TestGame.Tap("TapToStartPanel");
+        TestGame.Server.Start(port);
+
+        Assert.Equal(Game.LOC_TEXT("CONNECTION_ERROR_01"), TestGame.Text("AlertPanel/Content/Text"));
+        TestGame.Tap("AlertPanel/Buttons/Blue");
+        Assert.True(TestGame.RunUntil(() => TestGame.Shows("MainCityPanel")), TestGame.Screen());
+    }
+}

@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The tests share one game process, so they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game the way the Player does (stubs/Player: Session, UiPaths) against one server
+/// stand-in for the whole test run, and drives it by the Player's paths ("AlertPanel/Buttons/Blue").
+/// </summary>
+public static class TestGame
+{
+    /// <summary>The server stand-in on a free loopback port; Start reloads its seed.</summary>
+    public static readonly ServerStandIn.GameServer Server = new ServerStandIn.GameServer();
+
+    static TestGame()
+    {
+        Server.Start(0);
+    }
+
+    /// <summary>
+    /// A fresh game on a fresh seed, device (default: the seeded returning player) and PlayerPrefs,
+    /// run until the start screen waits for a tap (the announcement still open).
+    /// </summary>
+    public static void Start(string device = Session.SEED_DEVICE)
+    {
+        Server.Answer = null;
+        Server.LoadSeed(Path.Combine(AppContext.BaseDirectory, "seed.json"));
+        string prefs = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".json");
+        File.Delete(prefs);
+        Session.Start(device, prefs, Server.BaseUrl);
+        Session.Settle(30f, () => Shows("TapToStartPanel"));
+        Assert.True(Shows("TapToStartPanel"), "no start screen:\n" + Screen());
+    }
+
+    /// <summary>Start, close the announcement, tap to start, run until the main city shows.</summary>
+    public static void Login(string device = Session.SEED_DEVICE)
+    {
+        Start(device);
+        Tap("AnnouncePanel/Button");
+        Tap("TapToStartPanel");
+        Assert.True(RunUntil(() => Shows("MainCityPanel")), "no main city:\n" + Screen());
+    }
+
+    /// <summary>Taps the object at path (it must be there and not under a modal layer), then runs until idle.</summary>
+    public static void Tap(string path)
+    {
+        string error = UiPaths.Tap(path);
+        Assert.True(error == null, error + "\n" + Screen());
+        Session.Settle();
+    }
+
+    /// <summary>Sets the InputField at path, then runs until idle.</summary>
+    public static void Type(string path, string text)
+    {
+        string error = UiPaths.Type(path, text);
+        Assert.True(error == null, error + "\n" + Screen());
+        Session.Settle();
+    }
+
+    /// <summary>Runs frames until done() or maxSeconds of game time; returns done().</summary>
+    public static bool RunUntil(Func<bool> done, float maxSeconds = 30f)
+    {
+        return Session.RunUntil(done, maxSeconds);
+    }
+
+    public static bool Shows(string path)
+    {
+        return UiPaths.Find(path) != null;
+    }
+
+    /// <summary>The text at path; null when nothing is there.</summary>
+    public static string Text(string path)
+    {
+        return UiPaths.Text(path);
+    }
+
+    /// <summary>The whole screen as the Player's show prints it.</summary>
+    public static string Screen()
+    {
+        return UiPaths.Format(UiPaths.Snapshot());
+    }
+
+    /// <summary>An error envelope as the servers send it.</summary>
+    public static string Error(int code)
+    {
+        return "{\"ok\":false,\"error\":{\"errorCode\":" + code + ",\"errorMessage\":\"test\"}}";
+    }
+}

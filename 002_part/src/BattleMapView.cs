@@ -193,13 +193,13 @@ public class BattleMapView : BaseView, IMap
         go.transform.SetParent(_roleLayer, false);
         RoleAnimation animation = go.AddComponent<RoleAnimation>();
         animation.SetScale(GameConstant.ROLE_SMALL_SCALE);
-        animation.SetPosition(CombatUtils.TilePointToLocalPoint(vo.point.x, vo.point.y));
         // Defenders face the attackers.
         animation.CreateAnimation(GetAnimationName(vo.id), !vo.IsAttacker, () =>
         {
             _loaded.Add(animation);
             animation.Flip(!vo.IsAttacker);
         });
+        Place(animation, vo.point);
         _roles[vo.id] = animation;
 
         SpriteComponent sprite = go.AddComponent<SpriteComponent>();
@@ -259,13 +259,23 @@ public class BattleMapView : BaseView, IMap
     private void SetRolePoint(RoleVO vo, Vector5 point)
     {
         vo.point = point;
-        _roles[vo.id].SetPosition(CombatUtils.TilePointToLocalPoint(point.x, point.y));
+        Place(_roles[vo.id], point);
         SpriteComponent sprite;
         if (_sprites.TryGetValue(vo.id, out sprite))
         {
             sprite.tilePoint = point;
             _positionMap.MoveTile(vo.id, point);
         }
+    }
+
+    /// <summary>
+    /// Puts the role's figure on a cell; the figure is named after that cell (Role_x_y), so a
+    /// screen listing tells where each role stands.
+    /// </summary>
+    private static void Place(RoleAnimation animation, Vector5 point)
+    {
+        animation.SetPosition(CombatUtils.TilePointToLocalPoint(point.x, point.y));
+        animation.gameObject.name = "Role_" + point.key;
     }
 
     private void RefreshGrey()
@@ -575,7 +585,7 @@ public class BattleMapView : BaseView, IMap
         Play(vo.id, GameConstant.ANIMATION_ATTACK_WALK);
         foreach (Vector5 point in path)
         {
-            _roles[vo.id].SetPosition(CombatUtils.TilePointToLocalPoint(point.x, point.y));
+            Place(_roles[vo.id], point);
             yield return new WaitForSeconds(STEP_TIME);
         }
         SetRolePoint(vo, path[path.Count - 1]);
@@ -804,7 +814,7 @@ public class BattleMapView : BaseView, IMap
         CancelTarget();
         _target = target;
         _standPoint = stand;
-        _roles[_selected.id].SetPosition(CombatUtils.TilePointToLocalPoint(stand.x, stand.y));
+        Place(_roles[_selected.id], stand);
         if (target.teamType == _selected.teamType)
         {
             _positionMap.ShowSupportTipTile(target.id, target.point);
@@ -832,7 +842,7 @@ public class BattleMapView : BaseView, IMap
         }
         Game.SoundManager.PlaySound(GameConstant.SOUND_BATTLE_PLAYER_CANCEL);
         _positionMap.HideTile(_target.id);
-        _roles[_selected.id].SetPosition(CombatUtils.TilePointToLocalPoint(_selected.point.x, _selected.point.y));
+        Place(_roles[_selected.id], _selected.point);
         _target = null;
         _standPoint = null;
         _face.HideDPSInfo();

@@ -80,7 +80,8 @@ public class BtlFaceView : BaseView
 
     public void SetRound(int round, int roundLimit)
     {
-        _roundText.text = Game.LOC_TEXT("BATTLE_TEXT_04") + round + "/" + roundLimit;
+        // A round limit of 0 means none.
+        _roundText.text = Game.LOC_TEXT("BATTLE_TEXT_04") + round + (roundLimit > 0 ? "/" + roundLimit : string.Empty);
     }
 
     public void SetPlayerTurn(bool playerTurn)

@@ -69,6 +69,7 @@ public class CheckInView : Dialog, ITableViewDataSource
     public override void OnExit()
     {
         base.OnExit();
+        GameData.actor.Notify("CHECKIN_VIEW_CLOSE", null);
     }
 
     public override void OnExitComplete()
@@ -81,15 +82,12 @@ public class CheckInView : Dialog, ITableViewDataSource
         bool canCheckIn = _viewModel.CheckCanCheckIn();
         if (canCheckIn)
         {
-            // The dialog closes before any award popup; the close notice is sent only when awards
-            // came back.
+            // The dialog closes before any award popup.
             _viewModel.ClaimCheckIn(_viewModel.checkDay, (vos)=> {
                 Close(null);
                 if (!Utils.IsEmpty(vos))
                 {
-                    GameUtil.ShowCombatAwards(vos, ()=> {
-                        GameData.actor.Notify("CHECKIN_VIEW_CLOSE", null);
-                    });
+                    GameUtil.ShowCombatAwards(vos);
                 }
             });
         }

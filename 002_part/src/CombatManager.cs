@@ -9,12 +9,12 @@ public class CombatManager
     protected readonly List<Coroutine> _coroutines = new List<Coroutine>();
     protected readonly List<long> _timers = new List<long>();
     /// <summary>
-    /// The key is built once, when the class is first touched, from the actor id at that moment. If
-    /// the actor changes later in the same process, saves and loads still use the first actor's
-    /// key.
+    /// The key of the signed-in actor, built at each use.
     /// </summary>
-    private static readonly string PREFS_KEY =
-        GameData.actor.id + "_unfinished_combat_report";
+    private static string PREFS_KEY
+    {
+        get { return GameData.actor.id + "_unfinished_combat_report"; }
+    }
 
     private static readonly CombatManager _instance = new CombatManager();
 

@@ -8,8 +8,14 @@ public class CombatSetViewModel : ViewModel
 
     }
 
+    /// <summary>
+    /// The site's detail with its victory conditions as text (the menu shows them and looks for
+    /// the "Nonitem" one among them).
+    /// </summary>
     public SiteDetailVO GetSiteDetailVo(int siteId)
     {
-        return SiteDetailVO.Initialize(siteId);
+        SiteDetailVO vo = SiteDetailVO.Initialize(siteId);
+        vo.victoryConditions = vo.victoryConditions.ConvertAll(key => Game.LOC_TEXT(key, vo.roundLimit));
+        return vo;
     }
 }

@@ -86,6 +86,7 @@ public static class Game
         {
             text = text.Replace("\\n", "\n");
         }
-        return args == null || args.Length == 0 ? text : string.Format(text, args);
+        // Without arguments the placeholders of the text are left out ("Lv.{0}" gives "Lv.").
+        return args == null || args.Length == 0 ? System.Text.RegularExpressions.Regex.Replace(text, @"\{\d+\}", "") : string.Format(text, args);
     }
 }

@@ -1,5 +1,6 @@
 /// <summary>
-/// How much a hero's level, grade and attributes rose (level-up and merge result views).
+/// How much a hero's grade and attributes rose, and its level after the change (the result views
+/// show level as it is given), for the level-up, advance and merge result views.
 /// </summary>
 public class HeroAttributeValueChangedVO
 {
@@ -19,7 +20,7 @@ public class HeroAttributeValueChangedVO
     public static HeroAttributeValueChangedVO Initialize(FigureVO before, FigureVO after)
     {
         HeroAttributeValueChangedVO vo = new HeroAttributeValueChangedVO();
-        vo.level = after.level - before.level;
+        vo.level = after.level;
         vo.grade = after.grade - before.grade;
         vo.hp = after.hp.value - before.hp.value;
         vo.dmg = after.dmg.value - before.dmg.value;

@@ -115,7 +115,7 @@ public class HeroHeadItem : CustomComponent
     }
 
     /// <summary>
-    /// Setting this to true hides the star and the value label; setting it to false changes
+    /// Setting this to false hides the star and the value label; setting it to true changes
     /// nothing.
     /// </summary>
     public bool isShowStarOrValue
@@ -124,7 +124,7 @@ public class HeroHeadItem : CustomComponent
         set
         {
             _isShowStarOrValue = value;
-            if (_isShowStarOrValue)
+            if (!_isShowStarOrValue)
             {
                 starImage.gameObject.SetActive(false);
                 valueText.gameObject.SetActive(false);

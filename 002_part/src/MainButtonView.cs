@@ -55,6 +55,7 @@ public class MainButtonView : BaseView
         UIEventTrigger.Get(_summonButton).onClick = null;
         UIEventTrigger.Get(_guildButton).onClick = null;
         UIEventTrigger.Get(_storeButton).onClick = null;
+        UIEventTrigger.Get(_settingButton).onClick = null;
         Game.ViewModelManager.summonViewModel.actorSummonRecordChanged -= CheckSummonRedPoint;
     }
 

@@ -47,9 +47,8 @@ public class MainCityView : BaseView {
         _trainingTowerBtn = uiComponents.buttons[4] as UIButton;
         _trainingTowerBtn.buttonText.text = Game.LOC_TEXT("MAIN_CITY_VIEW_06");
 
-        // This slot gets no label here and no click handler in AddListener, so the button keeps
-        // whatever text and behaviour the prefab gives it.
         _chainChallengeBtn = uiComponents.buttons[5] as UIButton;
+        _chainChallengeBtn.buttonText.text = Game.LOC_TEXT("CHAIN_CHALLENGE_01");
 
         _activityBtn = uiComponents.buttons[6] as UIButton;
         _activityBtn.buttonText.text = Game.LOC_TEXT("MAIN_CITY_VIEW_01");
@@ -93,6 +92,7 @@ public class MainCityView : BaseView {
         UIEventTrigger.Get(_arenaBtn).onClick = OnClickArena;
         UIEventTrigger.Get(_articleBtn).onClick = OnClickArticle;
         UIEventTrigger.Get(_activityBtn).onClick = OnClickActivity;
+        UIEventTrigger.Get(_chainChallengeBtn).onClick = OnClickChainChallenge;
 
         // Mail and task red points can change while the hub is open, so they also refresh on view
         // model events; story red points only refresh on entry.
@@ -111,6 +111,7 @@ public class MainCityView : BaseView {
         UIEventTrigger.Get(_arenaBtn).onClick = null;
         UIEventTrigger.Get(_articleBtn).onClick = null;
         UIEventTrigger.Get(_activityBtn).onClick = null;
+        UIEventTrigger.Get(_chainChallengeBtn).onClick = null;
 
         // Unsubscribing must mirror AddListener exactly, or a removed view keeps receiving red
         // point callbacks.

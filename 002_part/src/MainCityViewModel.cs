@@ -241,6 +241,10 @@ public class MainCityViewModel : ViewModel
             {
                 Game.ViewManager.ShowView<ActivityView>();
             }
+            else
+            {
+                QueueOver();
+            }
         });
     }
 

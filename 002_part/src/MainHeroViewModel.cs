@@ -151,6 +151,8 @@ public class MainHeroViewModel : ViewModel
 
     public void LevelUpHero(long actorHeroId, int targetLevel, Action callback)
     {
+        // Taken before the answer replaces the hero in the actor.
+        FigureVO before = FigureVO.TransformActorHero(GameData.actor.GetActorHero(actorHeroId));
         HUDView.Show();
         GameService.LevelupHero(actorHeroId, targetLevel, (response) =>
         {
@@ -164,12 +166,15 @@ public class MainHeroViewModel : ViewModel
                 if (ActorHeroChanged != null)
                     ActorHeroChanged(ah);
                 callback();
+                ShowResult<HeroLevelUpedAttributeInfoView, LevelUpEffectView>(before, ah);
             }
         });
     }
 
     public void AdvanceHero(long actorHeroId, Action callback)
     {
+        // Taken before the answer replaces the hero in the actor.
+        FigureVO before = FigureVO.TransformActorHero(GameData.actor.GetActorHero(actorHeroId));
         HUDView.Show();
         GameService.AdvanceHero(actorHeroId, (response) =>
         {
@@ -183,6 +188,7 @@ public class MainHeroViewModel : ViewModel
                 if (ActorHeroChanged != null)
                     ActorHeroChanged(ah);
                 callback();
+                ShowResult<HeroAdvanceInfoView, RarityUpEffectView>(before, ah);
             }
         });
     }
@@ -192,6 +198,8 @@ public class MainHeroViewModel : ViewModel
     /// </summary>
     public void MergeHero(long targetId, long consumeId, Action<ActorHero> callback)
     {
+        // Taken before the answer replaces the hero in the actor.
+        FigureVO before = FigureVO.TransformActorHero(GameData.actor.GetActorHero(targetId));
         HUDView.Show();
         GameService.MergeHero(targetId, consumeId, (response) =>
         {
@@ -208,6 +216,7 @@ public class MainHeroViewModel : ViewModel
                 if (ActorHeroChanged != null)
                     ActorHeroChanged(ah);
                 callback(ah);
+                ShowResult<HeroMergeInfoView, GradeUpEffectView>(before, ah);
             }
         });
     }
@@ -231,6 +240,17 @@ public class MainHeroViewModel : ViewModel
                 callback();
             }
         });
+    }
+
+    /// <summary>
+    /// After a hero operation: the attribute change (before and after) under its effect, which
+    /// closes itself when its animation ends.
+    /// </summary>
+    private static void ShowResult<TInfo, TEffect>(FigureVO before, ActorHero ah) where TInfo : HeroLevelUpedAttributeInfoView where TEffect : LevelUpEffectView
+    {
+        HeroAttributeValueChangedVO change = HeroAttributeValueChangedVO.Initialize(before, FigureVO.TransformActorHero(ah));
+        Game.ViewManager.ShowView<TInfo>(new Tuple<FigureVO, HeroAttributeValueChangedVO, bool>(before, change, false));
+        Game.ViewManager.ShowView<TEffect>();
     }
 
     /// <summary>

@@ -234,6 +234,9 @@ public class MainMailView : Dialog, ITableViewDataSource
         base.RemoveListener();
         UIEventTrigger.Get(_backBtn).onClick = null;
         UIEventTrigger.Get(_claimAllBtn).onClick = null;
+        UIEventTrigger.Get(_leftButton).onClick = null;
+        UIEventTrigger.Get(_rightButton).onClick = null;
+        _viewModel.RefreshMailView -= RefreshMailView;
     }
 
     private void OnClickBack(GameObject go)

@@ -124,7 +124,7 @@ public class MainMailViewModel : ViewModel
 
     /// <summary>
     /// Puts the server's copies in place of the mails with the same id, regroups, and tells the
-    /// mail view and the main city (red point).
+    /// mail view (the main city's red point hears of the changed mails from Result.Apply).
     /// </summary>
     private void MailChanged(List<ActorMail> mails)
     {
@@ -139,7 +139,6 @@ public class MainMailViewModel : ViewModel
         GroupMails();
         if (RefreshMailView != null)
             RefreshMailView();
-        GameData.actor.Notify(GAME_CONST.MAIL_STATUS_CHANGE, mails);
     }
 
     private void GroupMails()

@@ -63,6 +63,7 @@ public class PromotionItem:CustomComponent
     {
         // The text refreshes once now, so it is correct before the first per-second tick.
         RefreshTimeItem();
+        TickUtil.StopPerSecondTick(RefreshTimeItem);
         TickUtil.TickPerSecond(RefreshTimeItem);
     }
 
@@ -77,6 +78,7 @@ public class PromotionItem:CustomComponent
             {
                 timeLeft = 0;
                 GameData.actor.Notify("ACTOR_SHOP_DASHBOARD_CHANGED", null);
+                TickUtil.StopPerSecondTick(RefreshTimeItem);
             }
 
             string timeDesc = TimeUtil.FormatCountdown(timeLeft);

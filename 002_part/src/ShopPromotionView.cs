@@ -139,6 +139,7 @@ public class ShopPromotionView : Dialog {
 	}
 
 	private void OnClickBuyButton(GameObject go) {
+		if (!_canBuy) return;
 		Close();
 		// Close runs before the purchase request, so the dialog is gone before any purchase
 		// callback arrives.
@@ -211,10 +212,9 @@ public class ShopPromotionView : Dialog {
 			_endTimeText.text = Game.LOC_TEXT("SHOP_VIEW_05");
 			_canBuy = false;
 			TickUtil.StopPerSecondTick(RefreshTimeItem);
+			return;
 		}
 
-		// This runs after the expired branch as well, so the expired text set there is overwritten
-		// by the countdown with zero.
 		var times = TimeUtil.FormatCountdown(secondes);
 		_endTimeText.text = Game.LOC_TEXT("SHOP_VIEW_04", times);
 	}

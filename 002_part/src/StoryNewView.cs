@@ -312,14 +312,14 @@ public class StoryNewView : BaseView
         // Wraps around: e.g. 3 -> index 2 -> back to index 0, giving 1.
         index = index + 1 >= modelList.Count ? 0 : index + 1;
         _model = modelList[index];
-        // The new StoryVO starts at chapter 1, but _sn is not reset, so the chapter lookup below
-        // still uses the current _sn.
+        // The new difficulty starts at chapter 1.
         _storyVo = StoryVO.Initialize(_storyVo.worldId, _model, 1);
         UpdateModelBtn();
 
+        _sn = 1;
         _chapterVO = _viewModel.GetChapterVo(_worldId, _model, _sn);
 
-        RefreshSites();
+        RefreshStoryView();
     }
 
     #endregion

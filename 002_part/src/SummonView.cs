@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// One summon round of a focus (opened by ViewManager.OpenSummonView after StartSummon, or to
@@ -72,7 +73,10 @@ public class SummonView : BaseView
             {
                 continue;
             }
-            UIUtils.SetSprite(position.GetComponent<UIComponents>().images[0], "summon_orb_" + _record.slots[i]);
+            Image orb = position.GetComponent<UIComponents>().images[0];
+            UIUtils.SetSprite(orb, "summon_orb_" + _record.slots[i]);
+            // A summoned orb is gone (what the spot's Disappear state shows).
+            orb.gameObject.SetActive(!_record.picked.Contains(i + 1));
             position.SetUnSelectStatus();
             if (_record.picked.Contains(i + 1))
             {
@@ -185,6 +189,7 @@ public class SummonView : BaseView
                 position.PlayCenterSummonPosRarity();
             }
             position.PlayDisappear();
+            position.GetComponent<UIComponents>().images[0].gameObject.SetActive(false);
             Action onDialogClosed = () =>
             {
                 _summoning = false;

@@ -409,15 +409,14 @@ public class TrainingLayerCell:CustomComponent
     /// <returns></returns>
     private List<int> ListRandom(List<int> myList)
     {
-        // Shuffles the list in place and returns the same list. Next's upper bound is exclusive,
-        // so the last index is never picked as a swap target.
+        // Shuffles the list in place and returns the same list.
         System.Random ram = new System.Random();
         int randomIndex = 0;
         int temp = 0;
 
         for (int j = 0; j < myList.Count; j++)
         {
-            randomIndex = ram.Next(0, myList.Count - 1);
+            randomIndex = ram.Next(0, myList.Count);
             if (randomIndex != j)
             {
                 temp = myList[j];

@@ -11,7 +11,8 @@ public class WorldMapViewModel : ViewModel
     }
 
     /// <summary>
-    /// Every chapter of the world with the map's base chapter type (1 or 21), keyed by chapter sn.
+    /// The chapters of the world with the map's base chapter type (1 or 21) that the actor has
+    /// opened, keyed by chapter sn (ChapterMap shows a button for each; the others stay masked).
     /// </summary>
     public Dictionary<int, ChapterVO> GetChapters(int worldId, int model)
     {
@@ -20,7 +21,11 @@ public class WorldMapViewModel : ViewModel
         {
             if (chapter.worldId == worldId && chapter.chapterType == model)
             {
-                chapters[chapter.sn] = ChapterVO.Initialize(chapter);
+                ChapterVO vo = ChapterVO.Initialize(chapter);
+                if (vo.status != -1)
+                {
+                    chapters[chapter.sn] = vo;
+                }
             }
         }
         return chapters;

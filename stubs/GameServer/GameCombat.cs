@@ -13,6 +13,7 @@ namespace ServerStandIn
     {
         public const int TEAM_ATTACK = 101;
         public const int TEAM_DEFENSE = 102;
+        private const int TOWER = 4;
 
         private class FormUnit
         {
@@ -127,6 +128,8 @@ namespace ServerStandIn
         /// <summary>
         /// Takes the site's stamina and answers the combat's init data: the site's map, the sent team
         /// (the i-th hero on the map's i-th attacker point) and the site's defenders (or the sent ones).
+        /// A training tower floor's sites are its variants (the client draws one): any of them may be
+        /// fought once the floor is open, and a won one clears the floor.
         /// </summary>
         private object StartSiteCombat(ActorState state, Changes changes, int chapterId, int siteSn, string formJson, string enemyFormJson)
         {
@@ -139,7 +142,8 @@ namespace ServerStandIn
             SiteDef site = entry.Value;
             ActorChapter chapter;
             ActorSite actorSite;
-            if (!state.actor.chapters.TryGetValue(chapterId, out chapter) || chapter.status < 0 || !chapter.sites.TryGetValue(siteSn, out actorSite) || actorSite.status < 0)
+            bool tower = _seed.catalog.chapters[chapterId].chapterType == TOWER;
+            if (!state.actor.chapters.TryGetValue(chapterId, out chapter) || chapter.status < 0 || !tower && (!chapter.sites.TryGetValue(siteSn, out actorSite) || actorSite.status < 0))
             {
                 throw new ServerException(ErrorCode.NOT_ALLOWED, "site " + siteId + " is not open");
             }
@@ -246,7 +250,7 @@ namespace ServerStandIn
                 chapter.sites[site.sn].status = 1;
                 changes.TouchChapter(chapter);
                 KeyValuePair<int, SiteDef> next = catalog.sites.FirstOrDefault(p => p.Value.chapterId == site.chapterId && p.Value.sn == site.sn + 1);
-                if (next.Value != null)
+                if (next.Value != null && catalog.chapters[site.chapterId].chapterType != TOWER)
                 {
                     ActorSite nextSite;
                     if (!chapter.sites.TryGetValue(next.Value.sn, out nextSite))

@@ -346,7 +346,7 @@ namespace ServerStandIn
                 case "abortDuelMatch": return AbortDuelMatch(state);
                 case "arenaDuel": return ArenaDuel(state, changes, IntArg(args, "opponentId"), Arg(args, "report"));
                 case "buyDuelChance": return BuyDuelChance(state, changes, Arg(args, "type"));
-                case "myEvents": return state.events;
+                case "myEvents": return MyEvents(state);
                 case "claimCheckCode": return ClaimCheckCode(state, changes, Arg(args, "code"));
                 case "checkIn": return CheckIn(state, changes, IntArg(args, "day"));
                 default:
@@ -827,8 +827,16 @@ namespace ServerStandIn
             throw new ServerException(ErrorCode.NOT_FOUND, "unknown task " + taskId);
         }
 
+        /// <summary>Every task of the actor; a task whose window has passed starts the window it is in now, in progress from nothing.</summary>
         private static object TaskDashboard(ActorState state)
         {
+            long now = Clock.Now;
+            foreach (ActorTask task in state.tasks.Values.SelectMany(g => g.Values).Where(t => t.endTime > 0 && t.acceptTime + t.endTime <= now))
+            {
+                task.acceptTime += (now - task.acceptTime) / task.endTime * task.endTime;
+                task.status = 1;
+                task.progress = "0";
+            }
             return new JObject { ["tasks"] = JToken.FromObject(state.tasks) };
         }
 
@@ -892,7 +900,22 @@ namespace ServerStandIn
             }
         }
 
-        // ------------------------------------------------------------ check-in and codes
+        // ------------------------------------------------------------ events, check-in and codes
+
+        /// <summary>The actor's events; an image given as a path ("/events/...") is served by this stand-in, so it gets its address.</summary>
+        private object MyEvents(ActorState state)
+        {
+            JArray events = JArray.FromObject(state.events, JsonSerializer.Create(JsonSettings));
+            foreach (JToken e in events)
+            {
+                string url = (string)e["event"]["imageUrl"];
+                if (url != null && url.StartsWith("/"))
+                {
+                    e["event"]["imageUrl"] = BaseUrl + url;
+                }
+            }
+            return events;
+        }
 
         /// <summary>Claims the next day of the 30-day cycle once per day and grants that day's reward.</summary>
         private object CheckIn(ActorState state, Changes changes, int day)

@@ -237,6 +237,16 @@ namespace ServerStandIn
                 Reply(context, 200, "application/json", answer);
                 return;
             }
+            if (path.StartsWith("/events/") && path.EndsWith(".png"))
+            {
+                // An event's picture: a blank 1x1 PNG.
+                byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
+                context.Response.ContentType = "image/png";
+                context.Response.ContentLength64 = png.Length;
+                context.Response.OutputStream.Write(png, 0, png.Length);
+                context.Response.OutputStream.Close();
+                return;
+            }
             string contentType = "application/json";
             lock (_lock)
             {
@@ -462,7 +472,8 @@ namespace ServerStandIn
                     pair.Value.type = _seed.catalog.tasks[pair.Key].type;
                     if (pair.Value.acceptTime == 0)
                     {
-                        pair.Value.acceptTime = now;
+                        // Daily tasks' window ends at midnight, where the client counts down to.
+                        pair.Value.acceptTime = pair.Value.type == 1 ? Clock.NextMidnight(now) - pair.Value.endTime : now;
                     }
                 }
             }

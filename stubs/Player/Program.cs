@@ -1,6 +1,7 @@
 // Stand-in for the Unity player on a device: the Player. It starts the server stand-in in-process
 // (unless --server names one), builds the start scene, runs frames, and takes commands from
-// standard input: show, tap <path>, type <path> <text>, wait <seconds>, quit (paths: UiPaths.cs).
+// standard input: show, tap <path>, press <path> <seconds>, type <path> <text>, wait <seconds>,
+// quit (paths: UiPaths.cs).
 // After each command it runs frames until the game is idle or a second of game time has passed and
 // prints what changed on screen. The game's log goes to standard error: errors only, all with --log.
 using System;
@@ -19,7 +20,7 @@ public static class Program
         "  --server   use the servers at URL instead of starting the stand-in on config.json's port\n" +
         "  --prefs    the device's PlayerPrefs file (default: a new temporary file)\n" +
         "  --log      show the game's whole log on standard error\n" +
-        "commands: show | tap <path> | type <path> <text> | wait <seconds> | quit";
+        "commands: show | tap <path> | press <path> <seconds> | type <path> <text> | wait <seconds> | quit";
 
     public static int Main(string[] args)
     {
@@ -105,6 +106,7 @@ public static class Program
     {
         string[] parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
         var before = UiPaths.Snapshot();
+        int urls = Host.OpenedUrls.Count;
         string error = null;
         switch (parts[0])
         {
@@ -115,6 +117,20 @@ public static class Program
                 return true;
             case "tap" when parts.Length >= 2:
                 error = UiPaths.Tap(line.Substring(4));
+                if (error == null)
+                {
+                    Session.Settle();
+                }
+                break;
+            case "press" when parts.Length == 3:
+                float held;
+                int cut = line.LastIndexOf(' ');
+                if (!float.TryParse(line.Substring(cut + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out held))
+                {
+                    error = "press <path> <seconds>";
+                    break;
+                }
+                error = UiPaths.Press(line.Substring(6, cut - 6), held);
                 if (error == null)
                 {
                     Session.Settle();
@@ -143,6 +159,11 @@ public static class Program
                 break;
         }
         string diff = UiPaths.Diff(before, UiPaths.Snapshot());
+        // A page the game opens in the browser (Application.OpenURL).
+        for (int i = urls; i < Host.OpenedUrls.Count; i++)
+        {
+            diff += "(opens " + Host.OpenedUrls[i] + ")\n";
+        }
         Console.Write(error != null ? error + "\n" : diff.Length > 0 ? diff : "(no change)\n");
         return true;
     }

@@ -35,6 +35,12 @@ public static class Session
         // Static, and not reset by the teardown: a game stopped while its HUD was up would keep
         // the next game's HUD from showing.
         typeof(HUDView).GetField("_count", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+        // Payment keeps the products and promotions it loaded in statics (they outlive a restart,
+        // as on a device): a new start forgets them, as a newly launched app would.
+        foreach (FieldInfo field in typeof(Payment).GetFields(BindingFlags.NonPublic | BindingFlags.Static).Where(f => !f.IsLiteral))
+        {
+            field.SetValue(null, null);
+        }
 
         Host.DeviceId = deviceId;
         PlayerPrefs.FilePath = prefsFile;

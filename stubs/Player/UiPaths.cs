@@ -106,6 +106,25 @@ public static class UiPaths
     }
 
     /// <summary>
+    /// Holds the object at path pressed for that many seconds (Host.Press); returns why it could
+    /// not, or null.
+    /// </summary>
+    public static string Press(string path, float seconds)
+    {
+        GameObject go = Find(path);
+        if (go == null)
+        {
+            return "nothing at " + path;
+        }
+        if (UnderModalLayer(go))
+        {
+            return path + " is under the ModalLayer";
+        }
+        Host.Press(go, seconds);
+        return null;
+    }
+
+    /// <summary>
     /// Sets the text of the InputField at path; returns why it could not, or null.
     /// </summary>
     public static string Type(string path, string text)
@@ -126,7 +145,7 @@ public static class UiPaths
 
     /// <summary>
     /// Every active object that shows something or takes input, with the view roots, bottom to top:
-    /// path -> "path  "text"  &lt;sprite&gt; or #color  slider=v/max  input="text"  [tap]".
+    /// path -> "path  "text"  &lt;sprite&gt; or #color  spine=skeleton:animation  slider=v/max  input="text"  [tap]".
     /// </summary>
     public static List<KeyValuePair<string, string>> Snapshot()
     {
@@ -214,6 +233,14 @@ public static class UiPaths
             // A plain coloured image, such as a button's red point.
             Color32 c = image.color;
             line.Append(string.Format("  #{0:X2}{1:X2}{2:X2}{3:X2}", c.r, c.g, c.b, c.a));
+        }
+        Spine.Unity.SkeletonGraphic skeleton = go.GetComponent<Spine.Unity.SkeletonGraphic>();
+        if (skeleton != null && skeleton.skeletonDataAsset != null)
+        {
+            // A Spine figure (a battle role): its skeleton and the animation it plays.
+            Spine.TrackEntry entry = skeleton.AnimationState.GetCurrent(0);
+            line.Append("  spine=").Append(skeleton.skeletonDataAsset.name.Replace("_SkeletonData", ""));
+            line.Append(entry != null && entry.animation != null ? ":" + entry.animation.name : "");
         }
         Slider slider = go.GetComponent<Slider>();
         if (slider != null)

@@ -50,18 +50,14 @@ public class TableView : MonoBehaviour
 
     /// <summary>
     /// Asks the row count, every row's height and then every row's cell; places the cells under
-    /// the content. Cells of the previous load are offered through GetReusableCell, and those no
-    /// row took are hidden.
+    /// the content. Cells of the previous load are offered through GetReusableCell (first those
+    /// of the lowest rows), and those no row took are hidden.
     /// </summary>
     private void Reload()
     {
-        foreach (var cell in _cells)
-        {
-            if (cell != null && !_reusable.Contains(cell))
-            {
-                _reusable.Add(cell);
-            }
-        }
+        // The last load's cells come first, in row order, so each row gets back the cell it had
+        // (and the cells left over keep the names of rows past the end).
+        _reusable.InsertRange(0, _cells.FindAll(cell => cell != null && !_reusable.Contains(cell)));
         _cells.Clear();
         _heights.Clear();
         if (_dataSource != null)

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.AssetBundle: a bundle is a folder (normally
 // Application.streamingAssetsPath/bundles/<bundle>/). Each <Name>.json in it is a prefab (see
-// PrefabLoader.cs); any other file is an asset named after the file without its extension. Asset
+// PrefabLoader.cs), unless a ScriptableObject is asked for (then it holds that asset's fields);
+// any other file is an asset named after the file without its extension. Asset
 // names are matched without regard to case; a missing non-prefab asset is a blank placeholder.
 
 namespace UnityEngine
@@ -87,7 +88,8 @@ namespace UnityEngine
         /// <summary>
         /// GameObject: the prefab built from name.json (null if none); a component type: that
         /// component of the prefab's root; Sprite and Texture2D: sized from a .png/.jpg of that name;
-        /// TextAsset: the content of the file of that name; anything else (or no file): a blank
+        /// TextAsset: the content of the file of that name; a ScriptableObject: its fields from
+        /// name.json (set as a prefab's component fields); anything else (or no file): a blank
         /// placeholder of that name. The same name and type give the same object.
         /// </summary>
         public Object LoadAsset(string name, Type type)
@@ -126,6 +128,10 @@ namespace UnityEngine
                 var prefab = PrefabLoader.Load(File.ReadAllText(json), this, name);
                 _assets[typeof(GameObject).FullName + ":" + name.ToLowerInvariant()] = prefab;
                 return type == typeof(GameObject) || type == typeof(Object) ? prefab : prefab.GetComponent(type);
+            }
+            if (typeof(ScriptableObject).IsAssignableFrom(type) && files.Any(IsPrefab))
+            {
+                return PrefabLoader.LoadObject(File.ReadAllText(files.First(IsPrefab)), this, name, type);
             }
             string image = files.FirstOrDefault(f => IMAGE_EXTENSIONS.Contains(Path.GetExtension(f).ToLowerInvariant()));
             if (image != null && (type == typeof(Sprite) || type == typeof(Texture2D)))

@@ -147,6 +147,30 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// A held tap: pointer down, frames (of 1/30 s) for that many seconds, then up and click (as
+        /// Tap sends them).
+        /// </summary>
+        public static void Press(GameObject go, float seconds)
+        {
+            if (go == null || !go.isLive || !go.activeInHierarchy)
+            {
+                return;
+            }
+            Input.Press();
+            var data = new PointerEventData();
+            Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+            Input.EndPress();
+            for (int frame = (int)Math.Ceiling(seconds * 30f); frame > 0; frame--)
+            {
+                Step();
+            }
+            Input.Press();
+            Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
+            Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+            Input.EndPress();
+        }
+
+        /// <summary>
         /// A drag from one screen point to another: pointer down, begin drag (position = from), drag
         /// and end drag (position = to), pointer up; no click.
         /// </summary>

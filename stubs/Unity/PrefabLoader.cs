@@ -56,6 +56,23 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A ScriptableObject asset: a JSON object of its fields, read as a component's.</summary>
+        internal static Object LoadObject(string json, AssetBundle bundle, string assetName, Type type)
+        {
+            var options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
+            using (var doc = JsonDocument.Parse(json, options))
+            {
+                var asset = (Object)Activator.CreateInstance(type, true);
+                asset.name = assetName;
+                var context = new Context { bundle = bundle, assetName = assetName };
+                foreach (var p in doc.RootElement.EnumerateObject())
+                {
+                    SetMember(asset, p.Name, p.Value, context);
+                }
+                return asset;
+            }
+        }
+
         class Context
         {
             public GameObject root;

@@ -28,26 +28,66 @@ public static class TestGame
     {
         Server.Answer = null;
         Server.LoadSeed(Path.Combine(AppContext.BaseDirectory, "seed.json"));
-        string prefs = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".json");
-        File.Delete(prefs);
-        Session.Start(device, prefs, Server.BaseUrl);
+        File.Delete(PREFS);
+        Relaunch(device);
+    }
+
+    private static readonly string PREFS = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".json");
+
+    /// <summary>
+    /// The game started again on the device, keeping its PlayerPrefs and the servers' state (as an
+    /// app closed and opened again), run until the start screen waits for a tap.
+    /// </summary>
+    public static void Relaunch(string device = Session.SEED_DEVICE)
+    {
+        Session.Start(device, PREFS, Server.BaseUrl);
         Session.Settle(30f, () => Shows("TapToStartPanel"));
         Assert.True(Shows("TapToStartPanel"), "no start screen:\n" + Screen());
     }
 
-    /// <summary>Start, close the announcement, tap to start, run until the main city shows.</summary>
-    public static void Login(string device = Session.SEED_DEVICE)
+    /// <summary>
+    /// Start, close the announcement, tap to start, run until the main city shows; then, unless
+    /// keepPopUps, close the first entry's pop-ups as a player does: the events carousel, and the
+    /// day's check-in (claimed: the seeded player gets day 4's 300 article 45) with its rewards.
+    /// </summary>
+    public static void Login(string device = Session.SEED_DEVICE, bool keepPopUps = false)
     {
         Start(device);
+        EnterMainCity(keepPopUps);
+    }
+
+    /// <summary>From the start screen (as Start or a restart leaves it) on, as Login does.</summary>
+    public static void EnterMainCity(bool keepPopUps = false)
+    {
         Tap("AnnouncePanel/Button");
         Tap("TapToStartPanel");
         Assert.True(RunUntil(() => Shows("MainCityPanel")), "no main city:\n" + Screen());
+        Session.Settle();
+        if (keepPopUps)
+        {
+            return;
+        }
+        foreach (string button in new[] { "ActivityPanel/Confirm", "CheckInPanel/Confirm", "AwardPanel/Confirm" })
+        {
+            if (Shows(button))
+            {
+                Tap(button);
+            }
+        }
     }
 
     /// <summary>Taps the object at path (it must be there and not under a modal layer), then runs until idle.</summary>
     public static void Tap(string path)
     {
         string error = UiPaths.Tap(path);
+        Assert.True(error == null, error + "\n" + Screen());
+        Session.Settle();
+    }
+
+    /// <summary>Holds the object at path pressed for that many seconds (a long press), then runs until idle.</summary>
+    public static void Press(string path, float seconds)
+    {
+        string error = UiPaths.Press(path, seconds);
         Assert.True(error == null, error + "\n" + Screen());
         Session.Settle();
     }

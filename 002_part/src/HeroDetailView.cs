@@ -251,7 +251,7 @@ public class HeroDetailView : Dialog {
         data.isShowClickObjBG = true;
 
         RoleEvolution evolution = DataHelper.GetRoleEvolution(_currentFigureDetailVo.evolution);
-        string name = string.Format("<color=FFFFFFFF>{0}</color>", evolution.name);
+        string name = string.Format("<color=#FFFFFFFF>{0}</color>", evolution.name);
         string desc = evolution.description;
         data.data = new Tuple<string,string>(name,desc);
 
@@ -265,7 +265,7 @@ public class HeroDetailView : Dialog {
         data.isShowClickObjBG = true;
 
         RoleAttribute attribute = DataHelper.GetRoleAttribute(17);
-        string name = string.Format("<color=FFFFFFFF>{0}</color>", attribute.name);
+        string name = string.Format("<color=#FFFFFFFF>{0}</color>", attribute.name);
         string desc = attribute.description;
         data.data = new Tuple<string, string>(name, desc);
 
@@ -279,7 +279,7 @@ public class HeroDetailView : Dialog {
         data.isShowClickObjBG = true;
 
         RoleAttribute attribute = DataHelper.GetRoleAttribute(18);
-        string name = string.Format("<color=FFFFFFFF>{0}</color>", attribute.name);
+        string name = string.Format("<color=#FFFFFFFF>{0}</color>", attribute.name);
         string desc = attribute.description;
         data.data = new Tuple<string, string>(name, desc);
 

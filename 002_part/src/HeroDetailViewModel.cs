@@ -156,10 +156,9 @@ public class HeroDetailViewModel : ViewModel
                 ah.sp = result.result.sp;
                 ah.figureRoleVo = ah.CalculateTotalAttributes();
                 GameData.actor.Notify(GAME_CONST.HERO_SKILL_CHANGED, ah);
-                // callBack runs only on success, after the HERO_SKILL_CHANGED notice has already
-                // been dispatched.
-                callBack();
             }
+            // callBack runs once the answer is in, after the HERO_SKILL_CHANGED notice on success.
+            callBack();
         });
     }
 

@@ -116,8 +116,7 @@ public class HeroEquipSkillView : Dialog
         }
         _isCanClick = false;
 
-        // Close only runs from the callback. If the callback never fires, the dialog stays open
-        // and every click is ignored.
+        // Close only runs from the callback, once the answer is in.
         _viewModel.LearnSkill(_actorHeroId, _skillDetailVO.id, true, ()=> 
         {
             Close();           

@@ -478,6 +478,7 @@ namespace ServerStandIn
             {
                 hero.skills[skill.skillId] = new ActorHeroSkill { skillId = skill.skillId, status = 3, skillCategoryId = skill.categoryId, skillLevel = skill.skillLevel };
             }
+            UnlockSkills(hero);
             state.actor.heroes[id] = hero;
             return hero;
         }
@@ -533,6 +534,7 @@ namespace ServerStandIn
             hero.star += 1;
             hero.level = 1;
             hero.exp = 0;
+            UnlockSkills(hero);
             changes.TouchHero(hero);
             return hero;
         }
@@ -576,6 +578,7 @@ namespace ServerStandIn
             {
                 member.heroId = targetHeroId;
             }
+            UnlockSkills(hero);
             changes.TouchHero(hero);
             return hero;
         }
@@ -611,18 +614,18 @@ namespace ServerStandIn
             {
                 throw new ServerException(ErrorCode.NOT_FOUND, "hero cannot learn skill " + skillId);
             }
-            if (hero.skills.ContainsKey(skillId))
+            if (Learned(hero, skillId))
             {
                 throw new ServerException(ErrorCode.ALREADY_DONE, "skill already learned");
             }
             SkillDef def = _seed.catalog.skills[skillId];
-            if (hero.star < skill.requiredStar || def.preSkill.Any(id => !hero.skills.ContainsKey(id)))
+            if (hero.star < skill.requiredStar || def.preSkill.Any(id => !Learned(hero, id)))
             {
                 throw new ServerException(ErrorCode.NOT_ALLOWED, "skill not unlocked");
             }
             if (hero.sp < def.sp)
             {
-                throw new ServerException(ErrorCode.NOT_ALLOWED, "not enough sp");
+                throw new ServerException(ErrorCode.NOT_ENOUGH_SP, "not enough sp");
             }
             hero.sp -= def.sp;
             hero.skills[skillId] = new ActorHeroSkill { skillId = skillId, status = 2, skillCategoryId = skill.categoryId, skillLevel = skill.skillLevel };
@@ -632,6 +635,29 @@ namespace ServerStandIn
             }
             changes.TouchHero(hero);
             return hero;
+        }
+
+        /// <summary>
+        /// Every skill of the hero's kind has an entry (status 0 while the hero's star is below the
+        /// skill's, else 1) until it is learned (2) or equipped (3).
+        /// </summary>
+        private void UnlockSkills(ActorHero hero)
+        {
+            foreach (int id in hero.skills.Where(p => p.Value.status < 2).Select(p => p.Key).ToList())
+            {
+                hero.skills.Remove(id);
+            }
+            foreach (HeroSkillDef skill in FindHeroDef(hero.heroId).skills.Where(s => !hero.skills.ContainsKey(s.skillId)))
+            {
+                int status = hero.star >= skill.requiredStar ? 1 : 0;
+                hero.skills[skill.skillId] = new ActorHeroSkill { skillId = skill.skillId, status = status, skillCategoryId = skill.categoryId, skillLevel = skill.skillLevel };
+            }
+        }
+
+        private static bool Learned(ActorHero hero, int skillId)
+        {
+            ActorHeroSkill skill;
+            return hero.skills.TryGetValue(skillId, out skill) && skill.status >= 2;
         }
 
         /// <summary>Equips a learned skill; an equipped skill of the same type goes back to learned.</summary>
@@ -652,7 +678,7 @@ namespace ServerStandIn
         private object EquipSkill(ActorState state, Changes changes, long actorHeroId, List<int> skillIds)
         {
             ActorHero hero = FindHero(state, actorHeroId);
-            if (skillIds.Any(id => !hero.skills.ContainsKey(id)))
+            if (skillIds.Any(id => !Learned(hero, id)))
             {
                 throw new ServerException(ErrorCode.NOT_ALLOWED, "a listed skill is not learned");
             }
@@ -660,7 +686,7 @@ namespace ServerStandIn
             {
                 throw new ServerException(ErrorCode.NOT_ALLOWED, "one skill per type");
             }
-            foreach (ActorHeroSkill skill in hero.skills.Values)
+            foreach (ActorHeroSkill skill in hero.skills.Values.Where(s => s.status >= 2))
             {
                 skill.status = skillIds.Contains(skill.skillId) ? 3 : 2;
             }
@@ -677,11 +703,11 @@ namespace ServerStandIn
             {
                 throw new ServerException(ErrorCode.NOT_ALLOWED, "bad material hero");
             }
-            if (skillIds.Any(id => !material.skills.ContainsKey(id)))
+            if (skillIds.Any(id => !Learned(material, id)))
             {
                 throw new ServerException(ErrorCode.NOT_ALLOWED, "the material has not learned a listed skill");
             }
-            foreach (ActorHeroSkill learned in skillIds.Where(id => !hero.skills.ContainsKey(id)).Select(id => material.skills[id]))
+            foreach (ActorHeroSkill learned in skillIds.Where(id => !Learned(hero, id)).Select(id => material.skills[id]))
             {
                 hero.skills[learned.skillId] = new ActorHeroSkill { skillId = learned.skillId, status = 2, skillCategoryId = learned.skillCategoryId, skillLevel = learned.skillLevel };
             }

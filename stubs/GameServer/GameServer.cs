@@ -449,6 +449,7 @@ namespace ServerStandIn
             foreach (ActorHero hero in actor.heroes.Values)
             {
                 hero.actorId = actor.id;
+                UnlockSkills(hero);
             }
             actor.stamina.actorId = actor.id;
             actor.stamina.code = "STAMINA";

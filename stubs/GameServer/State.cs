@@ -39,7 +39,8 @@ namespace ServerStandIn
         public const int CODE_INVALID = 2008;       // unknown redeem code
         public const int CODE_USED = 2009;          // redeem code already used by this actor
         public const int NO_DUEL_CHANCE = 2010;
-        public const int NOT_ALLOWED = 2011;        // the state does not allow it (locked site, star or sp too low, no open summon or match, ...)
+        public const int NOT_ALLOWED = 2011;        // the state does not allow it (locked site, star too low, no open summon or match, ...)
+        public const int NOT_ENOUGH_SP = 2012;      // learnSkill with fewer skill points than the skill costs
         public const int ORDER_NOT_FOUND = 3001;
         public const int ORDER_UNPAID = 3002;       // the test pay-notify endpoint refuses: nothing is paid
         public const int SESSION_TIMEOUT = 9009;    // bad or stale token (client logs out)

@@ -65,6 +65,24 @@ public class CheckInTests
     }
 
     [Fact]
+    public void ACheckInAnsweredWithoutRewardsStillEndsItsQueueStepSoTheNextSignInShowsTheEvents()
+    {
+        TestGame.Login(keepPopUps: true);
+        TestGame.Tap("ActivityPanel/Confirm");
+        TestGame.Server.Answer = (path, args) => args.GetValueOrDefault("cmd") == "checkIn" ? "{\"ok\":true,\"message\":{\"result\":{\"value\":4,\"absoluteTime\":4102444800000}}}" : null;
+        TestGame.Tap("CheckInPanel/Confirm");
+        Assert.False(TestGame.Shows("CheckInPanel") || TestGame.Shows("AwardPanel"));
+        TestGame.Server.Answer = null;
+
+        TestGame.Tap("MainButtonPanel/Setting");
+        TestGame.Tap("MainSettingPanel/Account");
+        TestGame.Tap("AlertPanel/Buttons/Blue");
+        TestGame.Tap("AnnouncePanel/Button");
+        TestGame.Tap("TapToStartPanel");
+        Assert.True(TestGame.RunUntil(() => TestGame.Shows("ActivityPanel")), TestGame.Screen());
+    }
+
+    [Fact]
     public void WithNoEventsTheFirstEntryGoesOnToTheCheckInAndTheEventsButtonSaysSo()
     {
         TestGame.Start();
@@ -102,6 +120,9 @@ public class CheckInTests
         Assert.True(TestGame.Shows("ActivityPanel/Points/Point[2]/On"));
         Assert.False(TestGame.Shows("ActivityPanel/Points/Point[0]/On"));
         Assert.Equal(2, Host.OpenedUrls.Count);
+        // A quick swipe to the left turns to the next page too.
+        Host.Drag(UiPaths.Find("ActivityPanel/Page"), new Vector2(600, 0), new Vector2(200, 0));
+        Assert.True(TestGame.RunUntil(() => TestGame.Shows("ActivityPanel/Points/Point[0]/On"), 1f), TestGame.Screen());
 
         TestGame.Tap("ActivityPanel/Confirm");
         Assert.True(TestGame.Shows("CheckInPanel"));

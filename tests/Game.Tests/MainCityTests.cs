@@ -12,8 +12,12 @@ public class MainCityTests
         Assert.True(TestGame.Shows("MainCityPanel/Mail/redPointImage"));
         Assert.True(TestGame.Shows("MainCityPanel/Story/redPointImage"));
         Assert.Equal("Items", TestGame.Text("MainCityPanel/Article/Label"));
+        TestGame.Tap("MainTopPanel/Stamina");
+        Assert.Equal("60/99", TestGame.Text("TipsStaminaPanel/Amount"));
+        Assert.StartsWith("+1 stamina in 0", TestGame.Text("TipsStaminaPanel/Recover"));
 
         TestGame.Tap("MainCityPanel/Article");
+        Assert.False(TestGame.Shows("TipsStaminaPanel"));
         Assert.Equal("Items", TestGame.Text("ArticlePanel/Title"));
         TestGame.Tap("ArticlePanel/Close");
 

@@ -119,6 +119,7 @@ public class BattleRoleHeadInfoGroup : CustomComponent
         UpdateHeadImage();
         UpdateStarBackgroundImg();
         UpdateLevelText();
+        UpdateExpText();
 
         UpdateExpProgressbar();
         UpdateHpProgressbar();

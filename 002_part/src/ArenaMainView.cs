@@ -82,9 +82,9 @@ public class ArenaMainView : BaseView
         _titleText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_03");
         _winCountText = uiComponents.texts[5] as UIText;
         // Placeholder "0/7" until RefreshWinCount runs in OnEnter.
-        _winCountText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_04", string.Format("<color=#ff4b9ff>{0}/{1}</color>", 0, _winItemCount));
+        _winCountText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_04", string.Format("<color=#fff4b9ff>{0}/{1}</color>", 0, _winItemCount));
         _currentAtkScoreText = uiComponents.texts[6] as UIText;
-        _currentAtkScoreText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_05", string.Format("<color=#ff4b9ff>{0}</color>", 0));
+        _currentAtkScoreText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_05", string.Format("<color=#fff4b9ff>{0}</color>", 0));
 
         _seasonTierImage = uiComponents.images[0];
         _clickMask = uiComponents.images[1];
@@ -232,7 +232,7 @@ public class ArenaMainView : BaseView
     private void RefreshCurrentAtkScore()
     {
         int currentAtkScore = _viewModel.GetCurrentAttackScore();
-        _currentAtkScoreText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_05", string.Format("<color=#ff4b9ff>{0}</color>", currentAtkScore.ToString("N0")));
+        _currentAtkScoreText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_05", string.Format("<color=#fff4b9ff>{0}</color>", currentAtkScore.ToString("N0")));
     }
 
     private void RefreshBonusHeros()
@@ -266,7 +266,7 @@ public class ArenaMainView : BaseView
     private void RefreshWinCount()
     {
         int winCount = _viewModel.GetCurrentWinCount();
-        _winCountText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_04", string.Format("<color=#ff4b9ff>{0}/{1}</color>", winCount, _winItemCount));
+        _winCountText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_04", string.Format("<color=#fff4b9ff>{0}/{1}</color>", winCount, _winItemCount));
         for (int i = 0; i < _winItemCount; ++i)
         {
             // The first winCount slots get a tick and the rest are cleared; a count above 7 still

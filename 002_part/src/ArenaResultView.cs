@@ -197,10 +197,12 @@ public class ArenaResultView : BaseView
 
     private void RefreshResult()
     {
+        _isHigh = false;
         // Only status 1 counts as a win. Any other value shows the loss layout.
         if (_status == 1)
         {
             _isWin = true;
+            RefreshAddScore();
         }
         else
         {
@@ -235,8 +237,6 @@ public class ArenaResultView : BaseView
             _descriableText.StyleName = "1_36_C014_4_C005";
             _descriableText.text = Game.LOC_TEXT("ARENA_RESULT_VIEW_02");
             _addScoreObj.SetActive(true);
-
-            RefreshAddScore();
         }
         else
         {
@@ -328,7 +328,7 @@ public class ArenaResultView : BaseView
                     _winItems[i].status = 0;
                 }
             }
-            _winCountText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_04", string.Format("<color=#ff4b9ff>{0}/{1}</color>", curWinCount, 7));
+            _winCountText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_04", string.Format("<color=#fff4b9ff>{0}/{1}</color>", curWinCount, 7));
         }
         else
         {
@@ -350,7 +350,7 @@ public class ArenaResultView : BaseView
                     _winItems[i].status = 0;
                 }
             }
-            _winCountText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_04", string.Format("<color=#ff4b9ff>{0}/{1}</color>", preWinCount, 7));
+            _winCountText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_04", string.Format("<color=#fff4b9ff>{0}/{1}</color>", preWinCount, 7));
         }
     }
 
@@ -375,10 +375,17 @@ public class ArenaResultView : BaseView
         {
             seasonLeftTime = 0;
             _seasonEndText.text = Game.LOC_TEXT("ARENA_RESULT_VIEW_05");
+            return;
         }
 
         var str = TimeUtil.FormatCountdown(seasonLeftTime);
         _seasonEndText.text = Game.LOC_TEXT("MAIN_SUMMON_VIEW_01", str);
+    }
+
+    public override void OnExit()
+    {
+        base.OnExit();
+        TickUtil.StopPerSecondTick(RefreshTimeItem);
     }
 
     public override void AddListener()

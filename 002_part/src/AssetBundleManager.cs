@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Loads and unloads the game's asset bundles by name: the downloaded copy under
 /// Hotfix.downloadedPath/bundles/&lt;name&gt; when there is one, else the shipped
-/// StreamingAssets/bundles/&lt;name&gt;. Loading is done at once; a loaded bundle is kept until
+/// StreamingAssets/bundles/&lt;name&gt;. A loaded bundle is kept until
 /// Unload. A bundle that does not exist loads as null.
 /// </summary>
 public class AssetBundleManager
@@ -38,17 +38,29 @@ public class AssetBundleManager
     }
 
     /// <summary>
-    /// Loads every named bundle, then calls back once.
+    /// Loads every named bundle, then calls back once: at once when all were loaded already, else
+    /// on the next frame, as Unity's asynchronous loading does (the guide starts its next battle
+    /// from the combat's end, which clears the combat's coroutines after that call returns).
     /// </summary>
     public void Load(string[] bundleNames, Action callback)
     {
+        bool loaded = true;
         foreach (string bundleName in bundleNames)
         {
+            loaded &= _bundles.ContainsKey(bundleName);
             Load(bundleName, (Action<AssetBundle>)null);
         }
-        if (callback != null)
+        if (callback == null)
+        {
+            return;
+        }
+        if (loaded)
         {
             callback();
+        }
+        else
+        {
+            superTween.SuperTween.Instance.NextFrameCall(callback);
         }
     }
 

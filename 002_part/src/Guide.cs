@@ -233,7 +233,7 @@ public class Guide : MonoBehaviour
 
     void GuideDialogueStart(int index, int sn)
     {
-        Game.sdk.accountSdk.SendBIData("guide_dialog_1");
+        Game.sdk.accountSdk.SendBIData(_index == 0 ? "guide_dialog_1" : "guide_dialog_2");
     }
 
     void GuideDialogueEnd(int index, int sn)

@@ -258,6 +258,7 @@ public class TPSDK
 			Game.Mono.StopAllCoroutines ();
 			Game.TimerManager.ClearAllTimeout ();
 			Game.TimerManager.ClearAllInterval ();
+			QueueAction.Instance.Clear ();
 			DOTween.KillAll (false);
 			CombatManager.GetInstance ().Logout ();
 			Game.ViewManager.Logout ();

@@ -381,8 +381,9 @@ namespace ServerStandIn
         }
 
         /// <summary>
-        /// A won duel scores 10 + 5 per opponent difficulty + 2 per win in the streak and grants the win
-        /// rewards; seven wins end the run. A lost duel ends the run without score.
+        /// A won duel scores the opponent team's power less 10% per hero of the match team beyond the
+        /// first (the low end of the range the client shows) and grants the win rewards; seven wins end
+        /// the run. A lost duel ends the run without score.
         /// </summary>
         private object ArenaDuel(ActorState state, Changes changes, int opponentId, string report)
         {
@@ -391,8 +392,8 @@ namespace ServerStandIn
             {
                 throw new ServerException(ErrorCode.NOT_ALLOWED, "no open match");
             }
-            int difficulty = record.matchInfo.FindIndex(o => o.actor.id == opponentId);
-            if (difficulty < 0)
+            ArenaActor opponent = record.matchInfo.Find(o => o.actor.id == opponentId);
+            if (opponent == null)
             {
                 throw new ServerException(ErrorCode.NOT_FOUND, "unknown opponent " + opponentId);
             }
@@ -401,7 +402,9 @@ namespace ServerStandIn
             List<Acquisition> rewards = new List<Acquisition>();
             if (status == 1)
             {
-                scoreChange = 10 + 5 * difficulty + 2 * record.winCount;
+                ActorHeroTeam team;
+                int heroes = state.actor.teams.TryGetValue(record.teamSn, out team) ? team.members.Count : 1;
+                scoreChange = opponent.team.power * (100 - (heroes - 1) * 10) / 100;
                 record.attackScore += scoreChange;
                 record.currentAttackScore += scoreChange;
                 record.winCount += 1;

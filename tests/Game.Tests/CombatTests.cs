@@ -28,7 +28,7 @@ public class CombatTests
     /// <summary>
     /// Runs until the player may act (true) or the report shows (false); dialogues are read to the end.
     /// </summary>
-    static bool WaitForTurn()
+    internal static bool WaitForTurn()
     {
         while (TestGame.RunUntil(() => PlayerTurn() || TestGame.Shows("DialoguePanel") || TestGame.Shows("CombatReportPanel"), 60f)
             && TestGame.Shows("DialoguePanel"))
@@ -40,11 +40,15 @@ public class CombatTests
         return !TestGame.Shows("CombatReportPanel");
     }
 
-    /// <summary>Cell -> skeleton of the living roles, as the screen shows them (Role_x_y  spine=...).</summary>
+    /// <summary>
+    /// Cell -> skeleton of the living roles, as the screen shows them (Role_x_y  spine=...); the
+    /// figures that face the player's heroes (flipped) are marked "enemy".
+    /// </summary>
     static Dictionary<string, string> Roles(string screen)
     {
         return screen.Split('\n').Where(line => line.StartsWith(ROLES))
-            .ToDictionary(line => line.Substring(ROLES.Length, line.IndexOf(' ') - ROLES.Length), line => line.Substring(line.IndexOf("spine=")));
+            .ToDictionary(line => line.Substring(ROLES.Length, line.IndexOf(' ') - ROLES.Length), line => line.Substring(line.IndexOf("spine="))
+                + (UiPaths.Find(line.Substring(0, line.IndexOf(' '))).GetComponent<Spine.Unity.SkeletonGraphic>().Skeleton.FlipX ? " enemy" : ""));
     }
 
     static int Distance(string a, string b)
@@ -89,7 +93,7 @@ public class CombatTests
         Assert.Fail("no hero may act:\n" + TestGame.Screen());
     }
 
-    static void PlayUntilOver()
+    internal static void PlayUntilOver()
     {
         for (int actions = 0; WaitForTurn(); actions++)
         {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// One daily check-in slot. It shows the reward either as a hero portrait or as an item, with its
 /// claim state drawn as overlays.
 /// </summary>
-public class CheckInItem : CustormComponent
+public class CheckInItem : CustomComponent
 {
     private Image _glowImage;
     private Image _completeImage;

@@ -32,7 +32,7 @@ public class SpecialStoryItem :TableViewCell
 		// Status -1 is locked; a tap then shows an alert instead of the detail dialog.
 		UIEventTriggerInScrollRect.Get (gameObject).onClick = (GameObject go) => {
 			if(siteVO.status > -1)
-				Game.ViewManager.ShowView<SpecialSiteDetailView>(siteVO.siteId);
+				Game.ViewManager.ShowView<SiteDetailView>(siteVO.siteId);
 			else
 			{
 				string message = Game.LOC_TEXT("SITE_TEXT_09");

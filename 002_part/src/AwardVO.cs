@@ -37,29 +37,28 @@ public class AwardVO
         {
             case GameConstant.ACQUISITION_TARGET_TYPE_ARTICLE:
                 Article article = DataHelper.GetArticle(targetId);
-                name = article.name;
-                icon = article.resource.icon1;
-                description = article.description;
+                SetRow(article.name, article.resource, article.description);
                 break;
             case GameConstant.ACQUISITION_TARGET_TYPE_ACTOR_ATTRIBUTE:
                 RoleAttribute attribute = DataHelper.GetRoleAttribute(targetId);
-                name = attribute.name;
-                icon = attribute.resource.icon1;
-                description = attribute.description;
+                SetRow(attribute.name, attribute.resource, attribute.description);
                 break;
             case GameConstant.ACQUISITION_TARGET_TYPE_HERO:
                 Hero hero = DataHelper.GetHero(targetId);
-                name = hero.name;
-                icon = hero.resource.icon1;
-                description = hero.description;
+                SetRow(hero.name, hero.resource, hero.description);
                 break;
             case GameConstant.ACQUISITION_TARGET_TYPE_CURRENCY:
                 Currency currency = DataHelper.GetCurrency(targetId);
-                name = currency.name;
-                icon = currency.resource.icon1;
-                description = currency.description;
+                SetRow(currency.name, currency.resource, currency.description);
                 break;
         }
         return this;
+    }
+
+    private void SetRow(string rowName, Resource resource, string rowDescription)
+    {
+        name = rowName;
+        icon = resource.icon1;
+        description = rowDescription;
     }
 }

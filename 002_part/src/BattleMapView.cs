@@ -189,25 +189,34 @@ public class BattleMapView : BaseView, IMap
         _roleVos[vo.id] = vo;
         _initRoles[vo.id] = initRole;
 
-        GameObject go = new GameObject(vo.id);
-        go.transform.SetParent(_roleLayer, false);
-        RoleAnimation animation = go.AddComponent<RoleAnimation>();
-        animation.SetScale(GameConstant.ROLE_SMALL_SCALE);
-        // Defenders face the attackers.
-        animation.CreateAnimation(GetAnimationName(vo.id), !vo.IsAttacker, () =>
-        {
-            _loaded.Add(animation);
-            animation.Flip(!vo.IsAttacker);
-        });
+        RoleAnimation animation = CreateRoleAnimation(vo, _roleLayer, GameConstant.ROLE_SMALL_SCALE);
         Place(animation, vo.point);
         _roles[vo.id] = animation;
 
-        SpriteComponent sprite = go.AddComponent<SpriteComponent>();
+        SpriteComponent sprite = animation.gameObject.AddComponent<SpriteComponent>();
         sprite.id = vo.id;
         sprite.IsAttacker = vo.IsAttacker;
         sprite.teamType = teamType;
         sprite.tilePoint = vo.point;
         _sprites[vo.id] = sprite;
+    }
+
+    /// <summary>
+    /// A figure of the role under the parent (grid or fight scene); it counts as loaded, and can
+    /// play, once its Spine animation has been built. Defenders face the attackers.
+    /// </summary>
+    private RoleAnimation CreateRoleAnimation(RoleVO vo, Transform parent, float scale)
+    {
+        GameObject go = new GameObject(vo.id);
+        go.transform.SetParent(parent, false);
+        RoleAnimation animation = go.AddComponent<RoleAnimation>();
+        animation.SetScale(scale);
+        animation.CreateAnimation(GetAnimationName(vo.id), !vo.IsAttacker, () =>
+        {
+            _loaded.Add(animation);
+            animation.Flip(!vo.IsAttacker);
+        });
+        return animation;
     }
 
     /// <summary>
@@ -269,6 +278,15 @@ public class BattleMapView : BaseView, IMap
     }
 
     /// <summary>
+    /// One marker per role and swap spot, laid out again from the roles' cells.
+    /// </summary>
+    private void RebuildPositionMap()
+    {
+        _positionMap.Clean();
+        _positionMap.Initialize(_attackerBase, _roleVos);
+    }
+
+    /// <summary>
     /// Puts the role's figure on a cell; the figure is named after that cell (Role_x_y), so a
     /// screen listing tells where each role stands.
     /// </summary>
@@ -310,15 +328,19 @@ public class BattleMapView : BaseView, IMap
     }
 
     /// <summary>
+    /// The role's part in the last prediction; null without one.
+    /// </summary>
+    private RoleAttackResultVO GetPrediction(string roleId)
+    {
+        return _prediction == null ? null : _prediction.data.Find(item => item.id == roleId);
+    }
+
+    /// <summary>
     /// The damage style of the role's last prediction (up, normal, down); 0 without one.
     /// </summary>
     private int GetAttackUp(string roleId)
     {
-        if (_prediction == null)
-        {
-            return 0;
-        }
-        RoleAttackResultVO result = _prediction.data.Find(item => item.id == roleId);
+        RoleAttackResultVO result = GetPrediction(roleId);
         return result == null ? 0 : result.attackUp;
     }
 
@@ -362,8 +384,7 @@ public class BattleMapView : BaseView, IMap
     {
         action.roles.ForEach(role => AddRole(role, action.teamId));
         // PositionMap keeps one marker per role, so it is built again with the newcomers.
-        _positionMap.Clean();
-        _positionMap.Initialize(_attackerBase, _roleVos);
+        RebuildPositionMap();
         Next(false);
     }
 
@@ -404,16 +425,8 @@ public class BattleMapView : BaseView, IMap
         foreach (RoleAttackResultVO result in _prediction.data)
         {
             RoleVO vo = _roleVos[result.id];
-            GameObject go = new GameObject(vo.id);
-            go.transform.SetParent(vo.IsAttacker ? _fightLeft : _fightRight, false);
-            RoleAnimation animation = go.AddComponent<RoleAnimation>();
-            animation.SetScale(GameConstant.ROLE_BIG_SCALE);
-            animation.CreateAnimation(GetAnimationName(vo.id), !vo.IsAttacker, () =>
-            {
-                _loaded.Add(animation);
-                animation.Flip(!vo.IsAttacker);
-            });
-            _sceneRoles[vo.id] = animation;
+            _sceneRoles[vo.id] = CreateRoleAnimation(vo, vo.IsAttacker ? _fightLeft : _fightRight,
+                GameConstant.ROLE_BIG_SCALE);
         }
         StartCoroutine(Wait(HIT_TIME, () => Next(false)));
     }
@@ -505,8 +518,7 @@ public class BattleMapView : BaseView, IMap
                 animation.FadeAnimation(1f, 0.3f);
             }
         }
-        _positionMap.Clean();
-        _positionMap.Initialize(_attackerBase, _roleVos);
+        RebuildPositionMap();
         StartCoroutine(Wait(HIT_TIME, () => Next(false)));
     }
 
@@ -621,7 +633,7 @@ public class BattleMapView : BaseView, IMap
             yield return new WaitForSeconds(ACTION_TIME);
             yield break;
         }
-        RoleAttackResultVO result = _prediction == null ? null : _prediction.data.Find(item => item.id == actor.id);
+        RoleAttackResultVO result = GetPrediction(actor.id);
         if (result != null && result.ultDmg > 0)
         {
             _skillImageEffect.show(actor.tachie, actor.IsAttacker ? 1 : -1);
@@ -856,6 +868,7 @@ public class BattleMapView : BaseView, IMap
     {
         List<Vector5> cells = new List<Vector5>(_ranges.Find(item => item.id == _selected.id).reachable);
         cells.Insert(0, _selected.point);
+        int attackRange = _initRoles[_selected.id].attackRange;
         Vector5 best = null;
         foreach (bool exact in new[] { true, false })
         {
@@ -863,7 +876,6 @@ public class BattleMapView : BaseView, IMap
             {
                 RoleVO standing = RoleAt(cell);
                 int reach = Distance(cell, target.point);
-                int attackRange = _initRoles[_selected.id].attackRange;
                 bool fits = exact ? reach == attackRange : reach <= attackRange;
                 if (fits && (standing == null || standing == _selected)
                     && (best == null || Distance(cell, _selected.point) < Distance(best, _selected.point)))
@@ -988,8 +1000,7 @@ public class BattleMapView : BaseView, IMap
         _swapped = _swapped || first != null || second != null;
         _swapPoint = null;
         // The swap markers follow the heroes, so the markers are laid out again.
-        _positionMap.Clean();
-        _positionMap.Initialize(_attackerBase, _roleVos);
+        RebuildPositionMap();
         _positionMap.ShowSwapTiles();
     }
 

@@ -32,14 +32,7 @@ public class ChapterVO
         vo.worldId = chapter.worldId;
         ActorChapter actorChapter = GameData.actor.chapters[chapter.id];
         vo.status = actorChapter == null || actorChapter.status < 0 ? -1 : actorChapter.status + 1;
-        vo.siteVos = new List<SiteVO>();
-        Dictionary<int, Site> sites = DataHelper.GetChapterSites(chapter.id);
-        List<int> sns = new List<int>(sites.Keys);
-        sns.Sort();
-        foreach (int sn in sns)
-        {
-            vo.siteVos.Add(SiteVO.Initialize(sites[sn]));
-        }
+        vo.siteVos = SiteVO.InitializeChapterSites(chapter.id);
         return vo;
     }
 }

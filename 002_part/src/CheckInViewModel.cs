@@ -69,7 +69,8 @@ public class CheckInViewModel : ViewModel
     }
 
     /// <summary>
-    /// Claims a day; the answer is the new check-in record, the rewards come in the changes.
+    /// Claims a day; the new check-in record (also the answer) and the rewards come in the changes,
+    /// which GameUtil.CheckResponse applies.
     /// </summary>
     public void ClaimCheckIn(int day, Action<List<AwardVO>> callback)
     {
@@ -80,16 +81,7 @@ public class CheckInViewModel : ViewModel
             if (GameUtil.CheckResponse(response))
             {
                 Result<ActorTimeAttribute> result = response.message as Result<ActorTimeAttribute>;
-                TimeValue record = new TimeValue();
-                record.value = result.result.value;
-                record.time = result.result.absoluteTime;
-                GameData.actor.checkInRecord = record;
-                List<AwardVO> awardVOs = new List<AwardVO>();
-                if (result.changes != null && result.changes.acquisitions != null)
-                {
-                    result.changes.acquisitions.ForEach(acquisition => awardVOs.Add(AwardVO.Initialize(acquisition)));
-                }
-                callback(awardVOs);
+                callback(GameUtil.InitializeCombatAcquisition(result.changes == null ? null : result.changes.acquisitions));
             }
         });
     }

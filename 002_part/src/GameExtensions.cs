@@ -13,7 +13,7 @@ public static class GameExtensions
     /// </summary>
     public static bool IsEmpty<T>(this ICollection<T> collection)
     {
-        return collection == null || collection.Count == 0;
+        return Utils.IsEmpty(collection);
     }
 
     public static void Each<T>(this IEnumerable<T> source, Action<T> action)
@@ -29,10 +29,7 @@ public static class GameExtensions
     /// </summary>
     public static void SafeInvoke<T>(this Action<T> action, T arg)
     {
-        if (action != null)
-        {
-            action(arg);
-        }
+        Utils.SafeInvoke(action, arg);
     }
 
     /// <summary>

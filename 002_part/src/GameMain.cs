@@ -166,16 +166,11 @@ public class GameMain : MonoBehaviour
     {
         Game.GameObjectFactory.InitializeAll(Game.AssetBundleManager.GetAssetBundle(BASE_PREFAB_BUNDLE).AssetNames, () =>
         {
-            GameObject logoObject = PrefabUtils.GetGameObject(LOGO_PREFAB);
-            logoObject.transform.SetParent(Game.ViewManager.FrontContainer.transform, false);
-            LogoView logo = logoObject.GetComponent<LogoView>();
-            if (logo == null)
-            {
-                logo = logoObject.AddComponent<LogoView>();
-            }
+            LogoView logo = PrefabUtils.Instantial<LogoView>(LOGO_PREFAB);
+            logo.transform.SetParent(Game.ViewManager.FrontContainer.transform, false);
             logo.OnEnter(() => logo.OnExit(() =>
             {
-                Destroy(logoObject);
+                Destroy(logo.gameObject);
                 ShowLoadingView();
             }));
         });

@@ -53,16 +53,21 @@ public class HeroTeamView : HeroBaseView
     public override void Show()
     {
         base.Show();
-        currentTeamVO = LocalTeams.GetLocalTeams().currentTeam;
-        ClearCurrentSlot();
-        RefreshTeam();
-        mainHeroView.RefreshHeroListByCurrentTeam(currentTeamVO.members);
+        ShowCurrentTeam();
     }
 
     public override void Hide()
     {
         base.Hide();
         ClearCurrentSlot();
+    }
+
+    private void ShowCurrentTeam()
+    {
+        currentTeamVO = LocalTeams.GetLocalTeams().currentTeam;
+        ClearCurrentSlot();
+        RefreshTeam();
+        mainHeroView.RefreshHeroListByCurrentTeam(currentTeamVO.members);
     }
 
     private void RefreshTeam()
@@ -201,7 +206,6 @@ public class HeroTeamView : HeroBaseView
         {
             // A hero picked in the list goes into the tapped slot.
             HeroHeadVO picked = view.currentClickHeroHeadVO;
-            ClearCurrentSlot();
             ChangeTeamMember(slot, picked);
             picked.isClick = false;
             view.RefreshHeroListHeroHeadItem(picked);
@@ -250,10 +254,7 @@ public class HeroTeamView : HeroBaseView
         LocalTeams localTeams = LocalTeams.GetLocalTeams();
         int count = localTeams.teams.Count;
         localTeams.SetCurrentIndex((localTeams.currentIndex + step + count) % count);
-        currentTeamVO = localTeams.currentTeam;
-        ClearCurrentSlot();
-        RefreshTeam();
-        mainHeroView.RefreshHeroListByCurrentTeam(currentTeamVO.members);
+        ShowCurrentTeam();
     }
 
     private void OnClickLeft(GameObject go)

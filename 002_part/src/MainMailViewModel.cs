@@ -42,17 +42,7 @@ public class MainMailViewModel : ViewModel
     /// </summary>
     public void OpenMail(long mailId, Action<ActorMail> callback)
     {
-        HUDView.Show();
-        GameService.OpenMail(mailId, (response) =>
-        {
-            HUDView.Remove();
-            if (GameUtil.CheckResponse(response))
-            {
-                Result<ActorMail> result = response.message as Result<ActorMail>;
-                MailChanged(new List<ActorMail> { result.result });
-                callback(result.result);
-            }
-        });
+        SendMailCommand(handler => GameService.OpenMail(mailId, handler), callback);
     }
 
     /// <summary>
@@ -109,8 +99,16 @@ public class MainMailViewModel : ViewModel
 
     public void PickAttachment(long mailId, Action<ActorMail> callback)
     {
+        SendMailCommand(handler => GameService.PickAttachment(mailId, handler), callback);
+    }
+
+    /// <summary>
+    /// Sends a command on one mail; the answer is that mail, put in place before the callback.
+    /// </summary>
+    private void SendMailCommand(Action<ServiceResponseHandler> send, Action<ActorMail> callback)
+    {
         HUDView.Show();
-        GameService.PickAttachment(mailId, (response) =>
+        send((response) =>
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response))

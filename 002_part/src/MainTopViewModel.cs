@@ -69,38 +69,30 @@ public class MainTopViewModel : ViewModel
     }
 
     /// <summary>
-    /// Buys stamina with money; the answer is the new stamina value.
+    /// Buys stamina with money. The new stamina comes in the answer's changes, which
+    /// GameUtil.CheckResponse applies (Result.Apply posts STAMINA_CHANGED).
     /// </summary>
     public void BuyStamina(Action callback)
     {
-        HUDView.Show();
-        GameService.BuyStamina((response) =>
-        {
-            HUDView.Remove();
-            if (GameUtil.CheckResponse(response))
-            {
-                Result<int> result = response.message as Result<int>;
-                GameData.actor.stamina.value = result.result;
-                GameData.actor.Notify(GAME_CONST.STAMINA_CHANGED, null);
-                callback();
-            }
-        });
+        RefillStamina(GameService.BuyStamina, callback);
     }
 
     /// <summary>
-    /// Refills stamina with the stamina article; the answer is the new stamina value.
+    /// Refills stamina with the stamina article; applied as in BuyStamina.
     /// </summary>
     public void ExchangeStaminByArticle(Action callback)
     {
+        RefillStamina(GameService.ExchangeStamina, callback);
+    }
+
+    private static void RefillStamina(Action<ServiceResponseHandler> send, Action callback)
+    {
         HUDView.Show();
-        GameService.ExchangeStamina((response) =>
+        send((response) =>
         {
             HUDView.Remove();
             if (GameUtil.CheckResponse(response))
             {
-                Result<int> result = response.message as Result<int>;
-                GameData.actor.stamina.value = result.result;
-                GameData.actor.Notify(GAME_CONST.STAMINA_CHANGED, null);
                 callback();
             }
         });

@@ -62,14 +62,8 @@ public class ShopViewModel : ViewModel
                 Result<ActorShopDashboard> result = response.message as Result<ActorShopDashboard>;
                 Payment.LoadPromotionProducts(result.result.promotions, (products) =>
                 {
-                    List<PromotionProduct> list = new List<PromotionProduct>();
-                    foreach (var item in products)
-                    {
-                        list.AddRange(item.Value);
-                    }
-                    list.Sort((a, b) => a.sn.CompareTo(b.sn));
                     if (GetPromotionCallback != null)
-                        GetPromotionCallback(list);
+                        GetPromotionCallback(FlattenProducts(products));
                 });
             }
         });
@@ -94,9 +88,9 @@ public class ShopViewModel : ViewModel
     /// <summary>
     /// One list in display order (by sn) out of the per-iap product lists.
     /// </summary>
-    private List<Product> FlattenProducts(Dictionary<int, List<Product>> products)
+    private static List<T> FlattenProducts<T>(Dictionary<int, List<T>> products) where T : Product
     {
-        List<Product> list = new List<Product>();
+        List<T> list = new List<T>();
         foreach (var item in products)
         {
             list.AddRange(item.Value);

@@ -79,12 +79,8 @@ public class SiteDetailViewModel : ViewModel
             HUDView.Remove();
             if (GameUtil.CheckResponse(response))
             {
+                // The stamina paid comes in the answer's changes, applied by CheckResponse.
                 CombatStartResult result = (response.message as Result<CombatStartResult>).result;
-                if (result.stamina != null)
-                {
-                    GameData.actor.stamina = result.stamina;
-                    GameData.actor.Notify(GAME_CONST.STAMINA_CHANGED, null);
-                }
                 Game.ViewManager.LoadCombatResources(() =>
                 {
                     Game.ViewManager.RemoveAllView();

@@ -58,6 +58,17 @@ public class SiteVO
     }
 
     /// <summary>
+    /// The sites of a chapter in sn order.
+    /// </summary>
+    public static List<SiteVO> InitializeChapterSites(int chapterId)
+    {
+        Dictionary<int, Site> sites = DataHelper.GetChapterSites(chapterId);
+        List<int> sns = new List<int>(sites.Keys);
+        sns.Sort();
+        return sns.ConvertAll(sn => Initialize(sites[sn]));
+    }
+
+    /// <summary>
     /// The site's stamina cost as an award of the stamina attribute (icon and amount).
     /// </summary>
     public static AwardVO CreateStaminaCost(Site site)

@@ -59,9 +59,6 @@ public class SpecialStoryViewModel : ViewModel
     /// </summary>
     public List<SiteVO> GetSpecialSiteVos(int chapterId)
     {
-        Dictionary<int, Site> sites = DataHelper.GetChapterSites(chapterId);
-        List<int> sns = new List<int>(sites.Keys);
-        sns.Sort();
-        return sns.ConvertAll(sn => SiteVO.Initialize(sites[sn]));
+        return SiteVO.InitializeChapterSites(chapterId);
     }
 }

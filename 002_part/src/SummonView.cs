@@ -75,10 +75,11 @@ public class SummonView : BaseView
             }
             Image orb = position.GetComponent<UIComponents>().images[0];
             UIUtils.SetSprite(orb, "summon_orb_" + _record.slots[i]);
+            bool summoned = _record.picked.Contains(i + 1);
             // A summoned orb is gone (what the spot's Disappear state shows).
-            orb.gameObject.SetActive(!_record.picked.Contains(i + 1));
+            orb.gameObject.SetActive(!summoned);
             position.SetUnSelectStatus();
-            if (_record.picked.Contains(i + 1))
+            if (summoned)
             {
                 position.PlayDisappear();
             }

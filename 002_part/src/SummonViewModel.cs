@@ -139,7 +139,8 @@ public class SummonViewModel : ViewModel
     }
 
     /// <summary>
-    /// Pays for count more summons of the running round; the answer is the new balance.
+    /// Pays for count more summons of the running round; the answer is the new balance, which also
+    /// comes in the changes (applied by GameUtil.CheckResponse, which posts MONEY_CHANGED).
     /// </summary>
     public void RedeemSummon(int focusId, int count, Action callback)
     {
@@ -149,9 +150,6 @@ public class SummonViewModel : ViewModel
             HUDView.Remove();
             if (GameUtil.CheckResponse(response))
             {
-                Result<ActorMoney> result = response.message as Result<ActorMoney>;
-                GameData.actor.money[result.result.currencyId].amount = result.result.amount;
-                GameData.actor.Notify("MONEY_CHANGED", null);
                 callback();
             }
         });

@@ -121,10 +121,7 @@ public class TaskViewModel : ViewModel
             if (GameUtil.CheckResponse(response))
             {
                 Result<ActorChanges> result = response.message as Result<ActorChanges>;
-                List<AwardVO> awards = new List<AwardVO>();
-                if (result.changes != null && result.changes.acquisitions != null)
-                    result.changes.acquisitions.ForEach(acquisition => awards.Add(AwardVO.Initialize(acquisition)));
-                GameUtil.ShowCombatAwards(awards, null);
+                GameUtil.ShowCombatAwards(GameUtil.InitializeCombatAcquisition(result.changes == null ? null : result.changes.acquisitions), null);
                 GameUtil.LoadActorTasks(() =>
                 {
                     if (RefreshTaskView != null)

@@ -436,9 +436,7 @@ public class CombatBridge
                 foreach (Unit waiting in Executors(ATTACK))
                 {
                     waiting.acted = true;
-                    Dictionary<string, object> defense = NewAction(CombatConstant.COMBAT_ACTION_DEFENSE);
-                    defense["id"] = waiting.role.id;
-                    actions.Add(defense);
+                    actions.Add(DefenseAction(waiting));
                 }
                 break;
             case 4:
@@ -512,9 +510,7 @@ public class CombatBridge
         int end = Index(tp.x, tp.y);
         if (end == Index(unit.x, unit.y))
         {
-            Dictionary<string, object> defense = NewAction(CombatConstant.COMBAT_ACTION_DEFENSE);
-            defense["id"] = unit.role.id;
-            actions.Add(defense);
+            actions.Add(DefenseAction(unit));
             return;
         }
         actions.Add(MoveAction(unit, end));
@@ -711,6 +707,16 @@ public class CombatBridge
         return System.Math.Abs(X(a) - X(b)) + System.Math.Abs(Y(a) - Y(b));
     }
 
+    /// <summary>
+    /// The cell next to this one in direction d (DX/DY order); -1 off the map.
+    /// </summary>
+    private int Neighbour(int cell, int d)
+    {
+        int x = X(cell) + DX[d];
+        int y = Y(cell) + DY[d];
+        return x < 0 || y < 0 || x >= _width || y >= _height ? -1 : Index(x, y);
+    }
+
     private int[] NewCells(int value)
     {
         int[] cells = new int[_width * _height];
@@ -742,14 +748,12 @@ public class CombatBridge
             }
             for (int d = 0; d < 4; d++)
             {
-                int x = X(cell) + DX[d];
-                int y = Y(cell) + DY[d];
-                if (x < 0 || y < 0 || x >= _width || y >= _height)
+                int next = Neighbour(cell, d);
+                if (next < 0)
                 {
                     continue;
                 }
-                int next = Index(x, y);
-                Unit other = UnitAt(x, y);
+                Unit other = UnitAt(X(next), Y(next));
                 if (steps[next] >= 0 || _blocked[next] || (other != null && other.team != unit.team))
                 {
                     continue;
@@ -787,14 +791,8 @@ public class CombatBridge
             int cell = queue.Dequeue();
             for (int d = 0; d < 4; d++)
             {
-                int x = X(cell) + DX[d];
-                int y = Y(cell) + DY[d];
-                if (x < 0 || y < 0 || x >= _width || y >= _height)
-                {
-                    continue;
-                }
-                int next = Index(x, y);
-                if (steps[next] < 0 && !_blocked[next])
+                int next = Neighbour(cell, d);
+                if (next >= 0 && steps[next] < 0 && !_blocked[next])
                 {
                     steps[next] = steps[cell] + 1;
                     queue.Enqueue(next);
@@ -875,6 +873,16 @@ public class CombatBridge
         action["teamId"] = _team;
         action["executors"] = Executors(_team).ConvertAll(unit => unit.role.id);
         action["ranges"] = _units.FindAll(unit => unit.alive).ConvertAll(RangeOf);
+        return action;
+    }
+
+    /// <summary>
+    /// The unit waits where it stands.
+    /// </summary>
+    private static Dictionary<string, object> DefenseAction(Unit unit)
+    {
+        Dictionary<string, object> action = NewAction(CombatConstant.COMBAT_ACTION_DEFENSE);
+        action["id"] = unit.role.id;
         return action;
     }
 

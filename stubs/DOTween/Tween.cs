@@ -23,8 +23,6 @@ namespace DG.Tweening
         internal bool started;
         internal bool complete;
         internal bool killed;
-        // Set while the tween is part of a sequence: the sequence advances it, the clock does not.
-        internal bool inSequence;
         internal TweenCallback onComplete;
 
         internal Tween(object target, float duration)
@@ -113,7 +111,8 @@ namespace DG.Tweening
     }
 
     /// <summary>
-    /// Tweens and callbacks placed on one timeline; each starts at its own position.
+    /// Tweens and callbacks placed on one timeline; each starts at its own position. Items run in
+    /// the order of their positions; at equal positions, in the order added.
     /// </summary>
     public sealed class Sequence : Tween
     {
@@ -131,12 +130,12 @@ namespace DG.Tweening
         {
         }
 
+        /// <summary>Places the item after those at or before its position; a tween leaves the clock (the sequence advances it).</summary>
         internal void Add(float atPosition, Tween tween, TweenCallback callback)
         {
-            _items.Add(new Item { at = atPosition, tween = tween, callback = callback });
+            _items.Insert(_items.FindLastIndex(i => i.at <= atPosition) + 1, new Item { at = atPosition, tween = tween, callback = callback });
             if (tween != null)
             {
-                tween.inSequence = true;
                 DOTween.Remove(tween);
             }
             float end = atPosition + (tween != null ? tween.duration : 0);
@@ -152,10 +151,7 @@ namespace DG.Tweening
 
         internal override void OnGoTo(float time)
         {
-            // Items run in the order of their positions; at equal positions, in the order added.
-            var ordered = new List<Item>(_items);
-            ordered.Sort((a, b) => a.at.CompareTo(b.at));
-            foreach (var item in ordered)
+            foreach (var item in _items.ToArray())
             {
                 if (killed)
                 {

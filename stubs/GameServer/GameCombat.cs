@@ -13,7 +13,6 @@ namespace ServerStandIn
     {
         public const int TEAM_ATTACK = 101;
         public const int TEAM_DEFENSE = 102;
-        private const int TOWER = 4;
 
         private class FormUnit
         {
@@ -113,14 +112,10 @@ namespace ServerStandIn
             return roles;
         }
 
-        private SiteDef FindSite(int siteId)
+        /// <summary>The site of that chapter and sn with its id (Value null when there is none).</summary>
+        private KeyValuePair<int, SiteDef> SiteAt(int chapterId, int sn)
         {
-            SiteDef site;
-            if (!_seed.catalog.sites.TryGetValue(siteId, out site))
-            {
-                throw new ServerException(ErrorCode.NOT_FOUND, "unknown site " + siteId);
-            }
-            return site;
+            return _seed.catalog.sites.FirstOrDefault(p => p.Value.chapterId == chapterId && p.Value.sn == sn);
         }
 
         // ------------------------------------------------------------ site combat
@@ -133,7 +128,7 @@ namespace ServerStandIn
         /// </summary>
         private object StartSiteCombat(ActorState state, Changes changes, int chapterId, int siteSn, string formJson, string enemyFormJson)
         {
-            KeyValuePair<int, SiteDef> entry = _seed.catalog.sites.FirstOrDefault(p => p.Value.chapterId == chapterId && p.Value.sn == siteSn);
+            KeyValuePair<int, SiteDef> entry = SiteAt(chapterId, siteSn);
             if (entry.Value == null)
             {
                 throw new ServerException(ErrorCode.NOT_FOUND, "unknown site " + chapterId + "/" + siteSn);
@@ -142,7 +137,7 @@ namespace ServerStandIn
             SiteDef site = entry.Value;
             ActorChapter chapter;
             ActorSite actorSite;
-            bool tower = _seed.catalog.chapters[chapterId].chapterType == TOWER;
+            bool tower = _seed.catalog.chapters[chapterId].chapterType == CHAPTER_TYPE_TRAINING;
             if (!state.actor.chapters.TryGetValue(chapterId, out chapter) || chapter.status < 0 || !tower && (!chapter.sites.TryGetValue(siteSn, out actorSite) || actorSite.status < 0))
             {
                 throw new ServerException(ErrorCode.NOT_ALLOWED, "site " + siteId + " is not open");
@@ -249,8 +244,9 @@ namespace ServerStandIn
                 ActorChapter chapter = state.actor.chapters[site.chapterId];
                 chapter.sites[site.sn].status = 1;
                 changes.TouchChapter(chapter);
-                KeyValuePair<int, SiteDef> next = catalog.sites.FirstOrDefault(p => p.Value.chapterId == site.chapterId && p.Value.sn == site.sn + 1);
-                if (next.Value != null && catalog.chapters[site.chapterId].chapterType != TOWER)
+                ChapterDef def = catalog.chapters[site.chapterId];
+                KeyValuePair<int, SiteDef> next = SiteAt(site.chapterId, site.sn + 1);
+                if (next.Value != null && def.chapterType != CHAPTER_TYPE_TRAINING)
                 {
                     ActorSite nextSite;
                     if (!chapter.sites.TryGetValue(next.Value.sn, out nextSite))
@@ -263,19 +259,13 @@ namespace ServerStandIn
                 else
                 {
                     chapter.status = 1;
-                    ChapterDef def = catalog.chapters[site.chapterId];
                     KeyValuePair<int, ChapterDef> nextChapter = catalog.chapters.FirstOrDefault(p => p.Value.chapterType == def.chapterType && p.Value.worldId == def.worldId && p.Value.sn == def.sn + 1);
                     if (nextChapter.Value != null)
                     {
                         changes.TouchChapter(OpenChapter(state, nextChapter.Key));
                     }
                 }
-                foreach (Acquisition reward in site.rewards)
-                {
-                    Acquisition gain = reward.Copy();
-                    changes.Grant(gain);
-                    rewards.Add(gain);
-                }
+                rewards = changes.GrantCopies(site.rewards);
                 foreach (long heroId in record.heroes)
                 {
                     ActorHero hero;
@@ -291,7 +281,7 @@ namespace ServerStandIn
             {
                 ["status"] = status,
                 ["siteId"] = record.siteId,
-                ["rewards"] = JToken.FromObject(rewards, JsonSerializer.Create(JsonSettings)),
+                ["rewards"] = JToken.FromObject(rewards, Serializer),
                 ["bonus"] = new JArray()
             };
         }
@@ -332,7 +322,7 @@ namespace ServerStandIn
                 record.endTime += rules.arenaSeasonLength;
             }
             record.chance = state.actor.duelChance.value;
-            return new JObject { ["record"] = JToken.FromObject(record, JsonSerializer.Create(JsonSettings)) };
+            return new JObject { ["record"] = JToken.FromObject(record, Serializer) };
         }
 
         /// <summary>Takes one duel chance and offers three opponents (lowest, middle and highest score) to fight with the team.</summary>
@@ -413,12 +403,7 @@ namespace ServerStandIn
                     record.winCount = 0;
                     record.currentAttackScore = 0;
                 }
-                foreach (Acquisition reward in rules.arenaWinRewards)
-                {
-                    Acquisition gain = reward.Copy();
-                    changes.Grant(gain);
-                    rewards.Add(gain);
-                }
+                rewards = changes.GrantCopies(rules.arenaWinRewards);
             }
             else
             {
@@ -434,7 +419,7 @@ namespace ServerStandIn
                 ["status"] = status,
                 ["opponentId"] = opponentId,
                 ["scoreChange"] = scoreChange,
-                ["rewards"] = JToken.FromObject(rewards, JsonSerializer.Create(JsonSettings))
+                ["rewards"] = JToken.FromObject(rewards, Serializer)
             };
         }
 
@@ -604,8 +589,8 @@ namespace ServerStandIn
             return new JObject
             {
                 ["slot"] = slot,
-                ["actorHero"] = JToken.FromObject(gain.actorHero, JsonSerializer.Create(JsonSettings)),
-                ["record"] = JToken.FromObject(record, JsonSerializer.Create(JsonSettings))
+                ["actorHero"] = JToken.FromObject(gain.actorHero, Serializer),
+                ["record"] = JToken.FromObject(record, Serializer)
             };
         }
 

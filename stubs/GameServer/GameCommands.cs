@@ -173,6 +173,17 @@ namespace ServerStandIn
                 acquisitions.Add(acquisition);
             }
 
+            /// <summary>Grants a copy of each gain (of the catalog, a mail, a code, ...); answers the copies granted.</summary>
+            public List<Acquisition> GrantCopies(IEnumerable<Acquisition> gains)
+            {
+                List<Acquisition> granted = gains.Select(gain => gain.Copy()).ToList();
+                foreach (Acquisition gain in granted)
+                {
+                    Grant(gain);
+                }
+                return granted;
+            }
+
             public void TouchHero(ActorHero hero)
             {
                 _heroes.Add(hero.id);
@@ -294,8 +305,8 @@ namespace ServerStandIn
                 messages["task"] = JToken.FromObject(changes.tasks);
             }
             JObject wrapper = new JObject();
-            wrapper["result"] = result == null ? JValue.CreateNull() : JToken.FromObject(result, JsonSerializer.Create(JsonSettings));
-            wrapper["changes"] = JToken.FromObject(changes.Build(), JsonSerializer.Create(JsonSettings));
+            wrapper["result"] = result == null ? JValue.CreateNull() : JToken.FromObject(result, Serializer);
+            wrapper["changes"] = JToken.FromObject(changes.Build(), Serializer);
             if (messages.Count > 0)
             {
                 wrapper["messages"] = messages;
@@ -356,14 +367,7 @@ namespace ServerStandIn
 
         private static List<int> IntList(string json)
         {
-            try
-            {
-                return JsonConvert.DeserializeObject<List<int>>(json) ?? new List<int>();
-            }
-            catch (JsonException)
-            {
-                throw new ServerException(ErrorCode.BAD_REQUEST, "bad id list");
-            }
+            return ParseJson<List<int>>(json, "id list") ?? new List<int>();
         }
 
         private static T ParseJson<T>(string json, string what)
@@ -414,7 +418,7 @@ namespace ServerStandIn
                 {
                     ["sessionId"] = account.token,
                     ["systemTime"] = Clock.Now,
-                    ["actor"] = JToken.FromObject(state.actor, JsonSerializer.Create(JsonSettings))
+                    ["actor"] = JToken.FromObject(state.actor, Serializer)
                 }
             };
         }
@@ -432,7 +436,7 @@ namespace ServerStandIn
             state.actor.money.TryGetValue(currency, out money);
             if (state.pendingChanges.Count > 0)
             {
-                messages["changes"] = JToken.FromObject(state.pendingChanges, JsonSerializer.Create(JsonSettings));
+                messages["changes"] = JToken.FromObject(state.pendingChanges, Serializer);
                 state.pendingChanges = new List<ActorChanges>();
             }
             return new JObject { ["id"] = currency, ["value"] = money == null ? 0 : money.amount };
@@ -476,7 +480,7 @@ namespace ServerStandIn
             };
             foreach (HeroSkillDef skill in def.skills.Where(s => s.skillLevel == 1 && s.requiredStar <= hero.star))
             {
-                hero.skills[skill.skillId] = new ActorHeroSkill { skillId = skill.skillId, status = 3, skillCategoryId = skill.categoryId, skillLevel = skill.skillLevel };
+                hero.skills[skill.skillId] = SkillEntry(skill, 3);
             }
             UnlockSkills(hero);
             state.actor.heroes[id] = hero;
@@ -628,7 +632,7 @@ namespace ServerStandIn
                 throw new ServerException(ErrorCode.NOT_ENOUGH_SP, "not enough sp");
             }
             hero.sp -= def.sp;
-            hero.skills[skillId] = new ActorHeroSkill { skillId = skillId, status = 2, skillCategoryId = skill.categoryId, skillLevel = skill.skillLevel };
+            hero.skills[skillId] = SkillEntry(skill, 2);
             if (equip)
             {
                 Equip(hero, skillId);
@@ -649,9 +653,13 @@ namespace ServerStandIn
             }
             foreach (HeroSkillDef skill in FindHeroDef(hero.heroId).skills.Where(s => !hero.skills.ContainsKey(s.skillId)))
             {
-                int status = hero.star >= skill.requiredStar ? 1 : 0;
-                hero.skills[skill.skillId] = new ActorHeroSkill { skillId = skill.skillId, status = status, skillCategoryId = skill.categoryId, skillLevel = skill.skillLevel };
+                hero.skills[skill.skillId] = SkillEntry(skill, hero.star >= skill.requiredStar ? 1 : 0);
             }
+        }
+
+        private static ActorHeroSkill SkillEntry(HeroSkillDef skill, int status)
+        {
+            return new ActorHeroSkill { skillId = skill.skillId, status = status, skillCategoryId = skill.categoryId, skillLevel = skill.skillLevel };
         }
 
         private static bool Learned(ActorHero hero, int skillId)
@@ -799,10 +807,7 @@ namespace ServerStandIn
             {
                 throw new ServerException(single && mail.attachmentStatus == 2 ? ErrorCode.ALREADY_DONE : ErrorCode.NOT_FOUND, "nothing to claim");
             }
-            foreach (Acquisition attachment in mail.mail.attachments)
-            {
-                changes.Grant(attachment.Copy());
-            }
+            changes.GrantCopies(mail.mail.attachments);
             mail.attachmentStatus = 2;
             mail.status = Math.Max(mail.status, 1);
             changes.TouchMail(mail);
@@ -872,10 +877,7 @@ namespace ServerStandIn
             {
                 throw new ServerException(task.status == 3 ? ErrorCode.ALREADY_DONE : ErrorCode.NOT_ALLOWED, "task award cannot be claimed");
             }
-            foreach (Acquisition reward in _seed.catalog.tasks[task.taskId].rewards)
-            {
-                changes.Grant(reward.Copy());
-            }
+            changes.GrantCopies(_seed.catalog.tasks[task.taskId].rewards);
             task.status = 3;
             changes.TouchTask(task);
             return new ActorChanges { acquisitions = changes.acquisitions };
@@ -931,7 +933,7 @@ namespace ServerStandIn
         /// <summary>The actor's events; an image given as a path ("/events/...") is served by this stand-in, so it gets its address.</summary>
         private object MyEvents(ActorState state)
         {
-            JArray events = JArray.FromObject(state.events, JsonSerializer.Create(JsonSettings));
+            JArray events = JArray.FromObject(state.events, Serializer);
             foreach (JToken e in events)
             {
                 string url = (string)e["event"]["imageUrl"];
@@ -975,10 +977,7 @@ namespace ServerStandIn
             {
                 throw new ServerException(ErrorCode.CODE_USED, "code already used");
             }
-            foreach (Acquisition acquisition in redeem.acquisitions)
-            {
-                changes.Grant(acquisition.Copy());
-            }
+            changes.GrantCopies(redeem.acquisitions);
             state.usedCodes.Add(redeem.code);
             return new ActorChanges { acquisitions = changes.acquisitions };
         }
@@ -990,7 +989,7 @@ namespace ServerStandIn
             long now = Clock.Now;
             return new JObject
             {
-                ["promotions"] = JToken.FromObject(_seed.promotions.Where(p => p.endTime == 0 || p.endTime > now).ToList(), JsonSerializer.Create(JsonSettings))
+                ["promotions"] = JToken.FromObject(_seed.promotions.Where(p => p.endTime == 0 || p.endTime > now).ToList(), Serializer)
             };
         }
     }

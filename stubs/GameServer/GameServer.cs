@@ -28,6 +28,9 @@ namespace ServerStandIn
             NullValueHandling = NullValueHandling.Ignore
         };
 
+        /// <summary>The serializer of JsonSettings, for JToken.FromObject.</summary>
+        private static readonly JsonSerializer Serializer = JsonSerializer.Create(JsonSettings);
+
         private readonly object _lock = new object();
         private HttpListener _listener;
         private Thread _thread;
@@ -173,10 +176,7 @@ namespace ServerStandIn
                 ShopPromotion promotion = _seed.promotions.FirstOrDefault(p => p.id == order.optionId);
                 if (promotion != null)
                 {
-                    foreach (Acquisition award in promotion.awards.Values)
-                    {
-                        changes.Grant(award.Copy());
-                    }
+                    changes.GrantCopies(promotion.awards.Values);
                 }
                 state.pendingChanges.Add(changes.Build());
                 return true;
@@ -340,7 +340,7 @@ namespace ServerStandIn
             {
                 object message = command();
                 envelope["ok"] = true;
-                envelope["message"] = message == null ? JValue.CreateNull() : JToken.FromObject(message, JsonSerializer.Create(JsonSettings));
+                envelope["message"] = message == null ? JValue.CreateNull() : JToken.FromObject(message, Serializer);
             }
             catch (ServerException e)
             {
@@ -562,7 +562,7 @@ namespace ServerStandIn
             {
                 ["status"] = 0,
                 ["note"] = string.Empty,
-                ["options"] = JToken.FromObject(_seed.topupOptions, JsonSerializer.Create(JsonSettings))
+                ["options"] = JToken.FromObject(_seed.topupOptions, Serializer)
             };
         }
 

@@ -233,7 +233,7 @@ namespace ServerStandIn
                 {
                     rewards[id] = new List<Acquisition>();
                 }
-                rewards[id].Add(new Acquisition { targetType = Table.Int(row, "targetType"), targetId = Table.Int(row, "targetId"), amount = Table.Long(row, "amount") });
+                rewards[id].Add(Gain(row));
             }
             Func<int, List<Acquisition>> reward = id => rewards.ContainsKey(id) ? rewards[id] : new List<Acquisition>();
 
@@ -290,7 +290,7 @@ namespace ServerStandIn
             }
             foreach (Dictionary<string, string> row in Table.Read(dir, "check_in").rows.OrderBy(r => Table.Int(r, "day")))
             {
-                catalog.checkInRewards.Add(new Acquisition { targetType = Table.Int(row, "targetType"), targetId = Table.Int(row, "targetId"), amount = Table.Long(row, "amount") });
+                catalog.checkInRewards.Add(Gain(row));
             }
             foreach (Dictionary<string, string> row in Table.Read(dir, "iap_item").rows)
             {
@@ -308,17 +308,13 @@ namespace ServerStandIn
         /// <summary>"x:y;x:y" (further fields ignored).</summary>
         private static List<Point> Points(string text)
         {
-            List<Point> points = new List<Point>();
-            if (string.IsNullOrWhiteSpace(text))
-            {
-                return points;
-            }
-            foreach (string part in text.Split(';'))
-            {
-                string[] p = part.Split(':');
-                points.Add(new Point { x = int.Parse(p[0], CultureInfo.InvariantCulture), y = int.Parse(p[1], CultureInfo.InvariantCulture) });
-            }
-            return points;
+            return Table.Pairs(text).Select(p => new Point { x = p.Key, y = p.Value }).ToList();
+        }
+
+        /// <summary>A row's gain: targetType, targetId and amount.</summary>
+        private static Acquisition Gain(Dictionary<string, string> row)
+        {
+            return new Acquisition { targetType = Table.Int(row, "targetType"), targetId = Table.Int(row, "targetId"), amount = Table.Long(row, "amount") };
         }
 
         private static string NullIfEmpty(string text)

@@ -12,6 +12,8 @@ using UnityEngine;
 
 public static class Program
 {
+    private const string COMMANDS = "commands: show | tap <path> | press <path> <seconds> | type <path> <text> | wait <seconds> | quit";
+
     private const string USAGE =
         "usage: Player [--device ID] [--channel UNIC|BRALEZA] [--server URL] [--prefs FILE] [--log]\n" +
         "  --device   the device's id (default " + Session.SEED_DEVICE + ", the seeded returning player;\n" +
@@ -20,7 +22,7 @@ public static class Program
         "  --server   use the servers at URL instead of starting the stand-in on config.json's port\n" +
         "  --prefs    the device's PlayerPrefs file (default: a new temporary file)\n" +
         "  --log      show the game's whole log on standard error\n" +
-        "commands: show | tap <path> | press <path> <seconds> | type <path> <text> | wait <seconds> | quit";
+        COMMANDS;
 
     public static int Main(string[] args)
     {
@@ -57,7 +59,7 @@ public static class Program
         }
         string prefsFile = prefs ?? Path.Combine(Path.GetTempPath(), "player-prefs-" + Guid.NewGuid().ToString("N") + ".json");
         Session.Start(device, prefsFile, server, source);
-        Console.WriteLine("Device " + device + ", channel " + GameConfig.Channel.source + "; starting (" + USAGE.Substring(USAGE.IndexOf("commands:")) + ")");
+        Console.WriteLine("Device " + device + ", channel " + GameConfig.Channel.source + "; starting (" + COMMANDS + ")");
         Session.Settle(30f, Session.Tappable);
         Console.Write(UiPaths.Format(UiPaths.Snapshot()));
 
@@ -117,10 +119,6 @@ public static class Program
                 return true;
             case "tap" when parts.Length >= 2:
                 error = UiPaths.Tap(line.Substring(4));
-                if (error == null)
-                {
-                    Session.Settle();
-                }
                 break;
             case "press" when parts.Length == 3:
                 float held;
@@ -131,17 +129,9 @@ public static class Program
                     break;
                 }
                 error = UiPaths.Press(line.Substring(6, cut - 6), held);
-                if (error == null)
-                {
-                    Session.Settle();
-                }
                 break;
             case "type" when parts.Length >= 2:
                 error = UiPaths.Type(parts[1], parts.Length > 2 ? parts[2] : "");
-                if (error == null)
-                {
-                    Session.Settle();
-                }
                 break;
             case "wait" when parts.Length == 2:
                 float seconds;
@@ -152,11 +142,15 @@ public static class Program
                 }
                 float end = Time.time + seconds;
                 Session.RunUntil(() => Time.time >= end, seconds + 1f);
-                Session.Settle();
                 break;
             default:
-                error = USAGE.Substring(USAGE.IndexOf("commands:"));
+                error = COMMANDS;
                 break;
+        }
+        // A command that went through: frames until the game is idle.
+        if (error == null)
+        {
+            Session.Settle();
         }
         string diff = UiPaths.Diff(before, UiPaths.Snapshot());
         // A page the game opens in the browser (Application.OpenURL).

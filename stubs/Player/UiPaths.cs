@@ -31,15 +31,7 @@ public static class UiPaths
             {
                 continue;
             }
-            List<Transform> children = new List<Transform>();
-            foreach (Transform child in canvas.transform)
-            {
-                if (child.gameObject.activeSelf)
-                {
-                    children.Add(child);
-                }
-            }
-            views.AddRange(children.OrderBy(SortingOrder).ThenBy(c => c.GetSiblingIndex()).Select(c => c.gameObject));
+            views.AddRange(Children(canvas.transform).OrderBy(SortingOrder).ThenBy(c => c.GetSiblingIndex()).Select(c => c.gameObject));
         }
         return views;
     }
@@ -92,17 +84,7 @@ public static class UiPaths
     /// </summary>
     public static string Tap(string path)
     {
-        GameObject go = Find(path);
-        if (go == null)
-        {
-            return "nothing at " + path;
-        }
-        if (UnderModalLayer(go))
-        {
-            return path + " is under the ModalLayer";
-        }
-        Host.Tap(go);
-        return null;
+        return Touch(path, Host.Tap);
     }
 
     /// <summary>
@@ -110,6 +92,15 @@ public static class UiPaths
     /// not, or null.
     /// </summary>
     public static string Press(string path, float seconds)
+    {
+        return Touch(path, go => Host.Press(go, seconds));
+    }
+
+    /// <summary>
+    /// Hands the object at path to touch; returns why it could not (nothing there, under a modal
+    /// layer), or null.
+    /// </summary>
+    private static string Touch(string path, Action<GameObject> touch)
     {
         GameObject go = Find(path);
         if (go == null)
@@ -120,7 +111,7 @@ public static class UiPaths
         {
             return path + " is under the ModalLayer";
         }
-        Host.Press(go, seconds);
+        touch(go);
         return null;
     }
 

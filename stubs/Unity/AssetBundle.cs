@@ -98,7 +98,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            string key = type.FullName + ":" + name.ToLowerInvariant();
+            string key = Key(type, name);
             Object asset;
             if (_assets.TryGetValue(key, out asset) && asset != null)
             {
@@ -126,7 +126,7 @@ namespace UnityEngine
                     return null;
                 }
                 var prefab = PrefabLoader.Load(File.ReadAllText(json), this, name);
-                _assets[typeof(GameObject).FullName + ":" + name.ToLowerInvariant()] = prefab;
+                _assets[Key(typeof(GameObject), name)] = prefab;
                 return type == typeof(GameObject) || type == typeof(Object) ? prefab : prefab.GetComponent(type);
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type) && files.Any(IsPrefab))
@@ -155,6 +155,12 @@ namespace UnityEngine
                 return text;
             }
             return Placeholder.Create(type, name);
+        }
+
+        // The cache key of an asset: its type and its name without regard to case.
+        static string Key(Type type, string name)
+        {
+            return type.FullName + ":" + name.ToLowerInvariant();
         }
 
         static bool IsPrefab(string file)

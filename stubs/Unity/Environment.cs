@@ -156,7 +156,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Writes to standard error, so the Player's standard output stays its own.</summary>
     /// <summary>Layer names: Unity's built-in ones, then the project's own layers from 8 on, in the order first asked.</summary>
     public struct LayerMask
     {
@@ -175,6 +174,7 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Writes to standard error, so the Player's standard output stays its own.</summary>
     public static class Debug
     {
         public static void Log(object message)

@@ -33,11 +33,11 @@ namespace UnityEngine
     static class PrefabLoader
     {
         static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
+        static readonly JsonDocumentOptions OPTIONS = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
 
         internal static GameObject Load(string json, AssetBundle bundle, string assetName)
         {
-            var options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
-            using (var doc = JsonDocument.Parse(json, options))
+            using (var doc = JsonDocument.Parse(json, OPTIONS))
             {
                 var settings = new List<KeyValuePair<Component, JsonElement>>();
                 GameObject root = Build(doc.RootElement, null, assetName, settings);
@@ -59,8 +59,7 @@ namespace UnityEngine
         /// <summary>A ScriptableObject asset: a JSON object of its fields, read as a component's.</summary>
         internal static Object LoadObject(string json, AssetBundle bundle, string assetName, Type type)
         {
-            var options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
-            using (var doc = JsonDocument.Parse(json, options))
+            using (var doc = JsonDocument.Parse(json, OPTIONS))
             {
                 var asset = (Object)Activator.CreateInstance(type, true);
                 asset.name = assetName;

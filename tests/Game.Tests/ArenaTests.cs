@@ -13,8 +13,7 @@ public class ArenaTests
     static List<string> OpenArena()
     {
         TestGame.Login();
-        var commands = new List<string>();
-        TestGame.Server.Answer = (path, args) => { lock (commands) commands.Add(args.GetValueOrDefault("cmd")); return null; };
+        List<string> commands = TestGame.RecordCommands();
         TestGame.Tap("MainCityPanel/Arena");
         Assert.True(TestGame.RunUntil(() => TestGame.Shows("HelpTipsPanel")), TestGame.Screen());
         TestGame.Tap("HelpTipsPanel/Window/OK");
@@ -150,8 +149,7 @@ public class ArenaTests
         string opponent = TestGame.Text(CHOOSE + "[1]/Score");
 
         TestGame.Relaunch();
-        TestGame.Tap("AnnouncePanel/Button");
-        TestGame.Tap("TapToStartPanel");
+        TestGame.TapToStart();
         Assert.True(TestGame.RunUntil(() => TestGame.Shows("ArenaChoosePanel") || TestGame.Shows("MainCityPanel")), TestGame.Screen());
         Assert.Equal(opponent, TestGame.Text(CHOOSE + "[1]/Score"));
 

@@ -38,8 +38,7 @@ public class CheckInTests
         TestGame.Login();
         CheckInViewModel viewModel = Game.ViewModelManager.checkInViewModel;
         Assert.False(viewModel.CheckCanCheckIn());
-        var commands = new List<string>();
-        TestGame.Server.Answer = (path, args) => { commands.Add(args.GetValueOrDefault("cmd")); return null; };
+        List<string> commands = TestGame.RecordCommands();
         Game.ViewManager.ShowView<CheckInView>();
         Assert.Equal("Days checked in: 4/30", TestGame.Text("CheckInPanel/Title"));
         Assert.True(TestGame.Shows(WEEK1 + "Day[3]/Done"));
@@ -49,11 +48,8 @@ public class CheckInTests
         Assert.DoesNotContain("checkIn", commands);
 
         // Sign in again on the same server: only the events pop up.
-        TestGame.Tap("MainButtonPanel/Setting");
-        TestGame.Tap("MainSettingPanel/Account");
-        TestGame.Tap("AlertPanel/Buttons/Blue");
-        TestGame.Tap("AnnouncePanel/Button");
-        TestGame.Tap("TapToStartPanel");
+        TestGame.LogOut();
+        TestGame.TapToStart();
         Assert.True(TestGame.RunUntil(() => TestGame.Shows("ActivityPanel")), TestGame.Screen());
         TestGame.Tap("ActivityPanel/Confirm");
         Assert.False(TestGame.Shows("CheckInPanel"));
@@ -74,11 +70,8 @@ public class CheckInTests
         Assert.False(TestGame.Shows("CheckInPanel") || TestGame.Shows("AwardPanel"));
         TestGame.Server.Answer = null;
 
-        TestGame.Tap("MainButtonPanel/Setting");
-        TestGame.Tap("MainSettingPanel/Account");
-        TestGame.Tap("AlertPanel/Buttons/Blue");
-        TestGame.Tap("AnnouncePanel/Button");
-        TestGame.Tap("TapToStartPanel");
+        TestGame.LogOut();
+        TestGame.TapToStart();
         Assert.True(TestGame.RunUntil(() => TestGame.Shows("ActivityPanel")), TestGame.Screen());
     }
 
@@ -87,8 +80,7 @@ public class CheckInTests
     {
         TestGame.Start();
         TestGame.Server.Answer = (path, args) => args.GetValueOrDefault("cmd") == "myEvents" ? "{\"ok\":true,\"message\":{\"result\":[]}}" : null;
-        TestGame.Tap("AnnouncePanel/Button");
-        TestGame.Tap("TapToStartPanel");
+        TestGame.TapToStart();
 
         Assert.True(TestGame.RunUntil(() => TestGame.Shows("CheckInPanel")), TestGame.Screen());
         Assert.False(TestGame.Shows("ActivityPanel"));

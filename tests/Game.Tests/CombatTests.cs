@@ -209,8 +209,7 @@ public class CombatTests
     static void Reopen()
     {
         TestGame.Relaunch();
-        TestGame.Tap("AnnouncePanel/Button");
-        TestGame.Tap("TapToStartPanel");
+        TestGame.TapToStart();
         Assert.True(TestGame.RunUntil(() => TestGame.Shows("AlertPanel") || TestGame.Shows("MainCityPanel")), TestGame.Screen());
     }
 

@@ -18,8 +18,7 @@ public class GuideTests
             commands?.Add(args.GetValueOrDefault("cmd") + " " + args.GetValueOrDefault("status"));
             return null;
         };
-        TestGame.Tap("AnnouncePanel/Button");
-        TestGame.Tap("TapToStartPanel");
+        TestGame.TapToStart();
     }
 
     /// <summary>

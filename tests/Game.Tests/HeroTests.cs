@@ -16,10 +16,16 @@ public class HeroTests
         TestGame.Tap("MainButtonPanel/Hero");
         if (tab != null)
         {
-            TestGame.Tap("MainHeroPanel/Tabs/" + tab);
-            Assert.True(TestGame.RunUntil(() => TestGame.Shows("HelpTipsPanel"), 2f), TestGame.Screen());
-            TestGame.Tap("HelpTipsPanel/Window/OK");
+            OpenTab(tab);
         }
+    }
+
+    /// <summary>Opens the hero screen's tab and closes its first-time help.</summary>
+    static void OpenTab(string tab)
+    {
+        TestGame.Tap("MainHeroPanel/Tabs/" + tab);
+        Assert.True(TestGame.RunUntil(() => TestGame.Shows("HelpTipsPanel"), 2f), TestGame.Screen());
+        TestGame.Tap("HelpTipsPanel/Window/OK");
     }
 
     static string Sprite(string path)
@@ -230,9 +236,7 @@ public class HeroTests
         Assert.Equal(0, GameData.actor.GetActorHero(6).grade);
 
         TestGame.Tap("MergeConfirmPanel/Return");
-        TestGame.Tap("MainHeroPanel/Tabs/Upgrade");
-        Assert.True(TestGame.RunUntil(() => TestGame.Shows("HelpTipsPanel"), 2f), TestGame.Screen());
-        TestGame.Tap("HelpTipsPanel/Window/OK");
+        OpenTab("Upgrade");
         TestGame.Tap(LIST + "heroHeadItemCell0/Head0");
         TestGame.Tap(UP + "UpgradeBtn");
         TestGame.Server.Answer = (path, args) => args.ContainsKey("level") ? TestGame.Error(2003) : null;

@@ -38,14 +38,11 @@ public class SignInTests
     public void ChangeAccountLogsOutToTheStartScreenAndASecondLoginWorks()
     {
         TestGame.Login();
-        TestGame.Tap("MainButtonPanel/Setting");
-        TestGame.Tap("MainSettingPanel/Account");
-        TestGame.Tap("AlertPanel/Buttons/Blue");
+        TestGame.LogOut();
 
         Assert.True(TestGame.Shows("TapToStartPanel"), TestGame.Screen());
         Assert.False(TestGame.Shows("MainSettingPanel") || TestGame.Shows("MainButtonPanel"));
-        TestGame.Tap("AnnouncePanel/Button");
-        TestGame.Tap("TapToStartPanel");
+        TestGame.TapToStart();
         Assert.True(TestGame.RunUntil(() => TestGame.Shows("MainCityPanel")), TestGame.Screen());
     }
 
@@ -68,8 +65,7 @@ public class SignInTests
         Assert.False(TPSDK.IsLogout);
         TestGame.Start();
         TestGame.Server.Answer = (path, args) => args.GetValueOrDefault("cmd") == "initData" ? TestGame.Error(1008) : null;
-        TestGame.Tap("AnnouncePanel/Button");
-        TestGame.Tap("TapToStartPanel");
+        TestGame.TapToStart();
 
         Assert.True(TPSDK.IsLogout);
         Assert.True(TestGame.Shows("TapToStartPanel"));

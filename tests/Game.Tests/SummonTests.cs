@@ -11,8 +11,7 @@ public class SummonTests
     static List<string> OpenSummon()
     {
         TestGame.Login();
-        var commands = new List<string>();
-        TestGame.Server.Answer = (path, args) => { lock (commands) commands.Add(args.GetValueOrDefault("cmd")); return null; };
+        List<string> commands = TestGame.RecordCommands();
         TestGame.Tap("MainButtonPanel/Summon");
         TestGame.Tap("HelpTipsPanel/Window/OK");
         Assert.Equal("Heroes of Dawn", TestGame.Text("MainSummonPanel/Banner/TitleBG/Title"));
@@ -108,11 +107,8 @@ public class SummonTests
         // A new round left open, then log out and start again: it comes back before the main city.
         TestGame.Tap("MainSummonPanel/Summon");
         TestGame.Tap("SummonConfirmPanel/Summon");
-        TestGame.Tap("MainButtonPanel/Setting");
-        TestGame.Tap("MainSettingPanel/Account");
-        TestGame.Tap("AlertPanel/Buttons/Blue");
-        TestGame.Tap("AnnouncePanel/Button");
-        TestGame.Tap("TapToStartPanel");
+        TestGame.LogOut();
+        TestGame.TapToStart();
         Assert.True(TestGame.RunUntil(() => TestGame.Shows("SummonTipsPanel")), TestGame.Screen());
         Assert.False(TestGame.Shows("MainCityPanel"));
         TestGame.Tap("SummonTipsPanel/Continue");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -59,8 +60,7 @@ public static class TestGame
     /// <summary>From the start screen (as Start or a restart leaves it) on, as Login does.</summary>
     public static void EnterMainCity(bool keepPopUps = false)
     {
-        Tap("AnnouncePanel/Button");
-        Tap("TapToStartPanel");
+        TapToStart();
         Assert.True(RunUntil(() => Shows("MainCityPanel")), "no main city:\n" + Screen());
         Session.Settle();
         if (keepPopUps)
@@ -74,6 +74,29 @@ public static class TestGame
                 Tap(button);
             }
         }
+    }
+
+    /// <summary>On the start screen (as Start, a restart or LogOut leaves it): closes the announcement and taps to start.</summary>
+    public static void TapToStart()
+    {
+        Tap("AnnouncePanel/Button");
+        Tap("TapToStartPanel");
+    }
+
+    /// <summary>Change account in the settings, confirmed: back to the start screen.</summary>
+    public static void LogOut()
+    {
+        Tap("MainButtonPanel/Setting");
+        Tap("MainSettingPanel/Account");
+        Tap("AlertPanel/Buttons/Blue");
+    }
+
+    /// <summary>From now on the server stand-in notes the cmd of every request in the list returned (and answers as usual).</summary>
+    public static List<string> RecordCommands()
+    {
+        var commands = new List<string>();
+        Server.Answer = (path, args) => { lock (commands) commands.Add(args.GetValueOrDefault("cmd")); return null; };
+        return commands;
     }
 
     /// <summary>Taps the object at path (it must be there and not under a modal layer), then runs until idle.</summary>

@@ -165,10 +165,20 @@ public static class DataHelper
         focusColumns["endTime"] = new CsvColumn(ToInt64);
         _summonFocuses = ToMap(Read<SummonFocus>("summon_focus", focusColumns), f => f.id);
 
-        Dictionary<string, TextStyle> styles = ToMap(Read<TextStyle>("text_style", "fontId", "fontSize"), s => s.code);
-        TextStyleFactory.GetInstance().SetStyles(styles);
-
         _loaded = true;
+    }
+
+    /// <summary>
+    /// The text styles (text_style), which every UIText needs, so the start reads them before the
+    /// other tables. No font files ship with this build, so every style uses the factory's system
+    /// font.
+    /// </summary>
+    public static void LoadTextStyles()
+    {
+        TextStyleFactory factory = TextStyleFactory.GetInstance();
+        factory.SetFonts(new Dictionary<int, Font>());
+        factory.SetStyles(ToMap(Read<TextStyle>("text_style", "fontId", "fontSize"), s => s.code));
+        UIText.textStyleFactory = factory;
     }
 
     public static Resource GetResource(string resourceCode)

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
-using System.IO;
 using DG.Tweening;
 using superFunction;
 using UnityEngine;
-using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The entry behaviour of the start scene (FrontUICanvas, BackUICanvas and this object). Its Start
@@ -46,31 +45,6 @@ public class GameMain : MonoBehaviour
     private bool _startPending;
 
     /// <summary>
-    /// Builds the start scene: BackUICanvas and FrontUICanvas (each with a Canvas and a
-    /// CanvasScaler, sized as the scaler would for the screen) and the GameMain object, whose Start
-    /// runs at the first frame.
-    /// </summary>
-    public static GameMain CreateScene()
-    {
-        CreateCanvas(GameConstant.BACK_UI_CANVAS);
-        CreateCanvas(GameConstant.FRONT_UI_CANVAS);
-        return new GameObject("GameMain").AddComponent<GameMain>();
-    }
-
-    private static void CreateCanvas(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<Canvas>();
-        go.AddComponent<CanvasScaler>();
-        // Tall screens match the 1080 width, the others the 1920 height (as ViewManager sets the
-        // scalers).
-        float aspect = (float)Screen.height / Screen.width;
-        go.GetComponent<RectTransform>().sizeDelta = aspect - 1.7777778f > 0.01f
-            ? new Vector2(1080f, 1080f * aspect)
-            : new Vector2(1920f / aspect, 1920f);
-    }
-
-    /// <summary>
     /// Asks for a restart (Game.Restart).
     /// </summary>
     internal void Restart()
@@ -80,7 +54,7 @@ public class GameMain : MonoBehaviour
 
     private void Start()
     {
-        _sceneObjects.AddRange(Host.SceneRoots);
+        _sceneObjects.AddRange(SceneManager.GetActiveScene().GetRootGameObjects());
         StartGame();
     }
 
@@ -126,7 +100,7 @@ public class GameMain : MonoBehaviour
         // 4. The base bundles (fonts, shared prefabs) and the text styles, before any UIText wakes.
         Game.AssetBundleManager.Load(GameConstant.BASE_ASSETBUNDLES, () =>
         {
-            LoadTextStyles();
+            DataHelper.LoadTextStyles();
 
             // 5. Views and view models.
             Game.ViewManager = new ViewManager();
@@ -138,24 +112,6 @@ public class GameMain : MonoBehaviour
             new GameObject(APIGame.GAME_OBJECT_NAME).AddComponent<APIGame>();
             Game.sdk.Initialize(ShowLogo);
         });
-    }
-
-    /// <summary>
-    /// The styles of StreamingAssets/data/text_style.csv. No font files ship with this build, so
-    /// every style uses the factory's system font.
-    /// </summary>
-    private void LoadTextStyles()
-    {
-        Dictionary<string, TextStyle> styles = new Dictionary<string, TextStyle>();
-        Dictionary<string, CsvColumn> columns = new Dictionary<string, CsvColumn>();
-        columns["fontId"] = new CsvColumn(CsvColumn.ToInt32);
-        columns["fontSize"] = new CsvColumn(CsvColumn.ToInt32);
-        new CsvBaseLoader().ReadCsv<TextStyle>(Path.Combine(Application.streamingAssetsPath, "data", "text_style.csv"), columns,
-            style => styles[style.code] = style);
-        TextStyleFactory factory = TextStyleFactory.GetInstance();
-        factory.SetFonts(new Dictionary<int, Font>());
-        factory.SetStyles(styles);
-        UIText.textStyleFactory = factory;
     }
 
     /// <summary>
@@ -213,7 +169,7 @@ public class GameMain : MonoBehaviour
                 DestroyObject(child.gameObject);
             }
         }
-        foreach (GameObject root in Host.SceneRoots)
+        foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
         {
             if (!_sceneObjects.Contains(root))
             {

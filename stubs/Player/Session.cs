@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Session
 {
@@ -21,7 +22,7 @@ public static class Session
     /// <summary>
     /// The device the game runs on, with its PlayerPrefs file; serverUrl (when given) becomes every
     /// server address of GameConfig.Channel and source (when given) its channel; then an empty
-    /// scene with the start objects (GameMain.CreateScene), whose first frame starts the game.
+    /// start scene (CreateScene), whose first frame starts the game.
     /// The addresses count only before the game first talks to a server (GameService reads them
     /// once per process). A game already running is torn down first (as Game.Restart does).
     /// </summary>
@@ -56,7 +57,32 @@ public static class Session
         }
         NativeSdk.NativeActivity.Install();
         Host.Reset();
-        return GameMain.CreateScene();
+        return CreateScene();
+    }
+
+    /// <summary>
+    /// The start scene, as the device's player loads it: BackUICanvas and FrontUICanvas (each with
+    /// a Canvas and a CanvasScaler, sized as the scaler would for the screen) and the GameMain
+    /// object, whose Start runs at the first frame.
+    /// </summary>
+    private static GameMain CreateScene()
+    {
+        CreateCanvas(GameConstant.BACK_UI_CANVAS);
+        CreateCanvas(GameConstant.FRONT_UI_CANVAS);
+        return new GameObject("GameMain").AddComponent<GameMain>();
+    }
+
+    private static void CreateCanvas(string name)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<Canvas>();
+        go.AddComponent<CanvasScaler>();
+        // Tall screens match the 1080 width, the others the 1920 height (as ViewManager sets the
+        // scalers).
+        float aspect = (float)Screen.height / Screen.width;
+        go.GetComponent<RectTransform>().sizeDelta = aspect - 1.7777778f > 0.01f
+            ? new Vector2(1080f, 1080f * aspect)
+            : new Vector2(1920f / aspect, 1920f);
     }
 
     /// <summary>

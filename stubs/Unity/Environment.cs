@@ -291,7 +291,8 @@ namespace UnityEngine
                 if (_values == null)
                 {
                     _values = new Dictionary<string, object>();
-                    if (File.Exists(_filePath))
+                    // An empty file (as mktemp makes) holds no saved prefs.
+                    if (File.Exists(_filePath) && new FileInfo(_filePath).Length > 0)
                     {
                         using (var doc = JsonDocument.Parse(File.ReadAllText(_filePath)))
                         {

@@ -32,12 +32,6 @@ namespace UnityEngine
         /// <summary>Every Application.OpenURL, in order.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
 
-        /// <summary>The root objects of the scene, in creation order (prefab assets are not in it).</summary>
-        public static IEnumerable<GameObject> SceneRoots
-        {
-            get { return roots.ToArray(); }
-        }
-
         /// <summary>
         /// One frame: time advances by deltaTime (scaled by Time.timeScale), then Start (once, for
         /// behaviours that have not started), Update, the coroutines, LateUpdate, the Frame event, and

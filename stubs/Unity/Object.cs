@@ -130,7 +130,7 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var list = new List<T>();
-            foreach (var root in Host.SceneRoots)
+            foreach (var root in Host.roots.ToArray())
             {
                 foreach (var c in root.GetComponentsInChildren<Component>(false))
                 {

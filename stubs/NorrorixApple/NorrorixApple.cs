@@ -1,3 +1,6 @@
+// Stand-in for the iOS advertising-id plug-in (NorrorixApple): no device here has an advertising
+// id, so it answers empty.
+
 /// <summary>
 /// The iOS side of the device: its advertising id (IDFA).
 /// </summary>

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Formation tab of the hero screen: the current team of LocalTeams in five slots, its name (with
+/// Formation tab of the hero screen: the current team of LocalTeams in four slots, its name (with
 /// rename) and arrows to the other teams. Edits change the team in LocalTeams directly;
 /// MainHeroViewModel.UpdateHeroTeam sends them when the screen closes. Slots: a tap picks a slot
 /// (the next hero tapped in the list goes there), a tap on a second slot swaps the two, a tap

@@ -17,8 +17,6 @@ namespace ServerStandIn
         private class FormUnit
         {
             public long actorHeroId;
-            public int x;
-            public int y;
         }
 
         private class CombatFormDto
@@ -147,9 +145,8 @@ namespace ServerStandIn
             {
                 throw new ServerException(ErrorCode.NOT_ALLOWED, "the team is empty");
             }
-            List<JObject> attackers = form.form.Select((unit, i) => i < site.attackerBase.Count
-                ? HeroRole(FindHero(state, unit.actorHeroId), site.attackerBase[i].x, site.attackerBase[i].y, i)
-                : HeroRole(FindHero(state, unit.actorHeroId), unit.x, unit.y, i)).ToList();
+            List<JObject> attackers = form.form.Select((unit, i) =>
+                HeroRole(FindHero(state, unit.actorHeroId), site.attackerBase[i].x, site.attackerBase[i].y, i)).ToList();
             List<JObject> defenders = EnemyFormRoles(enemyFormJson);
             if (defenders.Count == 0)
             {

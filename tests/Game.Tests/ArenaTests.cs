@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 // J14 arena duel: a duel fought to a win raises the record and the result shows the gain; the
@@ -43,6 +44,9 @@ public class ArenaTests
         TestGame.Tap("ArenaChallengeConfirmPanel/Attack");
         Assert.True(TestGame.RunUntil(() => TestGame.Shows("SitePreludePanel")), TestGame.Screen());
 
+        // The full team of four takes the field.
+        Assert.True(CombatTests.WaitForTurn());
+        Assert.Equal(4, CombatTests.Roles(TestGame.Screen()).Values.Count(role => !role.Contains("enemy")));
         CombatTests.PlayUntilOver();
         Assert.True(TestGame.Shows("CombatReportPanel/stage_clear"), TestGame.Screen());
         long feathers = GameData.actor.GetActorArticle(31).amount;

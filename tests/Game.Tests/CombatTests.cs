@@ -44,7 +44,7 @@ public class CombatTests
     /// Cell -> skeleton of the living roles, as the screen shows them (Role_x_y  spine=...); the
     /// figures that face the player's heroes (flipped) are marked "enemy".
     /// </summary>
-    static Dictionary<string, string> Roles(string screen)
+    internal static Dictionary<string, string> Roles(string screen)
     {
         return screen.Split('\n').Where(line => line.StartsWith(ROLES))
             .ToDictionary(line => line.Substring(ROLES.Length, line.IndexOf(' ') - ROLES.Length), line => line.Substring(line.IndexOf("spine="))

@@ -56,6 +56,11 @@ public class HeroTests
         TestGame.Tap(LIST + "heroHeadItemCell1/Head2");
         TestGame.Tap(LIST + "heroHeadItemCell1/Head0");
         Assert.True(TestGame.Shows(LIST + "heroHeadItemCell1/Head0/Choose"));
+        // Four slots: a fifth hero does not join the full team, it is only selected (Undo clears
+        // the selection first, then removes the member in slot 4).
+        TestGame.Tap(LIST + "heroHeadItemCell0/Head2");
+        Assert.False(TestGame.Shows(LIST + "heroHeadItemCell0/Head2/Choose"));
+        TestGame.Tap(LIST + "heroHeadItemCell0/Undo");
         TestGame.Tap(LIST + "heroHeadItemCell0/Undo");
         Assert.False(TestGame.Shows(LIST + "heroHeadItemCell1/Head0/Choose"));
         TestGame.Tap("MainHeroPanel/Team/Slots/Slot1");

@@ -239,6 +239,8 @@ namespace ServerStandIn
             if (status == 1)
             {
                 ActorChapter chapter = state.actor.chapters[site.chapterId];
+                // A site's rewards are paid the first time it is passed.
+                bool firstPass = chapter.sites[site.sn].status != 1;
                 chapter.sites[site.sn].status = 1;
                 changes.TouchChapter(chapter);
                 ChapterDef def = catalog.chapters[site.chapterId];
@@ -262,7 +264,10 @@ namespace ServerStandIn
                         changes.TouchChapter(OpenChapter(state, nextChapter.Key));
                     }
                 }
-                rewards = changes.GrantCopies(site.rewards);
+                if (firstPass)
+                {
+                    rewards = changes.GrantCopies(site.rewards);
+                }
                 foreach (long heroId in record.heroes)
                 {
                     ActorHero hero;

@@ -14,6 +14,7 @@ namespace ServerStandIn
         private const int COMMON_JEWEL = 45;            // GameConstant.ARTICLE_COMMON_JEWEL
         private const int CHAPTER_TYPE_TRAINING = 4;    // GameConstant.CHAPTER_TYPE_TRAINING
         private const int STAMINA_ATTRIBUTE = 2;        // GameConstant.ROLE_ATTRIBUTE_TYPE_STAMINA
+        private const int TASK_TYPE_DAILY = 1;          // GameConstant.TASK_TYPE_DAILY
 
         private Rules rules { get { return _seed.catalog.rules; } }
 
@@ -898,19 +899,22 @@ namespace ServerStandIn
         }
 
         /// <summary>
-        /// A won site moves on, by one, every task in progress whose path leads to a site of the same
-        /// chapter type ("openSite;id") or, for a training tower site, to a tower floor ("openTrainingtower;n");
-        /// at its requirement a task becomes claimable.
+        /// A won site moves on, by one, every task in progress whose path leads to a site ("openSite;id")
+        /// of the same chapter (a main task: "Clear chapter 2") or, for a daily task ("Win 3 story
+        /// battles"), of the same chapter type; or, for a training tower site, to a tower floor
+        /// ("openTrainingtower;n"). At its requirement a task becomes claimable.
         /// </summary>
         private void ProgressSiteTasks(ActorState state, Changes changes, int siteId)
         {
             Catalog catalog = _seed.catalog;
-            int chapterType = catalog.chapters[catalog.sites[siteId].chapterId].chapterType;
+            int chapterId = catalog.sites[siteId].chapterId;
+            int chapterType = catalog.chapters[chapterId].chapterType;
             foreach (ActorTask task in state.tasks.Values.SelectMany(g => g.Values))
             {
                 string[] path = catalog.tasks[task.taskId].path.Split(';');
                 SiteDef pathSite;
-                bool counts = path[0] == "openSite" && catalog.sites.TryGetValue(int.Parse(path[1]), out pathSite) && catalog.chapters[pathSite.chapterId].chapterType == chapterType
+                bool counts = path[0] == "openSite" && catalog.sites.TryGetValue(int.Parse(path[1]), out pathSite)
+                        && (catalog.tasks[task.taskId].type == TASK_TYPE_DAILY ? catalog.chapters[pathSite.chapterId].chapterType == chapterType : pathSite.chapterId == chapterId)
                     || path[0] == "openTrainingtower" && chapterType == CHAPTER_TYPE_TRAINING;
                 if (task.status != 1 || !counts)
                 {
@@ -930,19 +934,25 @@ namespace ServerStandIn
 
         // ------------------------------------------------------------ events, check-in and codes
 
-        /// <summary>The actor's events; an image given as a path ("/events/...") is served by this stand-in, so it gets its address.</summary>
+        /// <summary>The actor's events, their images with their addresses (Picture).</summary>
         private object MyEvents(ActorState state)
         {
             JArray events = JArray.FromObject(state.events, Serializer);
             foreach (JToken e in events)
             {
-                string url = (string)e["event"]["imageUrl"];
-                if (url != null && url.StartsWith("/"))
-                {
-                    e["event"]["imageUrl"] = BaseUrl + url;
-                }
+                Picture(e["event"], "imageUrl");
             }
             return events;
+        }
+
+        /// <summary>A picture given as a path ("/events/...") is served by this stand-in (the resource server), so it gets its address.</summary>
+        private void Picture(JToken owner, string field)
+        {
+            string url = (string)owner[field];
+            if (url != null && url.StartsWith("/"))
+            {
+                owner[field] = BaseUrl + url;
+            }
         }
 
         /// <summary>Claims the next day of the 30-day cycle once per day and grants that day's reward.</summary>
@@ -984,13 +994,16 @@ namespace ServerStandIn
 
         // ------------------------------------------------------------ shop
 
+        /// <summary>The running promotions, each with its resource (icon, picture address).</summary>
         private object ShopDashboard()
         {
             long now = Clock.Now;
-            return new JObject
+            JArray promotions = JArray.FromObject(_seed.promotions.Where(p => p.endTime == 0 || p.endTime > now).ToList(), Serializer);
+            foreach (JToken promotion in promotions)
             {
-                ["promotions"] = JToken.FromObject(_seed.promotions.Where(p => p.endTime == 0 || p.endTime > now).ToList(), Serializer)
-            };
+                Picture(promotion["resource"], "image");
+            }
+            return new JObject { ["promotions"] = promotions };
         }
     }
 }

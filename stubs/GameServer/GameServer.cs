@@ -237,9 +237,9 @@ namespace ServerStandIn
                 Reply(context, 200, "application/json", answer);
                 return;
             }
-            if (path.StartsWith("/events/") && path.EndsWith(".png"))
+            if ((path.StartsWith("/events/") || path.StartsWith("/promotions/")) && path.EndsWith(".png"))
             {
-                // An event's picture: a blank 1x1 PNG.
+                // An event's or a promotion's picture: a blank 1x1 PNG.
                 byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
                 context.Response.ContentType = "image/png";
                 context.Response.ContentLength64 = png.Length;

@@ -438,7 +438,14 @@ namespace ServerStandIn
         public string description;
         public Dictionary<string, Acquisition> awards = new Dictionary<string, Acquisition>();
         public long endTime;
-        public string resourceCode;
+        public PromotionResource resource;
+    }
+
+    /// <summary>A promotion's icon and picture (a path on the resource server).</summary>
+    public class PromotionResource
+    {
+        public string icon1;
+        public string image;
     }
 
     // ---------------------------------------------------------------- server-side tables

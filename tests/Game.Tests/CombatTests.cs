@@ -103,10 +103,12 @@ public class CombatTests
     }
 
     [Fact]
-    public void AWonCombatPassesTheSiteOpensTheNextAndPaysItsRewards()
+    public void AWonCombatPassesTheSiteOpensTheNextAndPaysItsRewardsOnce()
     {
         TestGame.Login();
         long crystals = GameData.actor.GetMoney(21);
+        string chapter1 = GameData.actor.GetActorTask(2, 201).progress;
+        string chapter2 = GameData.actor.GetActorTask(2, 204).progress;
         OpenFort3();
         TestGame.Tap("SiteDetailPanel/Attack");
         Assert.True(TestGame.RunUntil(() => TestGame.Shows("SitePreludePanel")), TestGame.Screen());
@@ -130,6 +132,18 @@ public class CombatTests
         Assert.True(TestGame.Shows("StoryNewPanel/Scroll/Content/Item[3]/Tip"), TestGame.Screen());
         Assert.Equal(0, GameData.actor.GetActorSite(DataHelper.GetSite(100104)).status);
         Assert.Equal("", CombatManager.GetInstance().LoadLocalCombatReport());
+        // A win in chapter 1 moves "Clear chapter 1", not "Clear chapter 2".
+        Assert.Equal(int.Parse(chapter1) + 1, int.Parse(GameData.actor.GetActorTask(2, 201).progress));
+        Assert.Equal(chapter2, GameData.actor.GetActorTask(2, 204).progress);
+
+        // Won again, the passed site pays nothing.
+        TestGame.Tap("StoryNewPanel/Scroll/Content/Item[2]");
+        TestGame.Tap("SiteDetailPanel/Attack");
+        PlayUntilOver();
+        TestGame.Tap("CombatReportPanel");
+        Assert.True(TestGame.RunUntil(() => TestGame.Shows("StoryNewPanel") && !TestGame.Shows("CombatReportPanel")), TestGame.Screen());
+        Assert.False(TestGame.Shows("AwardPanel"), TestGame.Screen());
+        Assert.Equal(crystals + 5, GameData.actor.GetMoney(21));
     }
 
     [Fact]

@@ -23,6 +23,8 @@ public class ShopTests
 
         Assert.Equal("$2.99", TestGame.Text("ShopAllPromotionPanel/Layout/Item[0]/Price"));
         Assert.Equal("$9.99", TestGame.Text("ShopAllPromotionPanel/Layout/Item[1]/Price"));
+        // Each tile shows its picture, downloaded from the resource server.
+        Assert.True(TestGame.RunUntil(() => TestGame.Screen().Contains("ShopAllPromotionPanel/Layout/Item[1]/Background  <>"), 2f), TestGame.Screen());
         TestGame.Tap("ShopAllPromotionPanel/Layout/Item[1]");
         Assert.Equal("Hero Pack", TestGame.Text("ShopPromotionPanel/Title"));
         Assert.True(TestGame.Shows("ShopPromotionPanel/ExtraAwards/HeroHead/Head"));
@@ -98,7 +100,7 @@ public class ShopTests
             }
             dashboards++;
             return "{\"ok\":true,\"message\":{\"result\":{\"promotions\":[{\"id\":101,\"name\":\"Starter Pack\",\"sn\":1," +
-                "\"awards\":{},\"endTime\":1,\"resourceCode\":\"res_promotion_101\"}]}}}";
+                "\"awards\":{},\"endTime\":1,\"resource\":{\"icon1\":\"icon_promotion_101\",\"image\":\"" + TestGame.Server.BaseUrl + "/promotions/promotion_101.png\"}}]}}}";
         };
         TestGame.Tap("MainButtonPanel/Store");
         TestGame.Tap("ShopAllPromotionPanel/Layout/Item");

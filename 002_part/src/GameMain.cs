@@ -116,7 +116,8 @@ public class GameMain : MonoBehaviour
 
     /// <summary>
     /// 7. The logo (prefab LogoView of the base_prefab bundle, whose prefabs stay available for
-    /// the whole game), then the loading screen.
+    /// the whole game: AlertPanel too, which the loading screen's update check may need before the
+    /// panel bundle loads), then the loading screen.
     /// </summary>
     private void ShowLogo()
     {

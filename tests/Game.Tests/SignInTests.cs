@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
 using Xunit;
 
-// J1 start and sign in, J2 log out, J4 announcement, and the error branches of the sign-in path.
+// J1 start and sign in (and its forced update), J2 log out, J4 announcement, and the error
+// branches of the sign-in path.
 public class SignInTests
 {
     [Fact]
@@ -19,6 +22,22 @@ public class SignInTests
         Assert.Equal("60/99", TestGame.Text("MainTopPanel/Stamina/Text"));
         Assert.Equal("120", TestGame.Text("MainTopPanel/Crystal/Text"));
         Assert.True(TestGame.Shows("MainButtonPanel/Setting"));
+    }
+
+    [Fact]
+    public void ANewerClientStopsTheLoadingAtTheUpdateAlertWhoseButtonOpensTheStore()
+    {
+        TestGame.Start();
+        TestGame.Server.Answer = (path, args) => path == "/resourceLoad/load"
+            ? "{\"ok\":true,\"message\":[{\"name\":\"client\",\"type\":\"engine\",\"version\":\"1.0.1\",\"uri\":\"https://store.example/app\"}]}"
+            : null;
+        Game.Restart();
+
+        Assert.True(TestGame.RunUntil(() => TestGame.Shows("AlertPanel")), TestGame.Screen());
+        Assert.Equal(Game.LOC_TEXT("FOUND_NEW_VERSION"), TestGame.Text("AlertPanel/Content/Text"));
+        TestGame.Tap("AlertPanel/Buttons/Blue");
+        Assert.Equal("https://store.example/app", Host.OpenedUrls.Last());
+        Assert.True(TestGame.Shows("LoadingPanel") && !TestGame.Shows("TapToStartPanel"), TestGame.Screen());
     }
 
     [Fact]

@@ -110,9 +110,6 @@ public class BralezaAccount : IAccountSdk
 		case "init":
             if(resultCode == TYPE_INIT_SUCCESS)
             {
-                // The callback runs before biChannel and biGameId are read. Code inside it that
-                // reads them sees their old values.
-                this._initializeCallback.Invoke();
 				Log.Debug(new object[]
 				{
 					LOG_TAG,
@@ -147,6 +144,8 @@ public class BralezaAccount : IAccountSdk
 					" _biGameId =",
 					this._biGameId
 				});
+                // Called once biChannel and biGameId are stored, so code inside it reads them.
+                this._initializeCallback.Invoke();
 			}
 			else
 			{
@@ -209,8 +208,7 @@ public class BralezaAccount : IAccountSdk
 			}
 			else
 			{
-				// Only resultCode 3 reports failure to the callback. For other codes only a log
-				// line is written, so the caller is never called back.
+				// resultCode 3 reports a failed login; any other code (a cancel) is reported too.
 				if (resultCode == TYPE_LOGIN_FAIL)
 				{
 					JSONClass jsonLoginFail = jsonResult["data"].AsObject;
@@ -222,6 +220,7 @@ public class BralezaAccount : IAccountSdk
                 {
 					JSONClass jsonLoginFail2 = jsonResult["data"].AsObject;
 					Debug.Log("Braleza HTSDK  customParams:" + jsonLoginFail2["customParams"].Value);
+					this._loginCallback.Invoke(new SDKResult(new SDKError(resultCode, "登陆失败"), null));
 				}
 			}
 			break;

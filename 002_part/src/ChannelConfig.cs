@@ -18,6 +18,8 @@ public class ChannelConfig
     public string resourceServer;
     public string trackingServer;
     public string battleLogServer;
+    /// <summary>The game server's admin key (GameService.AddHero, AddArticle); set only in a test build's config, never shipped.</summary>
+    public string adminKey;
 
     public ChannelConfig()
     {

@@ -12,8 +12,8 @@ public static class GameService
     private static readonly string ORDER_SERVER_URL = GameConfig.Channel.mainServer + "/addorder";
     private static readonly string TEST_PAY_SERVER_URL = GameConfig.Channel.mainServer + "/paynotify/testMobile";
 
-    private static string GAME_SERVER_HOST = GameConfig.Channel.testServer;
-    private static string GAME_SERVER_URL = GAME_SERVER_HOST + "/euclid/session/jsoncontr";
+    private static string GAME_SERVER_HOST = GameConfig.Channel.testServer + "/euclid";
+    private static string GAME_SERVER_URL = GAME_SERVER_HOST + "/session/jsoncontr";
 
     private static string BI_SERVER_URL = GameConfig.Channel.trackingServer + "/tracking/";
     private static string BATTLE_LOG_URL = GameConfig.Channel.battleLogServer + "/stringupload/";
@@ -23,7 +23,7 @@ public static class GameService
     /// <summary>测试获得英雄 admin </summary>
     public static void AddHero(int heroId, int star)
     {
-        string url = string.Format(GAME_SERVER_HOST + "/euclid/admin.jsp?kkk=ADMIN_KEY_PLACEHOLDER&cmd=addHero&actorId={0}&heroId={1}&star={2}", GameData.actor.id, heroId, star);
+        string url = string.Format(GAME_SERVER_HOST + "/admin.jsp?kkk={3}&cmd=addHero&actorId={0}&heroId={1}&star={2}", GameData.actor.id, heroId, star, GameConfig.Channel.adminKey);
         Game.HttpManager.GET(url, result => 
         {
             Log.Debug("GET:", result.ok, result.dataAsText);
@@ -33,7 +33,7 @@ public static class GameService
     /// <summary>测试获得道具 admin </summary>
     public static void AddArticle(int articleId, int amount)
     {
-        string url = string.Format(GAME_SERVER_HOST + "/euclid/admin.jsp?kkk=ADMIN_KEY_PLACEHOLDER&cmd=addArticle&actorId={0}&articleId={1}&amount={2}", GameData.actor.id, articleId, amount);
+        string url = string.Format(GAME_SERVER_HOST + "/admin.jsp?kkk={3}&cmd=addArticle&actorId={0}&articleId={1}&amount={2}", GameData.actor.id, articleId, amount, GameConfig.Channel.adminKey);
         Game.HttpManager.GET(url, result => 
         {
             Log.Debug("GET:", result.ok, result.dataAsText);
@@ -885,7 +885,7 @@ public static class GameService
 
         foreach (KeyValuePair<string, string> pair in args)
         {
-            newArgs += pair.Key + "=" + pair.Value + "&";
+            newArgs += pair.Key + "=" + Uri.EscapeDataString(pair.Value) + "&";
         }
         newArgs = newArgs.Substring(0, newArgs.Length - 1);
         Log.Debug("SendBIData URL args :", newArgs);

@@ -199,6 +199,7 @@ public class TPSDK
 					return;
 				}
 				TPSDK.ResponseError ("MasterLogin error!", response.error);
+				GameInitCallOver (false);
 				return;
 			}
 			var msGameUserInitData = response.message as MSGameUserInitData;
@@ -233,6 +234,7 @@ public class TPSDK
 					return;
 				default:
 					TPSDK.ResponseError ("GameLogin error!", serviceResponse.error);
+					GameInitCallOver (false);
 					return;
 				}
 			}

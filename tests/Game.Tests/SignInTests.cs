@@ -92,6 +92,22 @@ public class SignInTests
     }
 
     [Fact]
+    public void AMasterOrGameServerErrorEndsTheSignInAndTheNextTapSignsIn()
+    {
+        TestGame.Start();
+        TestGame.Tap("AnnouncePanel/Button");
+        foreach (string cmd in new[] { "initData", "initialCall" })
+        {
+            TestGame.Server.Answer = (path, args) => args.GetValueOrDefault("cmd") == cmd ? TestGame.Error(1001) : null;
+            TestGame.Tap("TapToStartPanel");
+            Assert.True(TestGame.Shows("TapToStartPanel") && !TestGame.Shows("HUDPanel"), cmd + "\n" + TestGame.Screen());
+        }
+        TestGame.Server.Answer = null;
+        TestGame.Tap("TapToStartPanel");
+        Assert.True(TestGame.RunUntil(() => TestGame.Shows("MainCityPanel")), TestGame.Screen());
+    }
+
+    [Fact]
     public void ServerDownShowsTheConnectionAlertAndRetrySignsIn()
     {
         TestGame.Start();

@@ -737,7 +737,7 @@ public class HeroDetailView : Dialog {
 
     /// <summary>
     /// The returned hero replaces the shown figure. Refreshing the detail list in edit mode resets
-    /// the baseline, so the confirm button goes back to disabled.
+    /// the baseline, so the confirm button goes back to disabled; the current filter is applied again.
     /// </summary>
     private void SkillChangedCallBack(ActorHero ah) {
         _currentFigureDetailVo = FigureVO.TransformActorHero (ah);
@@ -745,6 +745,7 @@ public class HeroDetailView : Dialog {
         RefreshSkillItems (_currentFigureDetailVo);
         _allSkillDetailVO = _viewModel.GetAllHeroSkillDetailVO (_actorHeroId);
         RefreshSkillDetailItems (_allSkillDetailVO, true);
+        FilterSkillTypeChanged(_filterType);
     }
 
     /// <summary>

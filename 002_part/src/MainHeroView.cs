@@ -794,8 +794,8 @@ public class MainHeroView : BaseView, ITableViewDataSource
 			{
 			default:
 				return;
-			// With no selection in upgrade view nothing is refreshed.
 			case HeroViewType.upgrade:
+				_heroUpgradeView.RefreshHeroUpgradeView(0L);
 				break;
 			case HeroViewType.advance:
 				_heroAdvanceView.RefreshAdvanceView(0L);

@@ -23,10 +23,9 @@ public class RoleAttributeGroup2 : CustomComponent
     public void UpdateValue(int value, int maxValue)
     {
         _valeText.text = value.ToString();
-        // The value is set before maxValue, so while the old maximum is lower than the new value
-        // the slider clamps it, and the bar is left short of the true value.
-        _slider.value = value;
+        // maxValue is set first, so the value is not clamped to the old maximum.
         _slider.maxValue = maxValue;
+        _slider.value = value;
     }
 
     public void ShowUpValue(int upValue)

@@ -188,8 +188,7 @@ public class TrainingLayerCell:CustomComponent
 
     private void RefreshTrainingLayerEnemyType(List<CombatEnemyUnit> combatEnemies)
     {
-        // Image slots are reused or grown but never hidden here, so a floor with fewer enemies
-        // than the previous one keeps the older icons visible.
+        // Image slots are reused or grown; slots past this floor's enemies are hidden below.
         for (int i = 0; i < combatEnemies.Count; i++)
         {
             Image typeImage;
@@ -212,6 +211,10 @@ public class TrainingLayerCell:CustomComponent
                 Log.Error(String.Format("{0}ResourceCode not found", enemy.roleWeapon.resourceCode));
             }
             typeImage.gameObject.SetActive(true);
+        }
+        for (int i = combatEnemies.Count; i < weaponTypeList.Count; i++)
+        {
+            weaponTypeList[i].gameObject.SetActive(false);
         }
     }
 
@@ -277,13 +280,13 @@ public class TrainingLayerCell:CustomComponent
         else
         {
             EnemyStar enemyStar;
-            // Draws again until the chosen enemy has a star entry for the requested star; this
-            // never ends if no candidate has one.
+            // Draws again until the chosen enemy has a star entry for the requested star (0 is the
+            // default 5, as in GetCombatEnemyByEnemyID); this never ends if no candidate has one.
             do
             {
                 int randomNum = UnityEngine.Random.Range(0, enemies.Count);
                 enemyID = enemies[randomNum].id;
-                enemyStar = DataHelper.GetEnemyStar(enemyID, star);
+                enemyStar = DataHelper.GetEnemyStar(enemyID, star == 0 ? 5 : star);
             } while (enemyStar == null);
             return enemyID;
         }
@@ -416,7 +419,7 @@ public class TrainingLayerCell:CustomComponent
 
         for (int j = 0; j < myList.Count; j++)
         {
-            randomIndex = ram.Next(0, myList.Count);
+            randomIndex = ram.Next(j, myList.Count);
             if (randomIndex != j)
             {
                 temp = myList[j];

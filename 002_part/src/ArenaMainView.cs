@@ -177,6 +177,8 @@ public class ArenaMainView : BaseView
             _seasonEndObj.SetActive(true);
             _seasonTierObj.SetActive(false);
             _contentBG.SetActive(false);
+
+            RefreshSeasonTier();
         }
         else
         {
@@ -184,8 +186,8 @@ public class ArenaMainView : BaseView
             _seasonTierObj.SetActive(true);
             _contentBG.SetActive(true);
 
-            // These refreshes run only for an active season; an ended season keeps the values from
-            // the last refresh.
+            // Apart from the tier, these refreshes run only for an active season; an ended season
+            // keeps the values from the last refresh.
             RefreshBonusHeros();
             RefreshTime();
             RefreshSeasonAtkScore();

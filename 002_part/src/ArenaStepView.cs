@@ -117,11 +117,11 @@ public class ArenaStepView : BaseView, ITableViewDataSource
 
         _showDatas = _viewModel.GetShowData();
 
-        CreateTeamPoint(_showDatas.Count);
-        RefreshCurrentAwardType();
-
         RefreshSeasonRank();
         RefreshSeasonAtkScore();
+
+        CreateTeamPoint(_showDatas.Count);
+        RefreshCurrentAwardType();
     }
 
     /// <summary>
@@ -214,6 +214,11 @@ public class ArenaStepView : BaseView, ITableViewDataSource
 
     private void RefreshCurrentAwardType()
     {
+        if (_showDatas.Count == 0)
+        {
+            return;
+        }
+
         RefreshCurrenPoint(_currentIndex);
 
         _currentData = _showDatas[_currentIndex];

@@ -94,6 +94,18 @@ public class ArenaTests
     }
 
     [Fact]
+    public void AnEndedSeasonShowsItsPanelWithTheTier()
+    {
+        TestGame.Login();
+        TestGame.Server.Answer = (path, args) => args.GetValueOrDefault("cmd") != "arenaDuelDashboard" ? null
+            : "{\"ok\":true,\"message\":{\"result\":{\"record\":{\"status\":1,\"tier\":2,\"attackScore\":150,\"endTime\":1000}}}}";
+        TestGame.Tap("MainCityPanel/Arena");
+        Assert.True(TestGame.RunUntil(() => TestGame.Shows("HelpTipsPanel")), TestGame.Screen());
+        Assert.False(TestGame.Shows(MAIN + "Board"), TestGame.Screen());
+        Assert.Equal("2", TestGame.Text(MAIN + "SeasonEnd/Tier"));
+    }
+
+    [Fact]
     public void AnEmptyTeamCannotFight()
     {
         List<string> commands = OpenArena();

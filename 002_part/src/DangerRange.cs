@@ -129,7 +129,7 @@ public class DangerRange : CustomComponent {
     /// </summary>
     private Dictionary<string, List<Dot>> InitMapOutLine() {
         var dangerRange = new Dictionary<string, Vector5>();
-        if (_enableMapRange) {
+        if (_enableMapRange && _ranges != null) {
             _ranges.ForEach(range => {
                 if (range.teamType != CombatConstant.COMBAT_TEAM_TYPE_DEFENSE) {
                     return;

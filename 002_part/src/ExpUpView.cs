@@ -88,7 +88,7 @@ public class ExpUpView : BaseView {
     private void OnClick(GameObject go = null) {
         // When skipping, only the active stage's tween is killed, so any stage two after it never
         // starts. The bar jumps straight to the final exp out of the new cap.
-        DOTween.Kill(_tween);
+        _tween.Kill();
         _progressbar.UpdateValue(_exp, _maxExp);
         Close();
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows a one- or two-digit floating number built from digit sprites. offsetY is the vertical
+/// Shows a one- to three-digit floating number built from digit sprites. offsetY is the vertical
 /// offset for the damage style.
 /// </summary>
 public class HPFont : CustomComponent
@@ -145,6 +145,18 @@ public class HPFont : CustomComponent
             _imageA.gameObject.SetActive(true);
             _imageB.gameObject.SetActive(true);
             _imageC.gameObject.SetActive(false);
+        }
+        else
+        {
+            int valueA = amount / 100;
+            int valueB = amount / 10 % 10;
+            int valueC = amount % 10;
+            SetSprite(_imageA, str + valueA);
+            SetSprite(_imageB, str + valueB);
+            SetSprite(_imageC, str + valueC);
+            _imageA.gameObject.SetActive(true);
+            _imageB.gameObject.SetActive(true);
+            _imageC.gameObject.SetActive(true);
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -217,6 +218,31 @@ public class CombatTests
         Assert.Contains("\"status\":2", finish["report"]);
         Assert.False(TestGame.Shows("AwardPanel") || TestGame.Shows("StoryNewPanel/Scroll/Content/Item[2]/Complete"), TestGame.Screen());
         Assert.Equal(0, GameData.actor.GetActorSite(DataHelper.GetSite(100103)).status);
+    }
+
+    [Fact]
+    public void TheDangerAreaSwitchedOnBeforeTheFirstTurnShowsWhenTheTurnBegins()
+    {
+        TestGame.Login();
+        OpenFort3();
+        TestGame.Tap("SiteDetailPanel/Attack");
+        // The HUD is up during the round banner, before the engine has sent any range.
+        Assert.True(TestGame.RunUntil(() => TestGame.Shows("BtlFacePanel/Danger")), TestGame.Screen());
+        Assert.False(PlayerTurn());
+        TextWriter error = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        try
+        {
+            TestGame.Tap("BtlFacePanel/Danger");
+        }
+        finally
+        {
+            Console.SetError(error);
+        }
+        Assert.DoesNotContain("[Exception]", log.ToString());
+        WaitForTurn();
+        Assert.Contains("BattleMapPanel/Map/Danger/DangerTile", TestGame.Screen());
     }
 
     /// <summary>The app opened again: start screen, announcement closed, tap to start.</summary>

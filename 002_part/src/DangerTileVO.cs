@@ -164,8 +164,7 @@ public class DangerTileVO {
     public DangerTileVO UPdateTileSprite8(Dot dot, int even, int type) {
         spriteSource = SetSpriteSource(type, 3);
         positon = dot.tp;
-        // Vector3.forward here is a rotation of 1 degree, not 0, because no multiplier is applied.
-        angles = Vector3.forward;
+        angles = Vector3.zero;
         return this;
     }
 

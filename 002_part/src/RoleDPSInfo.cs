@@ -168,8 +168,12 @@ public class RoleDPSInfo : CustomComponent
         // Limits the change so the bar stays within 0 and max. Example: hp 80, max 100, +50 gives
         // +20; hp 30, -50 gives -30.
         var interval = value > 0 ? (hp + value >= maxhp ? maxhp - hp : value) : Mathf.Abs(value) > hp ? -hp : value;
-        // The tweener is kept so UpdateHpProgressBar can kill it; the handle to a tween still
-        // running from an earlier call is overwritten here.
+        // The tweener is kept so UpdateHpProgressBar can kill it; a tween still running from an
+        // earlier call is killed first.
+        if (_tweener != null)
+        {
+            _tweener.Kill();
+        }
         _tweener = DOTween.To(() =>
         {
             return hp;
@@ -229,6 +233,11 @@ public class RoleDPSInfo : CustomComponent
     public override void Unload()
     {
         base.Unload();
+        if (_tweener != null)
+        {
+            _tweener.Kill();
+            _tweener = null;
+        }
         _headImage.sprite = null;
         _starBackground.sprite = null;
         _weaponImg.sprite = null;

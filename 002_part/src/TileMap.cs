@@ -255,6 +255,8 @@ public class TileMap : CustomComponent, ITileMap
         // too.
         _attackerBase.Clear();
         _tiles.Clear();
+        _preSelectedRoleId = string.Empty;
+        _preRoleId2 = string.Empty;
         transform.DestroyChildren();
     }
 

@@ -109,6 +109,7 @@ public class CombatReportView : BaseView
         }
 
         _coroutine = null;
+        UIEventTrigger.Get(gameObject).onClick = null;
 
         // Removes the effect created on entry, so the next opening does not stack a second effect.
         transform.DestroyChildren();

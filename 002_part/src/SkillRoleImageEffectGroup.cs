@@ -8,6 +8,7 @@ public class SkillRoleImageEffectGroup : CustomComponent {
     private Image _img;
     private string _imgName;
     private RectTransform _rt;
+    private long _timeoutId;
 
     protected override void InitComponent () {
         base.InitComponent ();
@@ -24,8 +25,9 @@ public class SkillRoleImageEffectGroup : CustomComponent {
         // Direction -1 flips the portrait horizontally; 1 keeps it as is.
         _rt.localScale = new Vector3 (direction, 1, 1);
         gameObject.SetActive (true);
-        // Each call schedules its own hide, so an earlier timer can hide a later showing early.
-        Utils.SetTimeout (() => {
+        // A new showing drops the hide still pending from the one before.
+        Utils.ClearTimeout (_timeoutId);
+        _timeoutId = Utils.SetTimeout (() => {
             gameObject.SetActive (false);
         }, 1);
     }

@@ -48,7 +48,7 @@ public class ChapterButton : CustomComponent
     {
         // The coroutine is started before the animator and object are enabled; it first waits
         // until the animator is initialized.
-        Animator animator = GetComponentInChildren<Animator>();
+        Animator animator = GetComponentInChildren<Animator>(true);
         Game.Mono.StartCoroutine(Wait(animator));
         animator.enabled = true;
         gameObject.SetActive(true);

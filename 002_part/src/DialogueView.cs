@@ -128,6 +128,7 @@ public class DialogueView : BaseView {
     private void UpdateRoleImage(string portrait) {
         if (string.IsNullOrEmpty(portrait)) {
             _roleImage.gameObject.SetActive(false);
+            _portrait = string.Empty;
             return;
         }
         // The portrait is not reloaded when the speaker's image has not changed.
@@ -152,8 +153,8 @@ public class DialogueView : BaseView {
         if (_vo.type != 1) {
             return;
         }
-        // The scene is only reloaded when its name changes. _sceneName is not reset in OnExit, so
-        // the same scene keeps the layers it had before.
+        // The scene is only reloaded when its name changes. _sceneName is reset in OnExit, which
+        // blanks the layers, so the next entry loads them again.
         if (_sceneName == _vo.scene) {
             return;
         }
@@ -181,6 +182,8 @@ public class DialogueView : BaseView {
 
     private void Close(GameObject go) {
         _vo.dialogueVos.Clear();
+        // Completes a line still typing, which clears _playing.
+        _dialogueText.DOKill(true);
         ShowDialogue();
     }
 
@@ -196,6 +199,7 @@ public class DialogueView : BaseView {
         foreach (Image image in images) {
             UIUtils.SetLucidSprite(image);
         }
+        _sceneName = null;
     }
 
     public override void AddListener() {

@@ -163,8 +163,8 @@ public class StoryNewView : BaseView
     }
 
     /// <summary>
-    /// Reveals every site of the chapter at once. Assumes the pool already holds at least
-    /// siteVos.Count items, which RefreshSites ensures for the same chapter.
+    /// Updates the items with the refetched sites and reveals every open one. Assumes the pool
+    /// already holds at least siteVos.Count items, which RefreshSites ensures for the same chapter.
     /// </summary>
     private void ShowNewOpenedSite()
     {
@@ -173,7 +173,8 @@ public class StoryNewView : BaseView
         for (var i = 0; i < siteVos.Count; i++)
         {
             var item = _storyItemList[i];
-            item.gameObject.SetActive(true);
+            item.UpdateStoryItem(siteVos[i]);
+            item.gameObject.SetActive(siteVos[i].status > -1);
         }
         _scrollRect.DOVerticalNormalizedPos(1, 0);
     }
@@ -270,14 +271,13 @@ public class StoryNewView : BaseView
                     _maxOpenedSn = _storyVo.openedChapterSn;
 
                     // 刷新
-                    UpdateModelBtn();
-                    RefreshSites();
+                    RefreshStoryView();
                 });
         }
 
-        // Second tip: needs the first tip already shown and fires on world 1 chapter 12 on
-        // difficulty 3.
-        if (playerPrefsInt == 1 && _worldId == 1 && _model == 3 && _sn == 12)
+        // Second tip: needs the first tip already shown; after world 1 chapter 12 on difficulty 2,
+        // offer to switch to difficulty 3.
+        if (playerPrefsInt == 1 && _worldId == 1 && _model == 2 && _sn == 12)
         {
             PlayerPrefs.SetInt("site_tip_pref", 2);
             var alertView = Game.ViewManager.ShowView<AlertView>(null, false, true);
@@ -295,8 +295,7 @@ public class StoryNewView : BaseView
                     _maxOpenedSn = _storyVo.openedChapterSn;
 
                     // 刷新
-                    UpdateModelBtn();
-                    RefreshSites();
+                    RefreshStoryView();
                 });
         }
     }

@@ -245,7 +245,8 @@ public class WorldMapView : BaseView
     {
         GameObject target = _scrollRect.content.GetChild(index).gameObject;
         // Adds and initializes a ChapterMap the first time a child is used.
-        return target.GetComponent<ChapterMap>() ?? target.AddComponent<ChapterMap>().Initialize() as ChapterMap;
+        ChapterMap map = target.GetComponent<ChapterMap>();
+        return map != null ? map : target.AddComponent<ChapterMap>().Initialize() as ChapterMap;
     }
 
     #endregion

@@ -56,7 +56,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void APassedSiteShowsNoRewardsAndALockedSiteOnlyTheNotice()
+    public void APassedSiteShowsNoRewardsAndLockedSitesStayHidden()
     {
         OpenChapter(1);
         TestGame.Tap(SITES + "Item[0]");
@@ -64,10 +64,8 @@ public class StoryTests
         Assert.False(TestGame.Shows("SiteDetailPanel/AwardContent"));
         TestGame.Tap("SiteDetailPanel/Back");
 
-        Assert.False(TestGame.Shows(SITES + "Item[3]/Tip") || TestGame.Shows(SITES + "Item[3]/Complete"));
-        TestGame.Tap(SITES + "Item[3]");
-        Assert.Equal("This stage is not open yet.", TestGame.Text("AlertPanel/Content/Text"));
-        Assert.False(TestGame.Shows("SiteDetailPanel"));
+        Assert.True(TestGame.Shows(SITES + "Item[2]/Tip"));
+        Assert.False(TestGame.Shows(SITES + "Item[3]") || TestGame.Shows(SITES + "Item[4]"), TestGame.Screen());
     }
 
     [Fact]
@@ -110,6 +108,17 @@ public class StoryTests
 
         TestGame.Tap("HeadPanel/Back");
         Assert.True(TestGame.Shows("WorldmapPanel/Scroll/Content/Map2/Buttons/Chapter1"), TestGame.Screen());
+    }
+
+    [Fact]
+    public void AChapterOpenedByAWinShowsOnTheWorldMapAfterItsAnimation()
+    {
+        OpenChapter(1);
+        // The map the chapter screen opens after a win that opened chapter 2.
+        Game.ViewManager.OpenWorldMapView(new Tuple<int, int>(1, 2));
+        Assert.True(TestGame.RunUntil(() => TestGame.Shows("WorldmapPanel/Scroll/Content/Map1/Buttons/Chapter2"), 2f), TestGame.Screen());
+        TestGame.Tap("WorldmapPanel/Scroll/Content/Map1/Buttons/Chapter2");
+        Assert.Equal("Chapter 2", TestGame.Text("StoryNewPanel/Title"));
     }
 
     [Fact]

@@ -68,6 +68,9 @@ public class BuyStaminaConsumeView : Dialog
         else
         {
             _exchangeType = (string)data;
+            _siteDetailVO = null;
+            _form = null;
+            _enemyForm = null;
         }
         // The article is looked up even in money mode, because both content strings use its name.
         ActorArticle actorArticle = GameData.actor.GetActorArticle(_exChangeArticle.obj.id);

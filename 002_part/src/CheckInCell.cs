@@ -38,12 +38,12 @@ public class CheckInCell : TableViewCell
             if (i < cellData.Count)
             {
                 CheckInVO vo = cellData[i];
+                checkInItem.gameObject.SetActive(true);
                 checkInItem.UpdatePrefab(vo);
             }
             else
             {
-                // Slots past the data are hidden but never shown again here, so a reused row
-                // relies on UpdatePrefab to reactivate them.
+                // Slots past the data are hidden; a reused row shows them again above.
                 checkInItems[i].gameObject.SetActive(false);
             }
         }

@@ -185,10 +185,8 @@ public class ClaimAllRewardView:Dialog
     {
         // The panel switches to the tall, scrolling layout when the rewards need more than 5 rows
         // of 4. For example, 20 entries give 5 rows and stay short, while 21 give 6 rows and go
-        // tall. _isHeight is never reset to false, so once a view instance has gone tall it stays
-        // tall on later openings.
-        if (Math.Ceiling(_groupedAwardVO.Count / 4.0) > 5d)
-            _isHeight = true;
+        // tall. It is decided again on every opening.
+        _isHeight = Math.Ceiling(_groupedAwardVO.Count / 4.0) > 5d;
 
         if (_isHeight)
         {
@@ -340,8 +338,7 @@ public class ClaimAllRewardView:Dialog
     {
         // Same rule as RefreshAwards: more than 5 rows of 4 entries switches to the scrolling
         // layout.
-        if (Math.Ceiling(_groupedMailAwardVO.Count / 4.0) > 5d)
-            _isHeight = true;
+        _isHeight = Math.Ceiling(_groupedMailAwardVO.Count / 4.0) > 5d;
 
         if (_isHeight)
         {

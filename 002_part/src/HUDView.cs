@@ -15,6 +15,8 @@ public class HUDView : BaseView
 	/// </summary>
 	private static int _count = 0;
 
+	private long _timeoutId;
+
 	public HUDView ()
 	{
 	}
@@ -31,10 +33,11 @@ public class HUDView : BaseView
 		base.OnEnter ();
 
 		// The content stays hidden for the first second, so short requests finish without the
-		// overlay flashing.
+		// overlay flashing. A timer left from an earlier opening is cleared first.
 		this._content.gameObject.SetActive (false);
 
-		Utils.SetTimeout(()=>{
+		Utils.ClearTimeout(_timeoutId);
+		_timeoutId = Utils.SetTimeout(()=>{
 			// Shows the message passed to Show, or the generic loading text when none was given.
 			this._loadingText.text = this.data == null ? Game.LOC_TEXT ("COMMON_LOADING") : data.ToString();
 			this._content.gameObject.SetActive (true);

@@ -257,7 +257,7 @@ public class MainButtonView : BaseView
         {
             AC = _isClickButtonObj.GetComponent<ButtonAnimatorController>();
             AC.PlayCloseAnimation();
-            ((UIText) _isClickButtonObj.GetComponent<UIButton>().buttonText).StyleName = "1_28_C001_4_C005";
+            ((UIText) _isClickButtonObj.GetComponent<UIButton>().buttonText).StyleName = "1_28_C001_4_C002";
         }
 
         _isClickButtonObj = go;

@@ -143,9 +143,13 @@ public class TaskView : Dialog,ITableViewDataSource
     {
         base.OnEnter();
         // Regroups the actor's tasks before indexing. If _currentIndex is not below the new group
-        // count, the indexing throws.
+        // count, it goes back to the first category.
         _viewModel.GroupedActorTask(GameData.actor.tasks);
         _allTaskDatas = _viewModel.taskVOGroup;
+        if (_currentIndex >= _allTaskDatas.Count)
+        {
+            _currentIndex = 0;
+        }
         _currentTaskTypeDatas = _allTaskDatas[_currentIndex];
         CreateTeamPoint(_allTaskDatas.Count);
         RefreshTaskViewByCurrentTaskType(_currentTaskTypeDatas);
@@ -382,10 +386,14 @@ public class TaskView : Dialog,ITableViewDataSource
     /// </summary>
     private void RefreshTaskDashboardCallBack()
     {
-        // Handler for the view model's refresh event. It keeps _currentIndex, which must still be
-        // valid after the tasks are regrouped.
+        // Handler for the view model's refresh event. It keeps _currentIndex while it is still
+        // valid after the tasks are regrouped, else goes back to the first category.
         _viewModel.GroupedActorTask(GameData.actor.tasks);
         _allTaskDatas = _viewModel.taskVOGroup;
+        if (_currentIndex >= _allTaskDatas.Count)
+        {
+            _currentIndex = 0;
+        }
         _currentTaskTypeDatas = _allTaskDatas[_currentIndex];
         Log.Debug("刷新任务界面");
         CreateTeamPoint(_allTaskDatas.Count);

@@ -61,6 +61,27 @@ public class CheckInTests
     }
 
     [Fact]
+    public void ARowShortOfDaysOnceShowsAllFiveDaysWhenFullAgain()
+    {
+        TestGame.Login();
+        List<Reward> rewards = DataHelper.GetCheckInRewards();
+        Reward day30 = rewards[29];
+        rewards.RemoveAt(29);
+        try
+        {
+            Game.ViewManager.ShowView<CheckInView>();
+            Assert.False(TestGame.Shows("CheckInPanel/Calendar/Content/checkInCell5/Day[4]"));
+            TestGame.Tap("CheckInPanel/Confirm");
+        }
+        finally
+        {
+            rewards.Add(day30);
+        }
+        Game.ViewManager.ShowView<CheckInView>();
+        Assert.True(TestGame.Shows("CheckInPanel/Calendar/Content/checkInCell5/Day[4]/Hero/Head"), TestGame.Screen());
+    }
+
+    [Fact]
     public void ACheckInAnsweredWithoutRewardsStillEndsItsQueueStepSoTheNextSignInShowsTheEvents()
     {
         TestGame.Login(keepPopUps: true);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 
 // J3 main city, J21 features not open yet, J22 buy stamina (and its four branches), J27 bag.
@@ -54,6 +55,25 @@ public class MainCityTests
         Assert.Equal(70, GameData.actor.GetMoney(21));
         Assert.Equal("99/99", TestGame.Text("MainTopPanel/Stamina/Text"));
         Assert.Equal("70", TestGame.Text("MainTopPanel/Crystal/Text"));
+    }
+
+    [Fact]
+    public void ARefillFromTheTopBarAfterOneLeftAtASiteStartsNoCombat()
+    {
+        TestGame.Login();
+        TestGame.Tap("MainCityPanel/Story");
+        TestGame.Tap("WorldmapPanel/Scroll/Content/Map1/Buttons/Chapter1");
+        TestGame.Tap("StoryNewPanel/Scroll/Content/Item[2]");
+        GameData.actor.stamina.value = 3;
+        TestGame.Tap("SiteDetailPanel/Attack");
+        TestGame.Tap("BuyStaminaConsumePanel/Return");
+
+        List<string> commands = TestGame.RecordCommands();
+        TestGame.Tap("HeadPanel/Stamina/Buy");
+        TestGame.Tap("BuyStaminaConsumePanel/Use");
+        TestGame.Tap("AlertPanel/Buttons/Blue");
+        Assert.DoesNotContain("startSiteCombat", commands);
+        Assert.Equal(99, GameData.actor.stamina.value);
     }
 
     [Fact]

@@ -128,6 +128,38 @@ public class TaskTests
     }
 
     [Fact]
+    public void WhenTheTasksComeBackWithFewerPagesThanThePageShownTheDailyPageShows()
+    {
+        // Only the daily page left, as after the story page's last task is gone.
+        const string DAILY = "{\"ok\":true,\"message\":{\"result\":{\"tasks\":{\"1\":{\"101\":{\"taskId\":101,\"type\":1,\"status\":1,\"progress\":\"1\",\"endTime\":86400000}}}}}}";
+        bool dailyOnly = false;
+        OpenTasks();
+        TestGame.Server.Answer = (path, args) => dailyOnly && args.GetValueOrDefault("cmd") == "actorTasks" ? DAILY : null;
+        TestGame.Tap("TaskPanel/Right");
+        Assert.True(TestGame.RunUntil(() => TestGame.Text("TaskPanel/Type") == "Story", 2f));
+        // Claiming on the story page reloads the tasks: one page now.
+        dailyOnly = true;
+        TestGame.Tap(ROWS + "taskItem0");
+        Assert.True(TestGame.RunUntil(() => TestGame.Text("TaskPanel/Type") == "Daily", 5f), TestGame.Screen());
+        Assert.Equal("Completed: 0/1", TestGame.Text("TaskPanel/Amount"));
+        Assert.False(TestGame.Shows(ROWS + "taskItem1"));
+        TestGame.Tap("AwardPanel/Confirm");
+
+        // Left on the story page, then opened again with one page.
+        TestGame.Tap("TaskPanel/Back");
+        dailyOnly = false;
+        TestGame.Tap("MainCityPanel/Task");
+        TestGame.Tap("TaskPanel/Right");
+        Assert.True(TestGame.RunUntil(() => TestGame.Text("TaskPanel/Type") == "Story", 2f));
+        TestGame.Tap("TaskPanel/Back");
+        dailyOnly = true;
+        TestGame.Tap("MainCityPanel/Task");
+        Assert.Equal("Daily", TestGame.Text("TaskPanel/Type"));
+        Assert.Equal("Battle", TestGame.Text(ROWS + "taskItem0/Name"));
+        Assert.False(TestGame.Shows(ROWS + "taskItem1"));
+    }
+
+    [Fact]
     public void AfterACombatTheTipsShowTheFinishedTasksThenTheProgressAndCallBack()
     {
         TestGame.Login();

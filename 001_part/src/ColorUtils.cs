@@ -18,6 +18,9 @@ public static class ColorUtils
 		public static Color HexToColor(string hex)
 		{
 				uint value;
+				// Six digits, as ColorToHex gives an opaque colour, are read as fully opaque.
+				if (hex != null && hex.Length == 6)
+						hex += "FF";
 				// Unparsable text logs a warning and yields 0, which is transparent black.
 				if (!uint.TryParse(hex, System.Globalization.NumberStyles.HexNumber, null, out value))
 				{

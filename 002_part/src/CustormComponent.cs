@@ -28,11 +28,17 @@ public class CustormComponent : MonoBehaviour
     
     }
 
+    private static Material _greyMaterial;
+
     public virtual void GreyImage(Image image)
     {
-        // A new material is created on each call. UnGreyImage drops it by setting the material
-        // back to null.
-        image.material = new Material(Shader.Find("UI/ImageGrey"));
+        // One grey material is made on first use and shared by every call. UnGreyImage drops it
+        // from the image by setting the material back to null.
+        if (_greyMaterial == null)
+        {
+            _greyMaterial = new Material(Shader.Find("UI/ImageGrey"));
+        }
+        image.material = _greyMaterial;
     }
 
     public virtual void UnGreyImage(Image image)

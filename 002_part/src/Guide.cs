@@ -311,8 +311,8 @@ public class Guide : MonoBehaviour
     /// <param name="round"></param>
     void CombatRound(int index, ref BaseView view, int round)
     {
-        // Rounds with no entry keep the previous _combatRound and show nothing; later step events
-        // then read that older round.
+        // Rounds with no entry clear _combatRound and show nothing; later step events then clear
+        // the step too.
         if (!_roundList.TryGetValue(round, out _combatRound))
             return;
 
@@ -404,9 +404,9 @@ public class Guide : MonoBehaviour
     {
         SuperFunction.Instance.RemoveEventListener(_eventGO, CHECK_COMBAT_UP_EVENT);
         SuperFunction.Instance.RemoveEventListener(_eventGO, CHECK_COMBAT_DOWN_EVENT);
+        _roundStep = null;
         if (_combatRound == null)
             return;
-        _roundStep = null;
         // An index past the last step clears _roundStep, so later open and close events do
         // nothing.
         if (_combatRound.steps == null || roundIndex >= _combatRound.steps.Count)

@@ -124,8 +124,8 @@ public class HelpTipsView:Dialog
 		    return;
 	    }
 	    this._isScrolling = true;
-	    // Locks input for 0.2s, while right locks for 0.4s; a slide takes 0.4s in total.
-	    Utils.SetTimeout(() => { this._isScrolling = false; }, 0.2f);
+	    // Locks input for the 0.4s a slide takes in total, as right does.
+	    Utils.SetTimeout(() => { this._isScrolling = false; }, 0.4f);
         // Wraps from the first page to the last.
         if (_currentIndex <= 0)
         {
@@ -200,7 +200,10 @@ public class HelpTipsView:Dialog
 
         if (_helpTips.Count == 0)
         {
-            _pointDic[0].gameObject.SetActive(false);
+            foreach (var item in _pointDic)
+            {
+                item.Value.SetActive(false);
+            }
             return;
         }
 

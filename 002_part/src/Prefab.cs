@@ -22,6 +22,9 @@ public class Prefab {
         PrefabUtils.GetGameObjectAsync(prefabName, prefab => {
             _component = prefab.AddComponent<T>();
             _component.gameObject.SetActive(false);
+            _component.transform.SetParent(parent, false);
+            _component.transform.localScale = scale;
+            _component.transform.localPosition = localPosition;
             if (!_active) {
                 Clean();
             }

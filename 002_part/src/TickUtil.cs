@@ -77,13 +77,13 @@ public static class TickUtil {
   /// to an existing interval does not restart its timing.
   /// </summary>
   public static long Tick(float time, Action handler) {
+    long tickId = GenerateTickId();
+    _ticks[tickId] = new TickItem(time, handler);
+
     if(!_coroutines.ContainsKey(time)) {
       var coroutine = Game.Mono.StartCoroutine(CountdownHandler(time));
       _coroutines[time] = coroutine;
     }
-
-    long tickId = GenerateTickId();
-    _ticks[tickId] = new TickItem(time, handler);
     return tickId;
   }
 

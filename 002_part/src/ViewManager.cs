@@ -269,6 +269,7 @@ public class ViewManager
                 view.Unload();
                 view.Destroy(t);
             }
+            UpldateModalLayer(viewType);
         }
     }
 
@@ -361,9 +362,9 @@ public class ViewManager
     {
         ModalLayer.Instance.RemoveFromParent(false, null);
 
-        // The most recently registered modal dialog wins, following dictionary enumeration order;
-        // inserting the layer at that dialog's index puts it right behind it.
-        Dialog last_modal_layer = _dialogs.Values.ToList().FindLast((d) => d.IsModal);
+        // The topmost modal dialog wins; inserting the layer at that dialog's index puts it right
+        // behind it.
+        Dialog last_modal_layer = _dialogs.Values.Where((d) => d.IsModal).OrderBy((d) => FrontContainer.GetChildIndex(d.transform)).LastOrDefault();
 
         if (last_modal_layer == null)
         {
@@ -408,8 +409,8 @@ public class ViewManager
     }
 
     /// <summary>
-    /// Marks the group loaded before loading finishes, so a second request during the load calls
-    /// back at once with prefabs possibly not ready.
+    /// Marks the group loaded only once its prefabs are ready: a second request during the load
+    /// loads it too, and a load that breaks off stays unmarked, so the next request tries again.
     /// </summary>
     private void loadLoadingViewAssetBundle(Action callback)
     {
@@ -419,16 +420,13 @@ public class ViewManager
             return;
         }
 
-        // The group key is recorded up front; Add throws on a duplicate key, so IsLoaded must be
-        // checked first.
-        Add(LOADINGVIEW_ASSETBUNDLE);
         HUDView.Show();
         Game.AssetBundleManager.Load(GameConstant.LOADING_ASSETBUANDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("loadingpanel");
             var prefabs = bundle.AssetNames;
-            Game.GameObjectFactory.InitializeAll(prefabs, callback);
+            Game.GameObjectFactory.InitializeAll(prefabs, delegate { Add(LOADINGVIEW_ASSETBUNDLE); callback(); });
         });
     }
 
@@ -469,14 +467,13 @@ public class ViewManager
             return;
         }
 
-        Add(SUMMON_ASSETBUNDLE);
         HUDView.Show();
         Game.AssetBundleManager.Load(GameConstant.SUMMON_ASSETBUANDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("summon_panel");
             var prefabs = bundle.AssetNames;
-            Game.GameObjectFactory.InitializeAll(prefabs, callback);
+            Game.GameObjectFactory.InitializeAll(prefabs, delegate { Add(SUMMON_ASSETBUNDLE); callback(); });
         });
     }
 
@@ -491,13 +488,11 @@ public class ViewManager
             return;
         }
 
-        Add(COMBAT_ASSETBUNDLE);
-
         Game.AssetBundleManager.Load(GameConstant.BATTLE_ASSETBUANDLES, delegate
         {
             var bundle = Game.AssetBundleManager.GetAssetBundle("combat_panel");
             var prefabs = bundle.AssetNames;
-            Game.GameObjectFactory.InitializeAll(prefabs, callback);
+            Game.GameObjectFactory.InitializeAll(prefabs, delegate { Add(COMBAT_ASSETBUNDLE); callback(); });
         });
     }
 
@@ -549,14 +544,13 @@ public class ViewManager
             return;
         }
 
-        Add(SHOP_ASSETBUNDLE);
         HUDView.Show();
         Game.AssetBundleManager.Load(GameConstant.SHOP_ASSETBUANDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("shop_panel");
             var prefabs = bundle.AssetNames;
-            Game.GameObjectFactory.InitializeAll(prefabs, callback);
+            Game.GameObjectFactory.InitializeAll(prefabs, delegate { Add(SHOP_ASSETBUNDLE); callback(); });
         });
     }
 
@@ -579,14 +573,13 @@ public class ViewManager
             return;
         }
 
-        Add(WORLDMAP_ASSETBUNDLE);
         HUDView.Show();
         Game.AssetBundleManager.Load(GameConstant.WORLDMAP_ASSETBUANDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("worldmap_panel");
             var prefabs = bundle.AssetNames;
-            Game.GameObjectFactory.InitializeAll(prefabs, callback);
+            Game.GameObjectFactory.InitializeAll(prefabs, delegate { Add(WORLDMAP_ASSETBUNDLE); callback(); });
         });
     }
 
@@ -607,14 +600,13 @@ public class ViewManager
             return;
         }
 
-        Add(MAINHERO_ASSETBUNDLE);
         HUDView.Show();
         Game.AssetBundleManager.Load(GameConstant.MAINHERO_ASSETBUANDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("main_hero_panel");
             var prefabs = bundle.AssetNames;
-            Game.GameObjectFactory.InitializeAll(prefabs, callback);
+            Game.GameObjectFactory.InitializeAll(prefabs, delegate { Add(MAINHERO_ASSETBUNDLE); callback(); });
         });
     }
 
@@ -634,14 +626,13 @@ public class ViewManager
             return;
         }
 
-        Add(MAINCITY_ASSETBUNDLE);
         HUDView.Show();
         Game.AssetBundleManager.Load(GameConstant.CITY_ASSETBUANDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("city_prefab");
             var prefabs = bundle.AssetNames;
-            Game.GameObjectFactory.InitializeAll(prefabs, callback);
+            Game.GameObjectFactory.InitializeAll(prefabs, delegate { Add(MAINCITY_ASSETBUNDLE); callback(); });
         });
     }
 
@@ -672,14 +663,13 @@ public class ViewManager
             return;
         }
 
-        Add(ARENA_ASSETBUNDLE);
         HUDView.Show();
         Game.AssetBundleManager.Load(GameConstant.ARENA_ASSETBUANDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("arena_prefab");
             var prefabs = bundle.AssetNames;
-            Game.GameObjectFactory.InitializeAll(prefabs, callback);
+            Game.GameObjectFactory.InitializeAll(prefabs, delegate { Add(ARENA_ASSETBUNDLE); callback(); });
         });
     }
 
@@ -721,14 +711,13 @@ public class ViewManager
             return;
         }
 
-        Add(STORY_ASSETBUNDLE);
         HUDView.Show();
         Game.AssetBundleManager.Load(GameConstant.STORY_ASSETBUANDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("story_panel");
             var prefabs = bundle.AssetNames;
-            Game.GameObjectFactory.InitializeAll(prefabs, callback);
+            Game.GameObjectFactory.InitializeAll(prefabs, delegate { Add(STORY_ASSETBUNDLE); callback(); });
         });
     }
 
@@ -748,14 +737,13 @@ public class ViewManager
             return;
         }
 
-        Add(HERODETAIL_ASSETBUNDLE);
         HUDView.Show();
         Game.AssetBundleManager.Load(GameConstant.HERODETAIL_ASSETBUANDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("herodetail_panel");
             var prefabs = bundle.AssetNames;
-            Game.GameObjectFactory.InitializeAll(prefabs, callback);
+            Game.GameObjectFactory.InitializeAll(prefabs, delegate { Add(HERODETAIL_ASSETBUNDLE); callback(); });
         });
     }
 
@@ -832,7 +820,7 @@ public class ViewManager
 
     private void Add(string bundleName)
     {
-        _assetBundles.Add(bundleName, bundleName);
+        _assetBundles[bundleName] = bundleName;
     }
 
     private void Remove(string bundleName)

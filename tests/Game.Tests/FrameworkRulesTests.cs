@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Xunit;
 
 // The framework rules the jobs rest on: answers turned into responses and errors, texts, timers on
@@ -57,6 +59,34 @@ public class FrameworkRulesTests
     }
 
     [Fact]
+    public void AColourWrittenAsHexReadsBackTheSame()
+    {
+        Assert.Equal("FF0000", ColorUtils.ColorToHex(UnityEngine.Color.red));
+        Assert.Equal(UnityEngine.Color.red, ColorUtils.HexToColor("FF0000"));
+    }
+
+    [Fact]
+    public void AScreenTappedTwiceWhileItsBundlesLoadOpensWithoutAnError()
+    {
+        TestGame.Login();
+        StringWriter log = new StringWriter();
+        TextWriter stderr = Console.Error;
+        Console.SetError(log);
+        try
+        {
+            Assert.Null(UiPaths.Tap("MainButtonPanel/Hero"));
+            Assert.Null(UiPaths.Tap("MainButtonPanel/Hero"));
+            Session.Settle();
+        }
+        finally
+        {
+            Console.SetError(stderr);
+        }
+        Assert.True(TestGame.Shows("MainHeroPanel"), TestGame.Screen());
+        Assert.DoesNotContain("[Exception]", log.ToString());
+    }
+
+    [Fact]
     public void TimersFireOnTheFrameLoopInTheirOrderUntilClearedAndALogoutClearsThem()
     {
         TestGame.Login();
@@ -76,6 +106,12 @@ public class FrameworkRulesTests
         Utils.ClearInterval(tick);
         TestGame.RunUntil(() => false, 0.5f);
         Assert.Equal(6, fired.Count);
+
+        // The first tick of an interval runs at once, not only an interval later.
+        int ticked = 0;
+        long quarter = TickUtil.Tick(0.25f, () => ticked++);
+        Assert.Equal(1, ticked);
+        TickUtil.StopTick(quarter);
 
         Utils.SetInterval(() => fired.Add("after logout"), 0.1f);
         Game.sdk.Logout();

@@ -148,13 +148,14 @@ public class GameMain : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops requests, coroutines, timers and tweens, drops the observers, destroys the views and
+    /// Stops requests, coroutines, ticks, timers and tweens, drops the observers, destroys the views and
     /// every object made since the start, and unloads every bundle.
     /// </summary>
     private void TearDown()
     {
         Game.HttpManager.AbortAllRequests();
         StopAllCoroutines();
+        TickUtil.StopAll();
         Game.TimerManager.ClearAllTimeout();
         Game.TimerManager.ClearAllInterval();
         DOTween.KillAll(false);

@@ -253,11 +253,12 @@ public class TPSDK
 	public void LogoutOver (SDKResult result)
 	{
 		IsLogout = result.IsOK;
-		// Stops requests, coroutines, timers and tweens before tearing down combat and views, so
+		// Stops requests, coroutines, ticks, timers and tweens before tearing down combat and views, so
 		// no callback runs against a scene that is already gone.
 		if (result.IsOK) {
 			Game.HttpManager.AbortAllRequests ();
 			Game.Mono.StopAllCoroutines ();
+			TickUtil.StopAll ();
 			Game.TimerManager.ClearAllTimeout ();
 			Game.TimerManager.ClearAllInterval ();
 			QueueAction.Instance.Clear ();

@@ -66,6 +66,21 @@ public class SignInTests
     }
 
     [Fact]
+    public void CountdownsStillRunAfterALogOutThatLeftATickRegistered()
+    {
+        TestGame.Login();
+        // The promotions' countdowns stay registered when the shop goes.
+        TestGame.Tap("MainButtonPanel/Store");
+        TestGame.Tap("ShopAllPromotionPanel/Close");
+        TestGame.LogOut();
+        TestGame.EnterMainCity();
+        TestGame.Tap("MainCityPanel/Task");
+        string endTime = TestGame.Text("TaskPanel/EndTime");
+        GameData.dtTime += 5000;
+        Assert.True(TestGame.RunUntil(() => TestGame.Text("TaskPanel/EndTime") != endTime, 3f), endTime);
+    }
+
+    [Fact]
     public void SessionTimeoutShowsTheErrorAndItsOkLogsOut()
     {
         TestGame.Login();

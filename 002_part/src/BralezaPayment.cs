@@ -121,10 +121,9 @@ public class BralezaPayment : IPaymentSdk
                 sdkResult.result = list;
                 _getProductListCallback.Invoke(sdkResult);
                 break;
-            // On list failure the callback is never invoked, so a caller waiting on it gets no
-            // reply.
             case 16:
                 Log.Debug(new object[]{"Braleza HTSDK get product list fail"});
+                _getProductListCallback.Invoke(new SDKResult(new SDKError(1, "get product list fail")));
                 break;
         }
     }

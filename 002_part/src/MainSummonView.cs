@@ -101,8 +101,12 @@ public class MainSummonView : BaseView
         Fade(1, 0.5f, () => { });
         //组合赋值
         _vos = _viewModel.GetAllSummonFocusVos();
-        // _currentIndex is kept between visits, so entering again shows the last viewed banner. At
-        // least one banner must exist.
+        // _currentIndex is kept between visits, so entering again shows the last viewed banner, or
+        // the first one when banners have ended since. At least one banner must exist.
+        if (_currentIndex >= _vos.Count)
+        {
+            _currentIndex = 0;
+        }
         _currentVo = _vos[_currentIndex];
         _summonFocusCount = _vos.Count;
 
@@ -186,6 +190,7 @@ public class MainSummonView : BaseView
     public override void OnExit()
     {
         base.OnExit();
+        TickUtil.StopPerSecondTick(RefreshTimeItem);
         UIUtils.SetLucidSprite(_summonFocusImage);
         UIUtils.SetLucidSprite(_background);
     }
@@ -473,8 +478,10 @@ public class MainSummonView : BaseView
             {
                 _currentIndex = 0;
                 _currentVo = _vos[_currentIndex];
+                _summonFocusCount = _vos.Count;
                 CreatePoint(_vos.Count);
                 RefreshPoint();
+                RefreshCurrentSummonFocus();
 
             });
         }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// Static shop state shared by the normal and promotion flows. Promotion loading reuses the topup
-/// options and third-party lists cached here by ReLoadProducts, so the normal shop must load first.
+/// options cached here by ReLoadProducts, so the normal shop must load first.
 /// </summary>
 public static class Payment {
   const string LOG_TAG = "TAG_PAYMENT : ";
@@ -271,10 +271,11 @@ public static class Payment {
 
   /// <summary>
   /// The cached path keeps only the entries whose key is the id of one of the given promotions. For
-  /// example, cached keys 5 and 7 with promotions [7] leave only 7. Id 0 is treated as no match.
+  /// example, cached keys 5 and 7 with promotions [7] leave only 7. Id 0 is treated as no match. A
+  /// promotion that is not cached reloads them all.
   /// </summary>
   public static void LoadPromotionProducts(List<ShopPromotion> promotions, Action<Dictionary<int, List<PromotionProduct>>> callback) {
-    if(!_promotionProducts.IsEmpty()) {
+    if(!_promotionProducts.IsEmpty() && promotions.TrueForAll(promotion => _promotionProducts.ContainsKey(promotion.id))) {
       Dictionary<int, List<PromotionProduct>> products = new Dictionary<int, List<PromotionProduct>>();
       foreach(var item in _promotionProducts) {
         var key = 0;
@@ -341,45 +342,51 @@ public static class Payment {
       return;
     }
 
-    // Without store lists, promotions keep server prices instead of being dropped.
-    if(_methodsProductList == null || _methodsProductList.data.IsEmpty()) {
-      callback(_promotionProducts);
-      return;
-    }
+    // The store lists of ReLoadProducts were asked before any promotion existed, so the store is
+    // asked again, now with the promotion ids (GetProductIds reads _promotionProducts).
+    LoadProductListFromThirdParty(paymentMethods, (dec) => {
+      _methodsProductList = dec;
 
-    promotionProducts = new Dictionary<int, List<PromotionProduct>>();
-    var methodsProductList = _methodsProductList.data;
-    foreach(var item in methodsProductList) {
+      // Without store lists, promotions keep server prices instead of being dropped.
+      if(_methodsProductList == null || _methodsProductList.data.IsEmpty()) {
+        callback(_promotionProducts);
+        return;
+      }
 
-      if(!item.Value.noData) {
-        Dictionary<string, ThirdProduct> thirdPartyProducts = item.Value.productList;
-        foreach(var thirdProductItem in thirdPartyProducts) {
-          foreach(KeyValuePair<int, List<PromotionProduct>> productItem in _promotionProducts) {
-            var gameProducts = productItem.Value;
-            foreach(var gameProduct in gameProducts) {
+      promotionProducts = new Dictionary<int, List<PromotionProduct>>();
+      var methodsProductList = _methodsProductList.data;
+      foreach(var item in methodsProductList) {
 
-              Log.Debug("======>", thirdProductItem.Key, " ", gameProduct.productId, " ", item.Value.method, " ", gameProduct.paymentMethod);
+        if(!item.Value.noData) {
+          Dictionary<string, ThirdProduct> thirdPartyProducts = item.Value.productList;
+          foreach(var thirdProductItem in thirdPartyProducts) {
+            foreach(KeyValuePair<int, List<PromotionProduct>> productItem in _promotionProducts) {
+              var gameProducts = productItem.Value;
+              foreach(var gameProduct in gameProducts) {
 
-              if(thirdProductItem.Key == gameProduct.productId && item.Value.method == gameProduct.paymentMethod) {
-                gameProduct.UpdateByThirdParty(thirdProductItem.Value);
-                var id = gameProduct.iapId;
+                Log.Debug("======>", thirdProductItem.Key, " ", gameProduct.productId, " ", item.Value.method, " ", gameProduct.paymentMethod);
 
-                if(!promotionProducts.ContainsKey(id)) {
-                  promotionProducts[id] = new List<PromotionProduct>();
+                if(thirdProductItem.Key == gameProduct.productId && item.Value.method == gameProduct.paymentMethod) {
+                  gameProduct.UpdateByThirdParty(thirdProductItem.Value);
+                  var id = gameProduct.iapId;
+
+                  if(!promotionProducts.ContainsKey(id)) {
+                    promotionProducts[id] = new List<PromotionProduct>();
+                  }
+
+                  promotionProducts[id].Add(gameProduct);
+                  break;
                 }
-
-                promotionProducts[id].Add(gameProduct);
-                break;
               }
             }
           }
         }
       }
-    }
 
-    _promotionProducts = promotionProducts;
-    Log.Debug("promotion过虑第三方产品列表 ======>", JSON.Encode(_promotionProducts));
-    callback(_promotionProducts);
+      _promotionProducts = promotionProducts;
+      Log.Debug("promotion过虑第三方产品列表 ======>", JSON.Encode(_promotionProducts));
+      callback(_promotionProducts);
+    });
   }
   #endregion
 }

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Xunit;
 
 // J23 shop: products from the table paired with the server's top-up options, promotions; the
 // purchase check (unpaid orders credit nothing, a paid one reaches the actor by the crystal poll);
-// an ended promotion.
+// an ended promotion, a new one; promotions on the store's channel.
 public class ShopTests
 {
     const string ITEM = "ShopPanel/Layout/Item";
@@ -111,5 +112,43 @@ public class ShopTests
         Assert.Equal(orders, TestGame.Server.LastOrderId);
         TestGame.RunUntil(() => false, 5f);
         Assert.InRange(dashboards, 2, 3);
+    }
+
+    [Fact]
+    public void APromotionStartedSinceTheLastVisitIsListed()
+    {
+        TestGame.Login();
+        TestGame.Server.Answer = (path, args) => args.GetValueOrDefault("cmd") != "shopDashboard" ? null :
+            "{\"ok\":true,\"message\":{\"result\":{\"promotions\":[{\"id\":101,\"name\":\"Starter Pack\",\"sn\":1," +
+            "\"awards\":{},\"endTime\":0,\"resource\":{\"icon1\":\"icon_promotion_101\",\"image\":\"" + TestGame.Server.BaseUrl + "/promotions/promotion_101.png\"}}]}}}";
+        TestGame.Tap("MainButtonPanel/Store");
+        Assert.Equal("$2.99", TestGame.Text("ShopAllPromotionPanel/Layout/Item/Price"));
+        TestGame.Tap("ShopAllPromotionPanel/Close");
+        TestGame.Tap("MainButtonPanel/MainCity");
+
+        TestGame.Server.Answer = null;
+        TestGame.Tap("MainButtonPanel/Store");
+        Assert.Equal("$9.99", TestGame.Text("ShopAllPromotionPanel/Layout/Item[1]/Price"));
+    }
+
+    [Fact]
+    public void OnTheStoresChannelThePromotionsAreListed()
+    {
+        // The SDK of a channel is picked once per process: the test picks the store's, then back.
+        GameConfig.Source source = GameConfig.Channel.source;
+        FieldInfo sdk = typeof(SDKFactory).GetField("_sdk", BindingFlags.NonPublic | BindingFlags.Static);
+        try
+        {
+            GameConfig.Channel.source = GameConfig.Source.BRALEZA;
+            sdk.SetValue(null, null);
+            TestGame.Login();
+            TestGame.Tap("MainButtonPanel/Store");
+            Assert.True(TestGame.RunUntil(() => TestGame.Shows("ShopAllPromotionPanel/Layout/Item[1]"), 5f), TestGame.Screen());
+        }
+        finally
+        {
+            GameConfig.Channel.source = source;
+            sdk.SetValue(null, null);
+        }
     }
 }

@@ -1,11 +1,13 @@
+using System;
 using System.Collections.Generic;
 using Xunit;
 
 // J15 summon: a round adds its heroes to the actor; the cost and full-barrack checks; an
-// unfinished round offered again at the summon button and at start.
+// unfinished round offered again at the summon button and at start; banners that end.
 public class SummonTests
 {
     const string SPOT = "SummonPanel/Panel/Spot";
+    const string TITLE = "MainSummonPanel/Banner/TitleBG/Title";
 
     /// <summary>Login, open the summon screen (its first-time help closed), record the commands sent.</summary>
     static List<string> OpenSummon()
@@ -16,6 +18,31 @@ public class SummonTests
         TestGame.Tap("HelpTipsPanel/Window/OK");
         Assert.Equal("Heroes of Dawn", TestGame.Text("MainSummonPanel/Banner/TitleBG/Title"));
         return commands;
+    }
+
+    /// <summary>
+    /// Login, banner focusId set to end a minute from now (its table row restored after), then the
+    /// steps from the summon screen (its first-time help closed).
+    /// </summary>
+    static void OpenSummonEndingSoon(int focusId, Action steps)
+    {
+        TestGame.Login();
+        // A game torn down earlier in this process leaves TickUtil's per-second timer marked as
+        // running though its coroutine is gone: start the countdowns afresh.
+        TickUtil.StopAll();
+        SummonFocus focus = DataHelper.GetSummonFocus(focusId);
+        long end = focus.endTime;
+        try
+        {
+            focus.endTime = TimeUtil.ServerMilliseconds + 60000;
+            TestGame.Tap("MainButtonPanel/Summon");
+            TestGame.Tap("HelpTipsPanel/Window/OK");
+            steps();
+        }
+        finally
+        {
+            focus.endTime = end;
+        }
     }
 
     [Fact]
@@ -117,5 +144,34 @@ public class SummonTests
 
         Assert.True(TestGame.Shows("MainSummonPanel") && TestGame.Shows("MainButtonPanel"), TestGame.Screen());
         Assert.True(LocalSummon.GetLocalSummon().isEndSummon);
+    }
+
+    [Fact]
+    public void ABannerEndingWhileShownGivesWayToTheNextOne()
+    {
+        OpenSummonEndingSoon(1, () =>
+        {
+            // Two minutes later by the server's clock.
+            GameData.dtTime += 120000;
+            Assert.True(TestGame.RunUntil(() => TestGame.Text(TITLE) == "Wind and Wings", 3f), TestGame.Screen());
+            Assert.True(TestGame.Shows("MainSummonPanel/Summon/Free"));
+        });
+    }
+
+    [Fact]
+    public void ALeftScreenAsksNothingWhenItsBannerEndsAndOnReturnShowsAnOpenOne()
+    {
+        OpenSummonEndingSoon(2, () =>
+        {
+            TestGame.Tap("MainSummonPanel/Right");
+            TestGame.Tap("MainButtonPanel/MainCity");
+            List<string> commands = TestGame.RecordCommands();
+            GameData.dtTime += 120000;
+            TestGame.RunUntil(() => false, 3f);
+            Assert.DoesNotContain("summonDashboard", commands);
+
+            TestGame.Tap("MainButtonPanel/Summon");
+            Assert.Equal("Heroes of Dawn", TestGame.Text(TITLE));
+        });
     }
 }

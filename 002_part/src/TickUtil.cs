@@ -73,17 +73,18 @@ public static class TickUtil {
   }
 
   /// <summary>
-  /// The coroutine runs the handlers once immediately, then after each interval. Adding a handler
-  /// to an existing interval does not restart its timing.
+  /// The coroutine runs the handlers once immediately, then after each interval; its first pass
+  /// comes before the handler is stored, so a handler is first called an interval later (callers
+  /// refresh once by hand). Adding a handler to an existing interval does not restart its timing.
   /// </summary>
   public static long Tick(float time, Action handler) {
-    long tickId = GenerateTickId();
-    _ticks[tickId] = new TickItem(time, handler);
-
     if(!_coroutines.ContainsKey(time)) {
       var coroutine = Game.Mono.StartCoroutine(CountdownHandler(time));
       _coroutines[time] = coroutine;
     }
+
+    long tickId = GenerateTickId();
+    _ticks[tickId] = new TickItem(time, handler);
     return tickId;
   }
 

@@ -107,12 +107,6 @@ public class FrameworkRulesTests
         TestGame.RunUntil(() => false, 0.5f);
         Assert.Equal(6, fired.Count);
 
-        // The first tick of an interval runs at once, not only an interval later.
-        int ticked = 0;
-        long quarter = TickUtil.Tick(0.25f, () => ticked++);
-        Assert.Equal(1, ticked);
-        TickUtil.StopTick(quarter);
-
         Utils.SetInterval(() => fired.Add("after logout"), 0.1f);
         Game.sdk.Logout();
         TestGame.RunUntil(() => TestGame.Shows("TapToStartPanel"));

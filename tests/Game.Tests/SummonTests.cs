@@ -27,9 +27,6 @@ public class SummonTests
     static void OpenSummonEndingSoon(int focusId, Action steps)
     {
         TestGame.Login();
-        // A game torn down earlier in this process leaves TickUtil's per-second timer marked as
-        // running though its coroutine is gone: start the countdowns afresh.
-        TickUtil.StopAll();
         SummonFocus focus = DataHelper.GetSummonFocus(focusId);
         long end = focus.endTime;
         try

@@ -59,9 +59,19 @@ public static class UIUtils
         image.sprite = null;
     }
 
+    private static Material _greyMaterial;
+    private static Material _darkMaterial;
+
+    /// <summary>
+    /// One grey material (and one dark, below) is made on first use and shared by every call.
+    /// </summary>
     public static void GreyImage(MaskableGraphic graphic)
     {
-        graphic.material = new Material(Shader.Find(SHADER_GREY));
+        if (_greyMaterial == null)
+        {
+            _greyMaterial = new Material(Shader.Find(SHADER_GREY));
+        }
+        graphic.material = _greyMaterial;
     }
 
     /// <summary>
@@ -74,7 +84,11 @@ public static class UIUtils
 
     public static void DarkImage(MaskableGraphic graphic)
     {
-        graphic.material = new Material(Shader.Find(SHADER_DARK));
+        if (_darkMaterial == null)
+        {
+            _darkMaterial = new Material(Shader.Find(SHADER_DARK));
+        }
+        graphic.material = _darkMaterial;
     }
 
     public static void GetSprite(string spriteName, Action<Sprite> callback)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -229,18 +228,7 @@ public class CombatTests
         // The HUD is up during the round banner, before the engine has sent any range.
         Assert.True(TestGame.RunUntil(() => TestGame.Shows("BtlFacePanel/Danger")), TestGame.Screen());
         Assert.False(PlayerTurn());
-        TextWriter error = Console.Error;
-        StringWriter log = new StringWriter();
-        Console.SetError(log);
-        try
-        {
-            TestGame.Tap("BtlFacePanel/Danger");
-        }
-        finally
-        {
-            Console.SetError(error);
-        }
-        Assert.DoesNotContain("[Exception]", log.ToString());
+        Assert.DoesNotContain("[Exception]", TestGame.ErrorLog(() => TestGame.Tap("BtlFacePanel/Danger")));
         WaitForTurn();
         Assert.Contains("BattleMapPanel/Map/Danger/DangerTile", TestGame.Screen());
     }

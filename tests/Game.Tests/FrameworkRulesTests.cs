@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using Xunit;
 
 // The framework rules the jobs rest on: answers turned into responses and errors, texts, timers on
@@ -69,21 +67,14 @@ public class FrameworkRulesTests
     public void AScreenTappedTwiceWhileItsBundlesLoadOpensWithoutAnError()
     {
         TestGame.Login();
-        StringWriter log = new StringWriter();
-        TextWriter stderr = Console.Error;
-        Console.SetError(log);
-        try
+        string log = TestGame.ErrorLog(() =>
         {
             Assert.Null(UiPaths.Tap("MainButtonPanel/Hero"));
             Assert.Null(UiPaths.Tap("MainButtonPanel/Hero"));
             Session.Settle();
-        }
-        finally
-        {
-            Console.SetError(stderr);
-        }
+        });
         Assert.True(TestGame.Shows("MainHeroPanel"), TestGame.Screen());
-        Assert.DoesNotContain("[Exception]", log.ToString());
+        Assert.DoesNotContain("[Exception]", log);
     }
 
     [Fact]

@@ -146,6 +146,23 @@ public static class TestGame
         return UiPaths.Format(UiPaths.Snapshot());
     }
 
+    /// <summary>What the game logged to standard error while steps ran.</summary>
+    public static string ErrorLog(Action steps)
+    {
+        TextWriter stderr = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        try
+        {
+            steps();
+        }
+        finally
+        {
+            Console.SetError(stderr);
+        }
+        return log.ToString();
+    }
+
     /// <summary>An error envelope as the servers send it.</summary>
     public static string Error(int code)
     {

@@ -8,11 +8,11 @@ public static class ColorUtils
 		/// </summary>
 		public static string ColorToHex(Color color)
 		{
-				Color32 color2 = color;
-				string text = color2.r.ToString("X2") + color2.g.ToString("X2") + color2.b.ToString("X2");
-				if (color2.a < 255)
-						text += color2.a.ToString("X2");
-				return text;
+				Color32 color32 = color;
+				string hex = color32.r.ToString("X2") + color32.g.ToString("X2") + color32.b.ToString("X2");
+				if (color32.a < 255)
+						hex += color32.a.ToString("X2");
+				return hex;
 		}
 
 		public static Color HexToColor(string hex)

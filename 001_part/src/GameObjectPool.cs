@@ -28,13 +28,13 @@ public class GameObjectPool
         {
             bool hasItem = false;
 
-            foreach (var obj in pool[prefab.name])
+            foreach (var poolItem in pool[prefab.name])
             {
-                if(!obj.isUse)
+                if(!poolItem.isUse)
                 {
-                    item = obj;
-                    obj.isUse = true;
-                    obj.obj.SetActive(true);
+                    item = poolItem;
+                    poolItem.isUse = true;
+                    poolItem.obj.SetActive(true);
                     hasItem = true;
                     break;
                 }
@@ -42,7 +42,7 @@ public class GameObjectPool
 
             if(!hasItem)
             {                
-                GameObject go = GameObject.Instantiate(prefab) as GameObject;
+                GameObject go = GameObject.Instantiate(prefab);
                 item = new PoolItem(true, go);
                 pool[prefab.name].Add(item);
             }
@@ -50,7 +50,7 @@ public class GameObjectPool
         else
         {
             pool.Add(prefab.name, new List<PoolItem>());            
-            GameObject go = GameObject.Instantiate(prefab) as GameObject;
+            GameObject go = GameObject.Instantiate(prefab);
             item = new PoolItem(true, go);
             pool[prefab.name].Add(item);
         }

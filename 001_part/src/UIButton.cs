@@ -98,11 +98,11 @@ public class UIButton : Button
             _isRedPoint = value;
             if (_isRedPoint)
             {
-                SetRedPointVisiable();
+                SetRedPointVisible();
             }
             else
             {
-                SetRedPointDisVisable();
+                SetRedPointInvisible();
             }
         }
 
@@ -115,7 +115,7 @@ public class UIButton : Button
     public bool _isRedPoint = false;
 
     Transform _redPointImage;
-    private void SetRedPointVisiable()
+    private void SetRedPointVisible()
     {
         // The dot is found by child name, so an existing child called redPointImage is reused
         // instead of a new one being created.
@@ -124,8 +124,8 @@ public class UIButton : Button
         {
             GameObject go = new GameObject("redPointImage");
             go.transform.SetParent(transform, false);
-            var _redImage = go.AddComponent<Image>();
-            _redImage.color = Color.red;
+            var redImage = go.AddComponent<Image>();
+            redImage.color = Color.red;
             
             _redPointImage = go.GetComponent<RectTransform>();
             RectTransform rect = _redPointImage.GetComponent<RectTransform>();
@@ -144,7 +144,7 @@ public class UIButton : Button
         }
     }
 
-    private void SetRedPointDisVisable()
+    private void SetRedPointInvisible()
     {
         _redPointImage = transform.Find("redPointImage");
         if(_redPointImage==null)

@@ -11,7 +11,7 @@ public class ArenaChooseView : BaseView
     private UIText _titleText;
     private UIButton _quitButton;
 
-    private GameObject _Layout;
+    private GameObject _opponentLayout;
 
     private ArenaViewModel _viewModel;
 
@@ -41,7 +41,7 @@ public class ArenaChooseView : BaseView
         _titleText = uiComponents.texts[0] as UIText;
         _quitButton = uiComponents.buttons[0] as UIButton;
         _opponentItem = uiComponents.objs[0].AddComponent<ArenaOpponentItem>();
-        _Layout = uiComponents.objs[1];
+        _opponentLayout = uiComponents.objs[1];
         _opponentItem.Initialize();
     }
 
@@ -60,7 +60,7 @@ public class ArenaChooseView : BaseView
         {
             // Copies share the template's parent layout, keeping slot order equal to opponent list
             // order.
-            var item = UnityEngine.Object.Instantiate(_opponentItem, _Layout.transform, false);
+            var item = UnityEngine.Object.Instantiate(_opponentItem, _opponentLayout.transform, false);
             item.Initialize();
             _opponentItemList.Add(item);          
         }

@@ -13,11 +13,11 @@ public class ArenaConsumeArticleView : Dialog
     private UIText _amountText;
     private UIButton _returnButton;
     private UIButton _useButton;
-    private Image _comsumeImage;
+    private Image _consumeImage;
 
     private ArenaViewModel _viewModel;
     private int _currentAmount;
-    private ObjectValue<Article> _exChangeArticle;
+    private ObjectValue<Article> _exchangeArticle;
     private Money _buyArenaMoney;
     private int _consumeAmount;
     private string _exchangeType;
@@ -38,7 +38,7 @@ public class ArenaConsumeArticleView : Dialog
         _titleText.text = Game.LOC_TEXT("ARENA_TIPS_VIEW_03");
         _contentText = uiComponents.texts[1] as UIText;
 
-        _exChangeArticle = ConfigValue.GetExchangeArenaCost();
+        _exchangeArticle = ConfigValue.GetExchangeArenaCost();
 
         _buyArenaMoney = ConfigValue.GetBuyArenaCost();
 
@@ -48,7 +48,7 @@ public class ArenaConsumeArticleView : Dialog
         _useButton = uiComponents.buttons[1] as UIButton;
         _returnButton.buttonText.text = Game.LOC_TEXT("BTN_04");
         _useButton.buttonText.text = Game.LOC_TEXT("BTN_39");
-        _comsumeImage = uiComponents.images[0];
+        _consumeImage = uiComponents.images[0];
     }
 
     public override void OnEnter()
@@ -59,20 +59,20 @@ public class ArenaConsumeArticleView : Dialog
         _exchangeType = (string)data;
         if(_exchangeType == EXCHANGE_BY_ARTICLE)
         {
-            var article = GameData.actor.GetActorArticle(_exChangeArticle.obj.id);
+            var article = GameData.actor.GetActorArticle(_exchangeArticle.obj.id);
             _contentText.text = Game.LOC_TEXT("ARENA_TIPS_VIEW_04", article.article.name);
             _currentAmount = article.amount;
-            _consumeAmount = _exChangeArticle.value;
-            UIUtils.SetSprite(_comsumeImage, article.article.resource.icon1);
+            _consumeAmount = _exchangeArticle.value;
+            UIUtils.SetSprite(_consumeImage, article.article.resource.icon1);
         }
         else if(_exchangeType == EXCHANGE_BY_MONEY)
         {
-            var _money = GameData.actor.money[_buyArenaMoney.currency.id];
-            _contentText.text = Game.LOC_TEXT("ARENA_TIPS_VIEW_04", _money.currency.name);
+            var money = GameData.actor.money[_buyArenaMoney.currency.id];
+            _contentText.text = Game.LOC_TEXT("ARENA_TIPS_VIEW_04", money.currency.name);
             // Money amounts are cast to int for display, so fractions are dropped.
-            _currentAmount = (int)_money.amount;
+            _currentAmount = (int)money.amount;
             _consumeAmount = (int)_buyArenaMoney.amount;
-            UIUtils.SetSprite(_comsumeImage, _money.currency.resource.icon1);
+            UIUtils.SetSprite(_consumeImage, money.currency.resource.icon1);
         }
         // Shows the balance before and after paying; for example 5 held and 2 needed shows 5 → 3,
         // and a shortfall shows a negative number.

@@ -111,14 +111,14 @@ public class ArenaMainView : BaseView
     {
         // The first child in the layout is the template; the other six are cloned from it, so the
         // layout must hold at least one child.
-        WinItem item1 = _winLayout.transform.GetChild(0).gameObject.AddComponent<WinItem>();
-        item1.Initialize();
-        _winItems.Add(item1);
+        WinItem template = _winLayout.transform.GetChild(0).gameObject.AddComponent<WinItem>();
+        template.Initialize();
+        _winItems.Add(template);
         for (int i = 0; i < _winItemCount - 1; ++i)
         {
             // Clones are parented without keeping world position, so they follow the layout
             // group's placement.
-            WinItem item = GameObject.Instantiate<WinItem>(item1, _winLayout.transform, false);
+            WinItem item = GameObject.Instantiate<WinItem>(template, _winLayout.transform, false);
             item.Initialize();
             _winItems.Add(item);
         }
@@ -456,11 +456,11 @@ public class ArenaMainView : BaseView
         for (int i = 0, count = _heroLayout.transform.childCount; i < count; i++)
         {
             GameObject ownSpine = _heroLayout.transform.GetChild(i).GetChild(0).gameObject;
-            SkeletonGraphic ank = ownSpine.GetComponent<SkeletonGraphic>();
-            if (ank != null)
+            SkeletonGraphic skeleton = ownSpine.GetComponent<SkeletonGraphic>();
+            if (skeleton != null)
             {
-                ank.skeletonDataAsset.Clear();
-                ank.Clear();
+                skeleton.skeletonDataAsset.Clear();
+                skeleton.Clear();
                 ownSpine.RemoveComponentIfExists<SkeletonGraphic>();
             }
         }

@@ -39,9 +39,7 @@ public class ArenaOpponentVO
     /// </summary>
     public ArenaOpponentVO Initialise()
     {
-        ArenaOpponentVO vo = new ArenaOpponentVO();
-
-        return vo;
+        return new ArenaOpponentVO();
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ public class ArenaQuitView : Dialog
 {
     public const string UI_RES_NAME = "ArenaQuitPanel";
     private UIText _titleText;
-    private UIText _endDescriableText;
+    private UIText _endDescriptionText;
     private UIButton _returnButton;
     private UIButton _quitButton;
     private ArenaViewModel _viewModel;
@@ -30,14 +30,14 @@ public class ArenaQuitView : Dialog
     private void InitComponent()
     {
         _titleText = uiComponents.texts[0] as UIText;
-        _endDescriableText = uiComponents.texts[1] as UIText;
+        _endDescriptionText = uiComponents.texts[1] as UIText;
         _returnButton = uiComponents.buttons[0] as UIButton;
         _quitButton = uiComponents.buttons[1] as UIButton;
         _returnButton.buttonText.text = Game.LOC_TEXT("BTN_04");
         _quitButton.buttonText.text = Game.LOC_TEXT("BTN_38");
         _quitButton = uiComponents.buttons[1] as UIButton;
         _titleText.text = Game.LOC_TEXT("ARENA_TIPS_VIEW_01");
-        _endDescriableText.text = Game.LOC_TEXT_N("ARENA_TIPS_VIEW_02");
+        _endDescriptionText.text = Game.LOC_TEXT_N("ARENA_TIPS_VIEW_02");
     }
 
     public override void OnEnter()

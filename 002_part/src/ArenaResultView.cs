@@ -23,7 +23,7 @@ public class ArenaResultView : BaseView
 
     /// 单次胜利
     private UIText _titleText;
-    private UIText _descriableText;
+    private UIText _descriptionText;
 
     /// 总积分
     private UIText _allScoreText;
@@ -53,8 +53,7 @@ public class ArenaResultView : BaseView
     /// 单胜UI 
     private WinItem _winItem;
     /// <summary>
-    /// The streak row always has this many slots. The "/7" text in RefreshWinItems assumes the same
-    /// count.
+    /// The streak row always has this many slots.
     /// </summary>
     private const int _winItemCount = 7;
     private List<WinItem> _winItems = new List<WinItem>();
@@ -105,7 +104,7 @@ public class ArenaResultView : BaseView
         _seasonEndText = uiComponents.texts[3] as UIText;
 
         _titleText = uiComponents.texts[4] as UIText;
-        _descriableText = uiComponents.texts[5] as UIText;
+        _descriptionText = uiComponents.texts[5] as UIText;
 
         _allScoreText = uiComponents.texts[6] as UIText;
         _allScoreCountText = uiComponents.texts[7] as UIText;
@@ -234,15 +233,15 @@ public class ArenaResultView : BaseView
                 _winImage.gameObject.SetActive(true);
             }
 
-            _descriableText.StyleName = "1_36_C014_4_C005";
-            _descriableText.text = Game.LOC_TEXT("ARENA_RESULT_VIEW_02");
+            _descriptionText.StyleName = "1_36_C014_4_C005";
+            _descriptionText.text = Game.LOC_TEXT("ARENA_RESULT_VIEW_02");
             _addScoreObj.SetActive(true);
         }
         else
         {
             _loseImage.gameObject.SetActive(true);
-            _descriableText.StyleName = "1_36_C020_4_C005";
-            _descriableText.text = Game.LOC_TEXT("ARENA_RESULT_VIEW_03");
+            _descriptionText.StyleName = "1_36_C020_4_C005";
+            _descriptionText.text = Game.LOC_TEXT("ARENA_RESULT_VIEW_03");
             _allScoreObj.SetActive(true);
         }
 
@@ -314,7 +313,7 @@ public class ArenaResultView : BaseView
             // up.
             if (curWinCount == 0)
             {
-                curWinCount = 7;
+                curWinCount = _winItemCount;
             }
 
             for (int i = 0; i < _winItemCount; i++)
@@ -328,7 +327,7 @@ public class ArenaResultView : BaseView
                     _winItems[i].status = 0;
                 }
             }
-            _winCountText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_04", string.Format("<color=#fff4b9ff>{0}/{1}</color>", curWinCount, 7));
+            _winCountText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_04", string.Format("<color=#fff4b9ff>{0}/{1}</color>", curWinCount, _winItemCount));
         }
         else
         {
@@ -350,7 +349,7 @@ public class ArenaResultView : BaseView
                     _winItems[i].status = 0;
                 }
             }
-            _winCountText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_04", string.Format("<color=#fff4b9ff>{0}/{1}</color>", preWinCount, 7));
+            _winCountText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_04", string.Format("<color=#fff4b9ff>{0}/{1}</color>", preWinCount, _winItemCount));
         }
     }
 
@@ -378,8 +377,8 @@ public class ArenaResultView : BaseView
             return;
         }
 
-        var str = TimeUtil.FormatCountdown(seasonLeftTime);
-        _seasonEndText.text = Game.LOC_TEXT("MAIN_SUMMON_VIEW_01", str);
+        var countdown = TimeUtil.FormatCountdown(seasonLeftTime);
+        _seasonEndText.text = Game.LOC_TEXT("MAIN_SUMMON_VIEW_01", countdown);
     }
 
     public override void OnExit()

@@ -162,10 +162,10 @@ public class ArenaStepView : BaseView, ITableViewDataSource
 
         for(int i=0;i < count;i++)
         {
-            GameObject _point;
-            if (_pointDic.TryGetValue(i, out _point))
+            GameObject point;
+            if (_pointDic.TryGetValue(i, out point))
             {
-                _point.SetActive(true);
+                point.SetActive(true);
             }
         }
     }
@@ -173,7 +173,7 @@ public class ArenaStepView : BaseView, ITableViewDataSource
     /// <summary>
     /// Each dot needs a child at index 0, because GetChild throws otherwise.
     /// </summary>
-    private void RefreshCurrenPoint(int index)
+    private void RefreshCurrentPoint(int index)
     {
         foreach (var point in _pointDic)
         {
@@ -192,9 +192,7 @@ public class ArenaStepView : BaseView, ITableViewDataSource
     {
         // The page type comes from its first entry, so each page must be non-empty and hold one
         // type.
-        var type = _currentData[0].arenaAwardType;
-
-        switch (type)
+        switch (_currentData[0].arenaAwardType)
         {
             case AWARD_TYPE_ATTACK_SCORE:
                 _awardTypeText.text = $"<color=#FFF4B9FF>{Game.LOC_TEXT("ARENA_MAIN_VIEW_010")}</color>{Game.LOC_TEXT("ARENA_MAIN_VIEW_011")}";
@@ -219,7 +217,7 @@ public class ArenaStepView : BaseView, ITableViewDataSource
             return;
         }
 
-        RefreshCurrenPoint(_currentIndex);
+        RefreshCurrentPoint(_currentIndex);
 
         _currentData = _showDatas[_currentIndex];
 

@@ -220,12 +220,12 @@ public class ArenaViewModel : ViewModel
             return null;
         }
         int teamMemberCount = LocalTeams.GetLocalTeams().GetCombatActorHeroForm().form.Count;
-        List<ArenaOpponentVO> list = new List<ArenaOpponentVO>();
+        List<ArenaOpponentVO> opponents = new List<ArenaOpponentVO>();
         for (int i = 0; i < matchInfo.Count && i < OPPONENT_COUNT; i++)
         {
-            list.Add(ArenaOpponentVO.TransformArenaActor(matchInfo[i], i, teamMemberCount));
+            opponents.Add(ArenaOpponentVO.TransformArenaActor(matchInfo[i], i, teamMemberCount));
         }
-        return list;
+        return opponents;
     }
 
     public ArenaActor GetArenaActorById(long actorId)

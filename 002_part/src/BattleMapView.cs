@@ -340,8 +340,8 @@ public class BattleMapView : BaseView, IMap
     /// </summary>
     private int GetAttackUp(string roleId)
     {
-        RoleAttackResultVO result = GetPrediction(roleId);
-        return result == null ? 0 : result.attackUp;
+        RoleAttackResultVO prediction = GetPrediction(roleId);
+        return prediction == null ? 0 : prediction.attackUp;
     }
 
     private IEnumerator DestroyLater(GameObject go, float delay)
@@ -633,8 +633,8 @@ public class BattleMapView : BaseView, IMap
             yield return new WaitForSeconds(ACTION_TIME);
             yield break;
         }
-        RoleAttackResultVO result = GetPrediction(actor.id);
-        if (result != null && result.ultDmg > 0)
+        RoleAttackResultVO prediction = GetPrediction(actor.id);
+        if (prediction != null && prediction.ultDmg > 0)
         {
             _skillImageEffect.show(actor.tachie, actor.IsAttacker ? 1 : -1);
         }
@@ -735,7 +735,7 @@ public class BattleMapView : BaseView, IMap
         RoleVO role = RoleAt(point);
         switch (_tileMap.GetTileType(_sprites[_selected.id], point))
         {
-            case 9:
+            case GameConstant.TILE_TYPE_OWNER:
                 if (_target != null)
                 {
                     CancelTarget();
@@ -745,12 +745,12 @@ public class BattleMapView : BaseView, IMap
                     SendMove(_selected.point);
                 }
                 break;
-            case 4:
-            case 12:
+            case GameConstant.TILE_TYPE_REACHABLE:
+            case GameConstant.TILE_TYPE_REACHABLEEX:
                 SendMove(point);
                 break;
-            case 7:
-            case 8:
+            case GameConstant.TILE_TYPE_HITTARGET:
+            case GameConstant.TILE_TYPE_SUPPORTTARGET:
                 PickTarget(role);
                 break;
             default:

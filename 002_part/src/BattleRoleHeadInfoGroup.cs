@@ -175,8 +175,8 @@ public class BattleRoleHeadInfoGroup : CustomComponent
 
         // Takes the first Text under the slider, so the hp label must be the only or first Text in
         // that hierarchy.
-        var text = _hpSlider.transform.GetComponentInChildren<Text>();
-        text.text = _roleVo.hp.value + "/" + _roleVo.hp.maxValue;
+        var hpLabel = _hpSlider.transform.GetComponentInChildren<Text>();
+        hpLabel.text = _roleVo.hp.value + "/" + _roleVo.hp.maxValue;
     }
 
     /// <summary>

@@ -35,7 +35,7 @@ public class BralezaAccount : IAccountSdk
 	private string _biChannel;
 	private string _biGameId;
 	private Action<SDKResult> _loginCallback;
-	private Action<SDKResult> _LogoutCallback;
+	private Action<SDKResult> _logoutCallback;
 	private Action _initializeCallback;
 
     /// <summary>
@@ -62,23 +62,15 @@ public class BralezaAccount : IAccountSdk
 
     public void Login(Action<SDKResult> callback)
     {
-        Log.Debug(new object[]
-		{
-			LOG_TAG,
-			"login be call ====>"
-		});
+        Log.Debug(LOG_TAG, "login be call ====>");
         this._loginCallback = callback;
 		GameUtil.CallSDK("Braleza", "doLogin", null);
     }
 
     public void Logout(Action<SDKResult> callback)
     {
-        Log.Debug(new object[]
-        {
-            LOG_TAG,
-            "Logout be call ===>"
-        });
-        this._LogoutCallback = callback;
+        Log.Debug(LOG_TAG, "Logout be call ===>");
+        this._logoutCallback = callback;
         string className = "Braleza";
         string methodName = "doLogout";
         Dictionary<string, string> logoutData = new Dictionary<string, string>();
@@ -88,72 +80,35 @@ public class BralezaAccount : IAccountSdk
 
     public void DefaultHandler(TPSDKResult tpsdkResult)
     {
-        Log.Debug(new object[]
-		{
-			LOG_TAG,
-			" DefaultHandler call=====>"
-		});
+        Log.Debug(LOG_TAG, " DefaultHandler call=====>");
         // This expects message[0] to be a JSON object that has a resultCode. A null or empty
         // message list throws before any case runs.
         string result = tpsdkResult.message[0];
-		Log.Debug(new object[]
-		{
-			LOG_TAG,
-			"result = ",
-			result
-		});
+		Log.Debug(LOG_TAG, "result = ", result);
         JSONNode jsonResult = JSON.Parse(result);
         int resultCode = jsonResult["resultCode"].AsInt;
-        string type;
-		switch (type = tpsdkResult.type)
+		switch (tpsdkResult.type)
 		{
 		case "init":
             if(resultCode == TYPE_INIT_SUCCESS)
             {
-				Log.Debug(new object[]
-				{
-					LOG_TAG,
-					this._initializeCallback
-				});
-				Log.Debug(new object[]
-				{
-					LOG_TAG,
-					"fastaccess_Unity init success"
-				});
+				Log.Debug(LOG_TAG, this._initializeCallback);
+				Log.Debug(LOG_TAG, "fastaccess_Unity init success");
 				
 				// The data field is a JSON string inside the JSON, so it has to be parsed a second
 				// time.
-				JSONNode _initData = JSON.Parse(jsonResult["data"].Value);
-				Log.Debug(new object[]
-				{
-					LOG_TAG,
-					" data =",
-					_initData
-				});
-				this._biChannel = _initData["biChannel"].Value;
-				Log.Debug(new object[]
-				{
-					LOG_TAG,
-					" _biChannel =",
-					this._biChannel
-				});
-				this._biGameId = _initData["biGameId"].Value;
-				Log.Debug(new object[]
-				{
-					LOG_TAG,
-					" _biGameId =",
-					this._biGameId
-				});
+				JSONNode initData = JSON.Parse(jsonResult["data"].Value);
+				Log.Debug(LOG_TAG, " data =", initData);
+				this._biChannel = initData["biChannel"].Value;
+				Log.Debug(LOG_TAG, " _biChannel =", this._biChannel);
+				this._biGameId = initData["biGameId"].Value;
+				Log.Debug(LOG_TAG, " _biGameId =", this._biGameId);
                 // Called once biChannel and biGameId are stored, so code inside it reads them.
                 this._initializeCallback.Invoke();
 			}
 			else
 			{
-				Log.Debug(new object[]
-				{
-					LOG_TAG,
-					"fastaccess_Unity init fail"
-				});
+				Log.Debug(LOG_TAG, "fastaccess_Unity init fail");
 			}
 			break;
 		case "login":
@@ -164,26 +119,11 @@ public class BralezaAccount : IAccountSdk
 				BralezaAccount._isLogin = true;
 				JSONClass jsonLogin = jsonResult["data"].AsObject;
 				string uid = jsonLogin["uid"].Value;
-				Log.Debug(new object[]
-				{
-					LOG_TAG,
-					"uid=",
-					uid
-				});
+				Log.Debug(LOG_TAG, "uid=", uid);
 				string accessToken = jsonLogin["accessToken"].Value;
-				Log.Debug(new object[]
-				{
-					LOG_TAG,
-					"token=",
-					"***"
-				});
-				string Channelid = jsonLogin["channelId"].Value;
-				Log.Debug(new object[]
-				{
-					LOG_TAG,
-					" channelid=",
-					Channelid
-				});
+				Log.Debug(LOG_TAG, "token=", "***");
+				string channelId = jsonLogin["channelId"].Value;
+				Log.Debug(LOG_TAG, " channelid=", channelId);
 				string channel = jsonLogin["channel"].Value;
 				string productId = jsonLogin["productId"].Value;
 				string channelUid = jsonLogin["channelUid"].Value;
@@ -225,11 +165,7 @@ public class BralezaAccount : IAccountSdk
 			}
 			break;
 		case "exit":
-                Log.Debug(new object[]
-                {
-                    LOG_TAG,
-                    "exit game call back <=============="
-                });
+                Log.Debug(LOG_TAG, "exit game call back <==============");
                 BralezaAccount._isLogin = false;
                 // Both branches release SDK resources and exit the game. Only the log line
                 // differs.
@@ -247,20 +183,13 @@ public class BralezaAccount : IAccountSdk
 				}
 				break;
 		case "logout":
-			Log.Debug(new object[]
-			{
-				LOG_TAG,
-				" logout callback be call ......."
-			});
+			Log.Debug(LOG_TAG, " logout callback be call .......");
                 BralezaAccount._isLogin = false;
                 // This throws if a logout result arrives before Logout has set the callback.
-                this._LogoutCallback.Invoke(new SDKResult(null, null));
+                this._logoutCallback.Invoke(new SDKResult(null, null));
 			break;
 		default:
-			Log.Debug(new object[]
-			{
-				"nothing to do"
-			});
+			Log.Debug("nothing to do");
 			break;
 		}
     }
@@ -283,7 +212,7 @@ public class BralezaAccount : IAccountSdk
 			dictionary.Add("ROLE_LEVEL", "0");
 			dictionary.Add("ZONE_ID", server.id.ToString());
 			dictionary.Add("ZONE_NAME", server.name);
-			dictionary.Add("BALANCE", actor.GetMoney(21).ToString());
+			dictionary.Add("BALANCE", actor.GetMoney(GameConstant.CURRENCY_TYPE_CRYSTAL).ToString());
 			dictionary.Add("VIP", "1");
 			dictionary.Add("PARTY_NAME", "无帮派");
 			dictionary.Add("app_version", GameConfig.Channel.version);
@@ -485,11 +414,7 @@ public class BralezaAccount : IAccountSdk
     /// </summary>
     public void Exit()
     {
-        Log.Debug(new object[]
-		{
-			LOG_TAG,
-			"Exit be call ====>"
-		});
+        Log.Debug(LOG_TAG, "Exit be call ====>");
         string className = "Braleza";
         string methodName = "doExit";
         Dictionary<string, string> exitInitData = new Dictionary<string, string>();
@@ -500,11 +425,7 @@ public class BralezaAccount : IAccountSdk
 
 	private void ReleaseResource()
 	{
-		Log.Debug(new object[]
-		{
-			LOG_TAG,
-			"ReleaseResource be call ====>"
-		});
+		Log.Debug(LOG_TAG, "ReleaseResource be call ====>");
 		GameUtil.CallSDK("Braleza", "releaseResource", null);
 	}
     private static string UNIC_LOGOUT = "UNIC_LOGOUT";

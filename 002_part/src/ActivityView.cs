@@ -97,7 +97,7 @@ public class ActivityView : Dialog
         UIEventTrigger.Get(_confirmButton).onClick = OnClickConfirmButton;
         UIEventTrigger.Get(_leftButton).onClick = OnClickLeftButton;
         UIEventTrigger.Get(_rightButton).onClick = OnClickRightButton;
-        UIEventTrigger.Get(_activityGO).onBeginDrag = OnBeginDarg;
+        UIEventTrigger.Get(_activityGO).onBeginDrag = OnBeginDrag;
         UIEventTrigger.Get(_activityGO).onEndDrag = OnEndDrag;
         UIEventListener.Get(_activityGO).onClick = OnClickActivityImage;
     }
@@ -286,7 +286,7 @@ public class ActivityView : Dialog
 
     #region 拖动
 
-    private void OnBeginDarg(GameObject go, PointerEventData data)
+    private void OnBeginDrag(GameObject go, PointerEventData data)
     {
         _startTime = Time.time;
         _endPosX = 0;

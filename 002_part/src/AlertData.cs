@@ -27,8 +27,7 @@ public class AlertData
     /// </summary>
     public AlertData Initialize()
     {
-        AlertData alertData = new AlertData();
-        return alertData;
+        return new AlertData();
     }
 
     public void SetTitle(string title, string style)

@@ -20,7 +20,7 @@ public class ChangeTeamNameView : Dialog
     private int _teamSn;
     private string _changeName;
 
-    private const int CHANGE_TEAM_CHAPTER_LIMIT = 12;
+    private const int CHANGE_TEAM_CHARACTER_LIMIT = 12;
 
     private bool _canClick;
 
@@ -33,7 +33,7 @@ public class ChangeTeamNameView : Dialog
         base.Init();
         InitComponent();
         _viewModel = Game.ViewModelManager.mainHeroViewModel;
-        _inputField.characterLimit = CHANGE_TEAM_CHAPTER_LIMIT;
+        _inputField.characterLimit = CHANGE_TEAM_CHARACTER_LIMIT;
         // Every edit is cleaned and checked again so the confirm button follows the input.
         _inputField.onValueChanged.AddListener(delegate (string a) { this.ValueChangeCheck(); });
     }

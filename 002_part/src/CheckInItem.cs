@@ -42,12 +42,12 @@ public class CheckInItem : CustomComponent
         _articleItem.gameObject.SetActive(false);
 
         // Award type 3 is drawn as a hero; types 1 and 4 are drawn as items.
-        if (_awardVO.awardType == 3)
+        if (_awardVO.awardType == GameConstant.ACQUISITION_TARGET_TYPE_HERO)
         {
             _heroheadItem.UpdateAwardHero(vo.award);
             _heroheadItem.gameObject.SetActive(true);
         }
-        else if (_awardVO.awardType == 1 || vo.award.awardType == 4)
+        else if (_awardVO.awardType == GameConstant.ACQUISITION_TARGET_TYPE_ARTICLE || vo.award.awardType == GameConstant.ACQUISITION_TARGET_TYPE_CURRENCY)
         {
             _articleItem.RefreshArticleItem(_awardVO);
             _articleItem.gameObject.SetActive(true);
@@ -62,17 +62,17 @@ public class CheckInItem : CustomComponent
     /// </summary>
     private void SetStatus(int status)
     {
-        if (status == -1)
+        if (status == GameConstant.CHECKIN_STATUS_CANNOTCHECKED)
         {
             _completeImage.gameObject.SetActive(false);
             _glowImage.gameObject.SetActive(false);
         }
-        else if (status == 1)
+        else if (status == GameConstant.CHECKIN_STATUS_CHECKED)
         {
             _completeImage.gameObject.SetActive(true);
             _glowImage.gameObject.SetActive(false);
         }
-        else if (status == 0)
+        else if (status == GameConstant.CHECKIN_STATUS_CHECKING)
         {
             _completeImage.gameObject.SetActive(false);
             _glowImage.gameObject.SetActive(true);

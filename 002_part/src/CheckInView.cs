@@ -128,10 +128,8 @@ public class CheckInView : Dialog, ITableViewDataSource
 
     private int GetRowByCheckInData(List<CheckInVO> checkInData)
     {
-        int row = 0;
         // Rounds up so a partial last row still shows, e.g. 31 days gives 7 rows.
-        row = (int)Math.Ceiling(checkInData.Count / 5.0d);
-        return row;
+        return (int)Math.Ceiling(checkInData.Count / 5.0d);
     }
 
     private List<CheckInVO> GetCheckInDataByRow(int row)

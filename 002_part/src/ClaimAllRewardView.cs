@@ -26,7 +26,7 @@ public class ClaimAllRewardView:Dialog
     private GameObject _bgObj_2;
     private ScrollRect _scroll;
     private Action _blueBtnCallback;
-    private bool _isHeight;
+    private bool _isTall;
     private List<ArticleItem> _articleItemList = new List<ArticleItem>();
     private List<HeroHeadItem> _heroHeadItemList = new List<HeroHeadItem>();
     private List<AwardVO> _groupedAwardVO = new List<AwardVO>();
@@ -71,15 +71,13 @@ public class ClaimAllRewardView:Dialog
         // through to the AwardVO branch as null, which grouping treats as empty.
         if(this.data is List<MailAwardVO>)
         {
-            List<MailAwardVO> mailAwardVOs = new List<MailAwardVO>();
-            mailAwardVOs = this.data as List<MailAwardVO>;
+            List<MailAwardVO> mailAwardVOs = this.data as List<MailAwardVO>;
             GroupedMailAwards(mailAwardVOs);
             RefreshMailAwards();
         }
         else
         {
-            List<AwardVO> awardVOs = new List<AwardVO>();
-            awardVOs = this.data as List<AwardVO>;
+            List<AwardVO> awardVOs = this.data as List<AwardVO>;
             GroupedAwards(awardVOs);
             RefreshAwards();
         }
@@ -186,9 +184,9 @@ public class ClaimAllRewardView:Dialog
         // The panel switches to the tall, scrolling layout when the rewards need more than 5 rows
         // of 4. For example, 20 entries give 5 rows and stay short, while 21 give 6 rows and go
         // tall. It is decided again on every opening.
-        _isHeight = Math.Ceiling(_groupedAwardVO.Count / 4.0) > 5d;
+        _isTall = Math.Ceiling(_groupedAwardVO.Count / 4.0) > 5d;
 
-        if (_isHeight)
+        if (_isTall)
         {
             _bgObj_1.SetActive(false);
             _bgObj_2.SetActive(true);
@@ -199,13 +197,13 @@ public class ClaimAllRewardView:Dialog
             _bgObj_2.SetActive(false);
         }
 
-        List<AwardVO> articalAwards = new List<AwardVO>();
+        List<AwardVO> articleAwards = new List<AwardVO>();
         List<AwardVO> heroAwards = new List<AwardVO>();
         for (int i = 0; i < _groupedAwardVO.Count; i++)
         {
             if(_groupedAwardVO[i].awardType != (int)AwardType.HERO)
             {
-                articalAwards.Add(_groupedAwardVO[i]);
+                articleAwards.Add(_groupedAwardVO[i]);
             }
             else
             {
@@ -225,9 +223,9 @@ public class ClaimAllRewardView:Dialog
             _heroHeadItemList[hero].gameObject.SetActive(false);
         }
 
-        for (int i = 0; i < articalAwards.Count; i++)
+        for (int i = 0; i < articleAwards.Count; i++)
         {
-            if (articalAwards[i].awardType != (int)AwardType.HERO)
+            if (articleAwards[i].awardType != (int)AwardType.HERO)
             {
                 // The pool only grows. A new item is created only when this refresh needs more
                 // items than have ever been built.
@@ -241,7 +239,7 @@ public class ClaimAllRewardView:Dialog
 
                 // Reparents on every refresh, so a pooled item moves between the fixed layout and
                 // the scroll content when the mode changes.
-                if (_isHeight)
+                if (_isTall)
                 {
                     _articleItemList[i].transform.SetParent(_scroll.content.transform, false);
                 }
@@ -249,7 +247,7 @@ public class ClaimAllRewardView:Dialog
                 {
                     _articleItemList[i].transform.SetParent(_layout.transform, false);
                 }
-                _articleItemList[i].RefreshArticleItem(articalAwards[i]);
+                _articleItemList[i].RefreshArticleItem(articleAwards[i]);
                 // Each item is moved to the front as it is placed, so the visible order is the
                 // reverse of the grouped order. Heroes are placed after articles and so end up
                 // before them.
@@ -271,7 +269,7 @@ public class ClaimAllRewardView:Dialog
                 _heroHeadItemList.Add(heroHeadItem);
             }
 
-            if (_isHeight)
+            if (_isTall)
             {
                 _heroHeadItemList[i].transform.SetParent(_scroll.content, false);
             }
@@ -338,9 +336,9 @@ public class ClaimAllRewardView:Dialog
     {
         // Same rule as RefreshAwards: more than 5 rows of 4 entries switches to the scrolling
         // layout.
-        _isHeight = Math.Ceiling(_groupedMailAwardVO.Count / 4.0) > 5d;
+        _isTall = Math.Ceiling(_groupedMailAwardVO.Count / 4.0) > 5d;
 
-        if (_isHeight)
+        if (_isTall)
         {
             _bgObj_1.SetActive(false);
             _bgObj_2.SetActive(true);
@@ -351,13 +349,13 @@ public class ClaimAllRewardView:Dialog
             _bgObj_2.SetActive(false);
         }
 
-        List<MailAwardVO> articalAwards = new List<MailAwardVO>();
+        List<MailAwardVO> articleAwards = new List<MailAwardVO>();
         List<MailAwardVO> heroAwards = new List<MailAwardVO>();
         for (int i = 0; i < _groupedMailAwardVO.Count; i++)
         {
             if(_groupedMailAwardVO[i].heroHeadVO == null)
             {
-                articalAwards.Add(_groupedMailAwardVO[i]);
+                articleAwards.Add(_groupedMailAwardVO[i]);
             }
             else
             {
@@ -375,9 +373,9 @@ public class ClaimAllRewardView:Dialog
             _heroHeadItemList[hero].gameObject.SetActive(false);
         }
 
-        for (int i = 0; i < articalAwards.Count; i++)
+        for (int i = 0; i < articleAwards.Count; i++)
         {
-            if (articalAwards[i].heroHeadVO == null)
+            if (articleAwards[i].heroHeadVO == null)
             {
                 if (i >= _articleItemList.Count)
                 {
@@ -387,7 +385,7 @@ public class ClaimAllRewardView:Dialog
                     _articleItemList.Add(articleItem);
                 }
 
-                if (_isHeight)
+                if (_isTall)
                 {
                     _articleItemList[i].transform.SetParent(_scroll.content.transform, false);
                 }
@@ -396,7 +394,7 @@ public class ClaimAllRewardView:Dialog
                     _articleItemList[i].transform.SetParent(_layout.transform, false);
                 }
 
-                _articleItemList[i].RefreshArticleItem(articalAwards[i]);
+                _articleItemList[i].RefreshArticleItem(articleAwards[i]);
                 _articleItemList[i].transform.SetAsFirstSibling();
                 _articleItemList[i].gameObject.SetActive(true);
             }
@@ -413,7 +411,7 @@ public class ClaimAllRewardView:Dialog
                 _heroHeadItemList.Add(heroHeadItem);
             }
 
-            if (_isHeight)
+            if (_isTall)
             {
                 _heroHeadItemList[i].transform.SetParent(_scroll.content, false);
             }

@@ -121,12 +121,12 @@ public class CombatInitRole
 	public static CombatInitRole TransformFromActorHero(ActorHero ah, int combatType = 0, int teamType = 0)
 	{
 		CombatInitRole combatInitRole = new CombatInitRole();
-		IEnumerable<RoleSkill> equipedSkills = ah.GetEquipedSkills();
-		combatInitRole.InitWithFigure(ah.GetHero(), equipedSkills);
+		IEnumerable<RoleSkill> equippedSkills = ah.GetEquipedSkills();
+		combatInitRole.InitWithFigure(ah.GetHero(), equippedSkills);
 		// When combatType is 5 and the hero is on the defending team, the id gets the team type
-		// added, for example "12_34_2" instead of "12_34". This keeps a hero from matching its own
+		// added, for example "12_34_102" instead of "12_34". This keeps a hero from matching its own
 		// copy when the same actor is on both sides.
-		if (5 == combatType && teamType == CombatConstant.COMBAT_TEAM_TYPE_DEFENSE)
+		if (SiteType.Arena == combatType && teamType == CombatConstant.COMBAT_TEAM_TYPE_DEFENSE)
 		{
 			combatInitRole.id = string.Format("{0}_{1}_{2}", ah.actorId, ah.id, teamType);
 		}
@@ -134,7 +134,7 @@ public class CombatInitRole
 		{
 			combatInitRole.id = string.Format("{0}_{1}", ah.actorId, ah.id);
 		}
-		combatInitRole.roleType = 2;
+		combatInitRole.roleType = CombatConstant.COMBAT_ROLE_TYPE_HERO;
 		combatInitRole.star = ah.star;
 		combatInitRole.level = ah.level;
 		combatInitRole.exp = ah.exp;
@@ -157,7 +157,7 @@ public class CombatInitRole
 	{
 		this.InitWithFigure(teamMember.enemy, teamMember.skills);
 		this.id = teamMember.instanceId.ToString();
-		this.roleType = 1;
+		this.roleType = CombatConstant.COMBAT_ROLE_TYPE_MINI;
 		this.star = teamMember.star;
 		this.level = teamMember.level;
 		this.grade = teamMember.grade;
@@ -265,9 +265,9 @@ public class CombatInitTeam
 		{
 			ActorHero actorHero = GameData.actor.GetActorHero(unit.actorHeroId);
 			CombatInitRole combatInitRole = CombatInitRole.TransformFromActorHero(actorHero, 0, 0);
-			Vector7 vector = points[i];
-			combatInitRole.x = vector.x;
-			combatInitRole.y = vector.y;
+			Vector7 point = points[i];
+			combatInitRole.x = point.x;
+			combatInitRole.y = point.y;
 			combatInitRole.teamIndex = i;
 			return combatInitRole;
 		});
@@ -289,9 +289,9 @@ public class CombatInitTeam
 		combatInitTeam.members = Utils.Map<ArenaActorHero, CombatInitRole>(units, delegate(ArenaActorHero unit, int i)
 		{
 			CombatInitRole combatInitRole = CombatInitRole.TransformFromActorHero(unit, site.siteType, CombatConstant.COMBAT_TEAM_TYPE_DEFENSE);
-			Vector7 vector = points[i];
-			combatInitRole.x = vector.x;
-			combatInitRole.y = vector.y;
+			Vector7 point = points[i];
+			combatInitRole.x = point.x;
+			combatInitRole.y = point.y;
 			combatInitRole.teamIndex = i;
 			return combatInitRole;
 		});

@@ -82,7 +82,7 @@ public class CombatManager
         var actorSite = GameData.actor.GetActorSite(site);
         // Help prompts apply only while the site is not yet at status 1. A site at status 1 gets
         // an empty map, so GetHelpKey returns null every round.
-        if (actorSite == null || actorSite.status != 1)
+        if (actorSite == null || actorSite.status != ActorSite.Pass)
         {
             _siteHelps = DataHelper.GetSiteHelps(_site.id);
         }
@@ -92,7 +92,7 @@ public class CombatManager
         }
     }
 
-	private void SetImp(CombatInitData initData)
+	private void SetMap(CombatInitData initData)
 	{
         _imap = Game.ViewManager.ShowView<BattleMapView>(initData, false, true);
 	}
@@ -112,7 +112,7 @@ public class CombatManager
         var site = SetSite(result.initData.initMap.siteId);
         SetSiteHelps(site);
         SetLog(result.combatId, site, arenaActor);
-        SetImp(result.initData);
+        SetMap(result.initData);
         ResetCosts();
         Start(result.initData);
     }
@@ -563,13 +563,12 @@ public class CombatManager
                 // when their first site is still at status 0.
                 if (chapters[i].status == ChapterStatus.New) {
                     var chapter = DataHelper.GetChapter(chapters[i].chapterId);
-                    if (chapter.chapterType == 2 &&
+                    if (chapter.chapterType == GameConstant.CHAPTER_TYPE_BATTLE_HARD &&
                         chapter.sn == 1) {
                         ActorSite nextSite;
                         if (chapters[i].sites.TryGetValue(1, out nextSite) &&
-                            nextSite.status == 0) {
-                            string tempStr = Game.LOC_TEXT("STORY_TEXT_07");
-                            tipList.Add(tempStr);
+                            nextSite.status == GameConstant.ACTOR_SITE_STATUS_OPEN) {
+                            tipList.Add(Game.LOC_TEXT("STORY_TEXT_07"));
                         }
                     }
                     else if (chapter.worldId != 1 &&
@@ -577,9 +576,8 @@ public class CombatManager
                         chapter.sn == 1) {
                         ActorSite nextSite;
                         if (chapters[i].sites.TryGetValue(1, out nextSite) &&
-                            nextSite.status == 0) {
-                            string tempStr = Game.LOC_TEXT("STORY_TEXT_08");
-                            tipList.Add(tempStr);
+                            nextSite.status == GameConstant.ACTOR_SITE_STATUS_OPEN) {
+                            tipList.Add(Game.LOC_TEXT("STORY_TEXT_08"));
                         }
                     }
                 }
@@ -591,17 +589,17 @@ public class CombatManager
     /// <summary>
     /// 是否完成了1-5 或2-5 或3-5
     /// </summary>
-    /// <param name="result"></param>
-    private void CheckSiteStatus(ActorChanges result)
+    /// <param name="changes"></param>
+    private void CheckSiteStatus(ActorChanges changes)
     {
-        if (result.chapters != null) {
-            var chapters = result.chapters;
+        if (changes.chapters != null) {
+            var chapters = changes.chapters;
             for (int i = 0; i < chapters.Count; i++) {
                 // Chapter sites 1-5, 2-5 and 3-5 are reported to the account SDK when site 5 of a
                 // Live chapter has passed.
                 if (chapters[i].status == ChapterStatus.Live) {
                     var chapter = DataHelper.GetChapter(chapters[i].chapterId);
-                    if (chapter.chapterType == 1) {
+                    if (chapter.chapterType == ChapterType.NormalStory) {
                         if (chapter.sn == 1) {
                             ActorSite site;
                             if (chapters[i].sites.TryGetValue(5, out site)) {
@@ -721,8 +719,7 @@ public class CombatManager
                 .DispatchEvent<bool>(Guide.EventGo, "combat_end", ref executeNext);
                 if (executeNext)
                 {
-                    var tmp = StoryVO.Initialize(1, 1, 1);
-                    Game.ViewManager.OpenStoryView(tmp);
+                    Game.ViewManager.OpenStoryView(StoryVO.Initialize(1, 1, 1));
                 }
                 break;
             default:
@@ -784,7 +781,7 @@ public class CombatManager
             _cost1 = ++_cost1;
             _log.cost1 = _cost1;
         } else {
-            changed = GameData.actor.ReduceCurrency(21, -1);
+            changed = GameData.actor.ReduceCurrency(GameConstant.CURRENCY_TYPE_CRYSTAL, -1);
             if (changed) {
                 _cost2 = ++_cost2;
                 _log.cost2 = _cost2;
@@ -888,10 +885,10 @@ public class CombatManager
 
         _operations = report.GetOperationses();
 
-        var count1 = _operations.Count;
+        var operationCount = _operations.Count;
         // A negative count (the default) or one past the end means replay every saved operation,
         // so nothing is left for DoOperation.
-        if (count < 0 || count > count1) {
+        if (count < 0 || count > operationCount) {
             count = _operations.Count;
         }
         Log.Debug("report.combatInitData ====>" , report.combatInitData);
@@ -905,10 +902,10 @@ public class CombatManager
 
         _battleEnd = false;
         SetSiteHelps(site);
-        SetImp(initData);
+        SetMap(initData);
 
         // Once any operation has been recorded, the resumed battle can no longer swap positions.
-        if (count1 > 0) {
+        if (operationCount > 0) {
             _imap.HideSwapBtn();
         }
 

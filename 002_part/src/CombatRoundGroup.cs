@@ -9,7 +9,7 @@ using System;
 /// </summary>
 public class CombatRoundGroup : CustomComponent
 {
-    private UIText _playerRountText;
+    private UIText _playerRoundText;
     private UIText _enemyRoundText;
     private GameObject _playerRoundEffect;
     private GameObject _enemyRoundEffect;
@@ -18,7 +18,7 @@ public class CombatRoundGroup : CustomComponent
 
     protected override void InitComponent()
     {
-        _playerRountText = this.uiComponents.texts[0] as UIText;
+        _playerRoundText = this.uiComponents.texts[0] as UIText;
         _enemyRoundText = this.uiComponents.texts[1] as UIText;
 
         _playerRoundEffect = this.uiComponents.objs[0];
@@ -36,7 +36,7 @@ public class CombatRoundGroup : CustomComponent
         if (teamType == CombatConstant.COMBAT_TEAM_TYPE_ATTACK)
         {
   
-            _playerRountText.text = Game.LOC_TEXT("BATTLE_TEXT_04") + round;
+            _playerRoundText.text = Game.LOC_TEXT("BATTLE_TEXT_04") + round;
             _playerRoundEffect.gameObject.SetActive(true);
             animator = _playerRoundEffect.GetComponent<Animator>();
         }

@@ -14,7 +14,7 @@ public class CombatSetView : Dialog
 
     private Button _setBtn;
     private Button _rebirthBtn;
-    private Button _surenderBtn;
+    private Button _surrenderBtn;
     private Button _backBtn;
 
     private Text _passContent;
@@ -40,7 +40,7 @@ public class CombatSetView : Dialog
     {
         _setBtn = this.uiComponents.buttons[0];
         _rebirthBtn = this.uiComponents.buttons[1];
-        _surenderBtn = this.uiComponents.buttons[2];
+        _surrenderBtn = this.uiComponents.buttons[2];
         _backBtn = this.uiComponents.buttons[3];
         _passLabel = this.uiComponents.texts[0];
         _passContent = this.uiComponents.texts[1];
@@ -52,17 +52,17 @@ public class CombatSetView : Dialog
     {                                                                                                             
         _passLabel.text = Game.LOC_TEXT("SITE_TEXT_01");
 
-        var _descLabelSet = _setBtn.GetComponentInChildren<UIText>();
-        _descLabelSet.text = Game.LOC_TEXT("BTN_09");
+        var setLabel = _setBtn.GetComponentInChildren<UIText>();
+        setLabel.text = Game.LOC_TEXT("BTN_09");
 
-        var _descLabelRebirth = _rebirthBtn.GetComponentInChildren<UIText>();
-        _descLabelRebirth.text = Game.LOC_TEXT("BTN_10");
+        var rebirthLabel = _rebirthBtn.GetComponentInChildren<UIText>();
+        rebirthLabel.text = Game.LOC_TEXT("BTN_10");
 
-        var _descLabelSurender = _surenderBtn.GetComponentInChildren<UIText>();
-        _descLabelSurender.text = Game.LOC_TEXT("BTN_11");
+        var surrenderLabel = _surrenderBtn.GetComponentInChildren<UIText>();
+        surrenderLabel.text = Game.LOC_TEXT("BTN_11");
 
-        var _descLabelBack = _backBtn.GetComponentInChildren<UIText>();
-        _descLabelBack.text = Game.LOC_TEXT("BTN_04");
+        var backLabel = _backBtn.GetComponentInChildren<UIText>();
+        backLabel.text = Game.LOC_TEXT("BTN_04");
     }
 
     public override void OnEnter()
@@ -71,7 +71,7 @@ public class CombatSetView : Dialog
 
         // Surrender and revive are hidden while the guide is enabled. HideRebirthBtn then narrows
         // revive further.
-        _surenderBtn.gameObject.SetActive(!GameData.GuideEnable);
+        _surrenderBtn.gameObject.SetActive(!GameData.GuideEnable);
         _rebirthBtn.gameObject.SetActive(!GameData.GuideEnable);
 
         var tuple = (Tuple<int, int>)data;
@@ -84,7 +84,7 @@ public class CombatSetView : Dialog
 
         UpdateRoundText(round);
 
-        UpdatePassLables(siteId);
+        UpdatePassLabels(siteId);
     }
 
     private void UpdateRoundText(int round)
@@ -92,15 +92,15 @@ public class CombatSetView : Dialog
         _roundLabel.text = Game.LOC_TEXT("BATTLE_TEXT_11") + " " + round;
     }
 
-    private void UpdatePassLables(int siteid)
+    private void UpdatePassLabels(int siteid)
     {
         List<string> conditions = _vo.victoryConditions;
         // With two or more conditions, the last one is left out of the text. For example,
         // conditions A, B and C show as "A\nB". With zero or one condition, all of them are shown.
-        string temp = conditions.Count <= 1
+        string conditionText = conditions.Count <= 1
             ? string.Join("\n", conditions.ToArray(), 0, conditions.Count)
             : string.Join("\n", conditions.ToArray(), 0, conditions.Count - 1);
-        _passContent.text = "<size>" + temp + "</size>";
+        _passContent.text = "<size>" + conditionText + "</size>";
 
         var chapter = DataHelper.GetChapter(_vo.chapterId);
         _titleText.text = _vo.name + " " + _vo.description;
@@ -110,7 +110,7 @@ public class CombatSetView : Dialog
     {
         // Revive is hidden during the guide, when the victory conditions include the localized
         // "Nonitem" text, and on REFIT sites.
-        _rebirthBtn.gameObject.SetActive(!GameData.GuideEnable && !(_vo.victoryConditions.Contains(Game.LOC_TEXT("Nonitem"))) && !(_vo.type == (int)SiteType.REFIT));
+        _rebirthBtn.gameObject.SetActive(!GameData.GuideEnable && !(_vo.victoryConditions.Contains(Game.LOC_TEXT("Nonitem"))) && !(_vo.type == SiteType.REFIT));
     }
 
     private void OnBackBtnClick(GameObject go = null)
@@ -118,7 +118,7 @@ public class CombatSetView : Dialog
         Close();
     }
 
-    private static void OnSurenderBtnClick(GameObject go)
+    private static void OnSurrenderBtnClick(GameObject go)
     {
         // The menu closes before the confirm alert opens. Surrender runs only if the player
         // confirms with the blue button.
@@ -151,7 +151,7 @@ public class CombatSetView : Dialog
 
         UIEventTrigger.Get(_backBtn).onClick = OnBackBtnClick;
         Game.SoundManager.Binder.BindGameObjectClickSound(_backBtn.gameObject, "audio_fd_button_cancel");
-        UIEventTrigger.Get(_surenderBtn).onClick = OnSurenderBtnClick;
+        UIEventTrigger.Get(_surrenderBtn).onClick = OnSurrenderBtnClick;
         UIEventTrigger.Get(_setBtn).onClick = OnSetBtnClick;
         UIEventTrigger.Get(_rebirthBtn).onClick = OnRebirthBtnClick;
     }
@@ -161,7 +161,7 @@ public class CombatSetView : Dialog
         base.RemoveListener();
 
         UIEventTrigger.Get(_backBtn).onClick = null;
-        UIEventTrigger.Get(_surenderBtn).onClick = null;
+        UIEventTrigger.Get(_surrenderBtn).onClick = null;
         UIEventTrigger.Get(_setBtn).onClick = null;
         UIEventTrigger.Get(_rebirthBtn).onClick = null;
     }

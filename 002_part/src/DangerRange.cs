@@ -14,8 +14,8 @@ public class DangerRange : CustomComponent {
 
     /// <summary>
     /// These are the four corners of a unit tile, listed counterclockwise from the bottom left.
-    /// Each corner has its own bit (1, 2, 4, 8), which never happens with sn, so adding up the bits
-    /// of the corners that meet at a grid point tells which corners are present.
+    /// Each corner has its own value (0, 2, 4, 8), so adding up the values of the corners that meet
+    /// at a grid point tells which corners are present.
     /// </summary>
     private readonly List<Dot> _dots = new List<Dot>() {
         Dot.Init(-0.5f, -0.5f, 0, 0),
@@ -32,7 +32,7 @@ public class DangerRange : CustomComponent {
 
     private List<Range> _ranges;
 
-    private List<string> _unites;
+    private List<string> _units;
 
     public DangerRange() {
     }
@@ -40,7 +40,7 @@ public class DangerRange : CustomComponent {
     protected override void InitComponent() {
         _tileItem = uiComponents.objs[1];
         _dangerRange = new Dictionary<string, DangerTile>();
-        _unites = new List<string>();
+        _units = new List<string>();
     }
 
     /// <summary>
@@ -72,8 +72,8 @@ public class DangerRange : CustomComponent {
             Dictionary<string, List<Dot>> mapOutline = InitMapOutLine();
             UpdateDangerTileList(mapOutline, 1);
         }
-        Dictionary<string, List<Dot>> unitesOutline = InitUnitesOutLine();
-        UpdateDangerTileList(unitesOutline, 2);
+        Dictionary<string, List<Dot>> unitsOutline = InitUnitsOutLine();
+        UpdateDangerTileList(unitsOutline, 2);
 
         UpdateDangerRange();
     }
@@ -105,15 +105,15 @@ public class DangerRange : CustomComponent {
         if (_ranges == null) {
             return;
         }
-        string roleId = _unites.Find(str => str == role.id);
+        string roleId = _units.Find(str => str == role.id);
         if (string.IsNullOrEmpty(roleId)) {
             roleId = role.id;
-            _unites.Add(roleId);
+            _units.Add(roleId);
         } else {
             if (_dangerRange == null) {
                 return;
             }
-            _unites.Remove(roleId);
+            _units.Remove(roleId);
         }
         ShowMapRange();
     }
@@ -144,14 +144,13 @@ public class DangerRange : CustomComponent {
                 });  //显示防守方所及范围
             });
         }
-        Dictionary<string, List<Dot>> outline = GetOutline(dangerRange.Values.ToList());
-        return outline;
+        return GetOutline(dangerRange.Values.ToList());
     }
 
-    private Dictionary<string, List<Dot>> InitUnitesOutLine() {
+    private Dictionary<string, List<Dot>> InitUnitsOutLine() {
         var dangerRange = new Dictionary<string, Vector5>();
-        if (_unites.Count > 0) {
-            _unites.ForEach(id => {
+        if (_units.Count > 0) {
+            _units.ForEach(id => {
                 // A selected unit with no range in the current list is skipped but stays in the
                 // selection.
                 Range range = _ranges.Find(a => a.id == id);
@@ -168,8 +167,7 @@ public class DangerRange : CustomComponent {
                 });
             });
         }
-        Dictionary<string, List<Dot>> outline = GetOutline(dangerRange.Values.ToList());
-        return outline;
+        return GetOutline(dangerRange.Values.ToList());
     }
 
     /// <summary>
@@ -186,15 +184,15 @@ public class DangerRange : CustomComponent {
                     _tileVos[single.tp.key] = DangerTileVO.Initialize().UpdateTileSprite(single, single.even, type);
                     break;
                 case 2:
-                    // Two corners meet here, for example bits 2 and 4 give even2 = 6.
+                    // Two corners meet here, for example values 2 and 4 give even2 = 6.
                     int even2 = dots[0].even + dots[1].even;
                     dots.ForEach(dot => {
                         _tileVos[dot.tp.key] = DangerTileVO.Initialize().UpdateTileSprite2(dot, even2, type);
                     });
                     break;
                 case 3:
-                    // With three corners, each sum leaves out one bit. 6 = 15 - 1 - 8, 10 = 15 - 1
-                    // - 4, 12 = 15 - 1 - 2, 14 = 15 - 1. Any other sum adds nothing.
+                    // With three corners, each sum leaves out one corner of the total 14: 6 lacks
+                    // 8, 10 lacks 4, 12 lacks 2 and 14 lacks 0. Any other sum adds nothing.
                     int even3 = dots[0].even + dots[1].even + dots[2].even;
                     switch (even3) {
                         case 6:
@@ -241,8 +239,8 @@ public class DangerRange : CustomComponent {
     private Dictionary<string, List<Dot>> GetOutline(List<Vector5> tps) {
         var dots = new Dictionary<string, List<Dot>>();
         tps.ForEach(tp => {
-            foreach (Dot t in _dots) {
-                Dot dot = GetDot(tp, t);
+            foreach (Dot corner in _dots) {
+                Dot dot = GetDot(tp, corner);
                 string xy = ToXY(dot);
                 if (!dots.ContainsKey(xy)) {
                     dots[xy] = new List<Dot>();
@@ -257,16 +255,16 @@ public class DangerRange : CustomComponent {
         return dot.x + "_" + dot.y;
     }
 
-    private static Dot GetDot(Vector5 tp, Dot v) {
-        float tpX = tp.x + v.x;
-        float tpY = tp.y + v.y;
-        return Dot.Init(tpX, tpY, tp, v.sn, v.even);
+    private static Dot GetDot(Vector5 tp, Dot corner) {
+        float tpX = tp.x + corner.x;
+        float tpY = tp.y + corner.y;
+        return Dot.Init(tpX, tpY, tp, corner.sn, corner.even);
     }
 
     public override void Clean() {
         _enableMapRange = false;
         _ranges = null;
-        _unites.Clear();
+        _units.Clear();
         _tileVos.Clear();
         _dangerRange.Clear();
         transform.DestroyChildren();

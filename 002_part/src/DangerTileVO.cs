@@ -27,9 +27,9 @@ public class DangerTileVO {
     }
 
     /// <summary>
-    /// even is the sum of the bits of the two corners that meet. Sums of adjacent pairs give an
-    /// edge sprite with a fixed rotation. The diagonal pairs 4 (1 + 3? no, 4 alone is never two
-    /// bits) and 10 (2 + 8) fall back to the single-corner sprite, rotated by the corner's sn.
+    /// even is the sum of the values of the two corners that meet. Sums of adjacent pairs give an
+    /// edge sprite with a fixed rotation. The diagonal pairs 4 (0 + 4) and 10 (2 + 8) fall back to
+    /// the single-corner sprite, rotated by the corner's sn.
     /// </summary>
     public DangerTileVO UpdateTileSprite2(Dot dot, int even, int type) {
         int angle = 0;

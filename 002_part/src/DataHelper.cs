@@ -231,15 +231,15 @@ public static class DataHelper
     /// </summary>
     public static List<RoleSkill> GetRoleSkills(int[] skillIds)
     {
-        List<RoleSkill> list = new List<RoleSkill>();
+        List<RoleSkill> skills = new List<RoleSkill>();
         if (skillIds != null)
         {
             foreach (int id in skillIds)
             {
-                list.Add(GetRoleSkill(id));
+                skills.Add(GetRoleSkill(id));
             }
         }
-        return list;
+        return skills;
     }
 
     public static RoleSkillCategory GetRoleSkillCategory(int categoryId)
@@ -434,17 +434,17 @@ public static class DataHelper
     /// </summary>
     public static List<ObjectValue<int>> ToIdValues(string value)
     {
-        List<ObjectValue<int>> list = new List<ObjectValue<int>>();
+        List<ObjectValue<int>> idValues = new List<ObjectValue<int>>();
         if (string.IsNullOrEmpty(value))
         {
-            return list;
+            return idValues;
         }
         foreach (string item in value.Split(';'))
         {
             int[] pair = ToIntArray(item, ':');
-            list.Add(new ObjectValue<int>(pair[0], pair[1]));
+            idValues.Add(new ObjectValue<int>(pair[0], pair[1]));
         }
-        return list;
+        return idValues;
     }
 
     private static object ToInt64(string value)
@@ -470,10 +470,10 @@ public static class DataHelper
 
     private static List<T> Read<T>(string table, Dictionary<string, CsvColumn> columns) where T : class
     {
-        List<T> list = new List<T>();
+        List<T> rows = new List<T>();
         string path = Application.streamingAssetsPath + "/data/" + table + ".csv";
-        new CsvBaseLoader().ReadCsv<T>(path, columns, item => list.Add(item));
-        return list;
+        new CsvBaseLoader().ReadCsv<T>(path, columns, item => rows.Add(item));
+        return rows;
     }
 
     private static Dictionary<K, T> ToMap<K, T>(List<T> list, Func<T, K> key)

@@ -15,8 +15,7 @@ public class Effect {
     }
 
     public static Effect Initialize() {
-        var tor = new Effect();
-        return tor;
+        return new Effect();
     }
 
     public Effect CreateEffect(string effectName, Transform parent, string layer, Vector3 localPosition, Vector3 scale) {

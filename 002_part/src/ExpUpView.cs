@@ -32,7 +32,7 @@ public class ExpUpView : BaseView {
         _progressbar = uiComponents.sliders[0].gameObject.AddComponent<Progressbar>();
         _progressbar.Initialize();
 
-        InitStaticalLabel();
+        InitStaticLabel();
     }
 
 
@@ -71,7 +71,7 @@ public class ExpUpView : BaseView {
         });
     }
 
-    private void InitStaticalLabel() {
+    private void InitStaticLabel() {
         _expLabel.text = Game.LOC_TEXT("BATTLE_TEXT_01");
     }
 

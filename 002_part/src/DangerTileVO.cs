@@ -22,7 +22,7 @@ public class DangerTileVO {
     public DangerTileVO UpdateTileSprite(Dot dot, int even, int type) {
         positon = dot.tp;
         angles = Vector3.forward * dot.sn * 90f;
-        spriteSource = SetSpriteSource(type, 1);
+        spriteSource = GetSpriteSource(type, 1);
         return this;
     }
 
@@ -56,7 +56,7 @@ public class DangerTileVO {
                 angle = dot.sn * 90;
                 break;
         }
-        spriteSource = SetSpriteSource(type, number);
+        spriteSource = GetSpriteSource(type, number);
         positon = dot.tp;
         angles = Vector3.forward * angle;
         return this;
@@ -79,7 +79,7 @@ public class DangerTileVO {
                 angle = 270;
                 break;
         }
-        spriteSource = SetSpriteSource(type, number);
+        spriteSource = GetSpriteSource(type, number);
         positon = dot.tp;
         angles = Vector3.forward * angle;
         return this;
@@ -102,7 +102,7 @@ public class DangerTileVO {
                 number = 6;
                 break;
         }
-        spriteSource = SetSpriteSource(type, number);
+        spriteSource = GetSpriteSource(type, number);
         positon = dot.tp;
         angles = Vector3.forward * angle;
         return this;
@@ -125,7 +125,7 @@ public class DangerTileVO {
                 number = 5;
                 break;
         }
-        spriteSource = SetSpriteSource(type, number);
+        spriteSource = GetSpriteSource(type, number);
         positon = dot.tp;
         angles = Vector3.forward * angle;
         return this;
@@ -148,21 +148,21 @@ public class DangerTileVO {
                 number = 5;
                 break;
         }
-        spriteSource = SetSpriteSource(type, number);
+        spriteSource = GetSpriteSource(type, number);
         positon = dot.tp;
         angles = Vector3.forward * angle;
         return this;
     }
 
     public DangerTileVO UPdateTileSprite4(Dot dot, int even, int type) {
-        spriteSource = SetSpriteSource(type, 4);
+        spriteSource = GetSpriteSource(type, 4);
         positon = dot.tp;
         angles = Vector3.forward * dot.sn * 90f;
         return this;
     }
 
     public DangerTileVO UPdateTileSprite8(Dot dot, int even, int type) {
-        spriteSource = SetSpriteSource(type, 3);
+        spriteSource = GetSpriteSource(type, 3);
         positon = dot.tp;
         angles = Vector3.zero;
         return this;
@@ -171,7 +171,7 @@ public class DangerTileVO {
     /// <summary>
     /// Type 1 is the defense layer and uses purple sprites. Every other type uses red.
     /// </summary>
-    private static string SetSpriteSource(int type, int number) {
+    private static string GetSpriteSource(int type, int number) {
         return type != 1 ? "tile_red_" + number : "tile_purple_" + number;
     }
 }

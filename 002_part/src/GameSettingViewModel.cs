@@ -36,14 +36,14 @@ public class GameSettingViewModel : ViewModel
             HUDView.Remove();
             if (GameUtil.CheckResponse(response))
             {
-                Result<ActorChanges> changes = (Result<ActorChanges>)response.message;
-                ActorChanges actorChagnes = changes.changes;
-                List<Acquisition> list = actorChagnes.acquisitions;
+                Result<ActorChanges> result = (Result<ActorChanges>)response.message;
+                ActorChanges actorChanges = result.changes;
+                List<Acquisition> acquisitions = actorChanges.acquisitions;
                 // With no acquisitions the callback is never invoked, so the caller gets no call
                 // at all instead of an empty list.
-                if (list == null || list.Count <= 0) return;
+                if (acquisitions == null || acquisitions.Count <= 0) return;
                 List<AwardVO> awardVOs = new List<AwardVO>();
-                list.ForEach((acquisition) =>
+                acquisitions.ForEach((acquisition) =>
                 {
                     awardVOs.Add(AwardVO.Initialize(acquisition));
                 });

@@ -33,7 +33,7 @@ public static class GameUtil
 
                     AlertView msgBox = Game.ViewManager.ShowView<AlertView>(null, false, true);
                     msgBox.SetContent(message).SetBlueLabel(Game.LOC_TEXT("BTN_01"));
-                    if (response.error.errorCode == 9009)
+                    if (response.error.errorCode == GameConstant.ERROR_CODE_SESSION_TIMEOUT)
                     {
                         msgBox.SetBlueBtnHandler(() =>
                         {
@@ -89,7 +89,7 @@ public static class GameUtil
             case "openSite":
                 int siteId = int.Parse(arr[1]);
                 ActorSite actorSite = GameData.actor.GetActorSite(siteId);
-                if (actorSite != null && actorSite.status >= 0)
+                if (actorSite != null && actorSite.status >= GameConstant.ACTOR_SITE_STATUS_OPEN)
                 {
                     StoryVO site = StoryVO.Initialize(DataHelper.GetSite(siteId), true);
                     Game.ViewManager.CloseView<TaskView>();
@@ -97,25 +97,25 @@ public static class GameUtil
                 }
                 else
                 {
-                    string text = Game.LOC_TEXT("SITE_TEXT_09");
+                    string message = Game.LOC_TEXT("SITE_TEXT_09");
                     AlertView msgBox = Game.ViewManager.ShowView<AlertView>(null, false, true);
-                    msgBox.SetContent(text).SetBlueLabel(Game.LOC_TEXT("BTN_01"));
+                    msgBox.SetContent(message).SetBlueLabel(Game.LOC_TEXT("BTN_01"));
                 }
                 break;
             case "openTrainingtower":
                 int chapterId = int.Parse(arr[1]);
-                ActorChapter actorChapter = GameData.actor.GetActorChapter(4, chapterId);
-                if (actorChapter != null && actorChapter.status > -1)
+                ActorChapter actorChapter = GameData.actor.GetActorChapter(GameConstant.CHAPTER_TYPE_TRAINING, chapterId);
+                if (actorChapter != null && actorChapter.status > GameConstant.ACTOR_CHAPTER_STATUS_NOT_OPEN)
                 {
-                    StoryVO chapter = StoryVO.Initialize(0, 4, chapterId, true);
+                    StoryVO chapter = StoryVO.Initialize(0, GameConstant.CHAPTER_TYPE_TRAINING, chapterId, true);
                     Game.ViewManager.CloseView<TaskView>();
                     Game.ViewManager.OpenTrainingTowerView(chapter);
                 }
                 else
                 {
-                    string text = Game.LOC_TEXT("SITE_TEXT_09");
+                    string message = Game.LOC_TEXT("SITE_TEXT_09");
                     AlertView msgBox = Game.ViewManager.ShowView<AlertView>(null, false, true);
-                    msgBox.SetContent(text).SetBlueLabel(Game.LOC_TEXT("BTN_01"));
+                    msgBox.SetContent(message).SetBlueLabel(Game.LOC_TEXT("BTN_01"));
                 }
                 break;
         }
@@ -300,8 +300,8 @@ public static class GameUtil
         }
         Action showUnCompletedView = () =>
         {
-            List<TaskChangeVO> temp = taskList.FindAll((item) => item.currentStatus == 1);
-            if (Utils.IsEmpty(temp))
+            List<TaskChangeVO> acceptedTasks = taskList.FindAll((item) => item.currentStatus == GameConstant.TASK_STATUS_ACCEPT);
+            if (Utils.IsEmpty(acceptedTasks))
             {
                 if (callback != null)
                 {
@@ -311,7 +311,7 @@ public static class GameUtil
             }
             else
             {
-                Game.ViewManager.ShowView<TaskProgressView>(new Tuple<List<TaskChangeVO>, Action>(temp, () =>
+                Game.ViewManager.ShowView<TaskProgressView>(new Tuple<List<TaskChangeVO>, Action>(acceptedTasks, () =>
                 {
                     GameData.actor.CleanTaskChanges();
                     if (callback != null)
@@ -325,14 +325,14 @@ public static class GameUtil
 
         Action showCompletedView = () =>
         {
-            List<TaskChangeVO> temp = taskList.FindAll((item) => item.currentStatus == 2);
-            if (Utils.IsEmpty(temp))
+            List<TaskChangeVO> completedTasks = taskList.FindAll((item) => item.currentStatus == GameConstant.TASK_STATUS_COMPLETED);
+            if (Utils.IsEmpty(completedTasks))
             {
                 showUnCompletedView();
             }
             else
             {
-                Game.ViewManager.ShowView<TaskCompleteView>(new Tuple<List<TaskChangeVO>, Action>(temp, () =>
+                Game.ViewManager.ShowView<TaskCompleteView>(new Tuple<List<TaskChangeVO>, Action>(completedTasks, () =>
                 {
                     showUnCompletedView();
                 }), false, true);
@@ -368,22 +368,22 @@ public static class GameUtil
 
     public static List<AwardVO> InitializeCombatAcquisition(List<Acquisition> rewards, List<Acquisition> bonus = null)
     {
-        List<Acquisition> list = new List<Acquisition>();
+        List<Acquisition> acquisitions = new List<Acquisition>();
         if (rewards != null)
         {
-            list.AddRange(rewards);
+            acquisitions.AddRange(rewards);
         }
         if (bonus != null)
         {
-            list.AddRange(bonus);
+            acquisitions.AddRange(bonus);
         }
 
         List<AwardVO> vos = new List<AwardVO>();
-        if (list.Count <= 0)
+        if (acquisitions.Count <= 0)
         {
             return vos;
         }
-        list.ForEach((acquisition) =>
+        acquisitions.ForEach((acquisition) =>
         {
             vos.Add(AwardVO.Initialize(acquisition));
         });

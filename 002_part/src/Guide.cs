@@ -151,13 +151,13 @@ public class Guide : MonoBehaviour
     {
         CombatStartResult result = JSON.Decode<CombatStartResult>(combatJSON);
         int siteId = result.initData.initMap.siteId;
-        SiteDetailVO siteDetailView = SiteDetailVO.Initialize(siteId);
+        SiteDetailVO siteDetail = SiteDetailVO.Initialize(siteId);
 
         // Views are swapped and combat starts only after resources load, so the old views stay up
         // until then.
         Game.ViewManager.LoadCombatResources(() => {
             Game.ViewManager.RemoveAllView();
-            Game.ViewManager.ShowView<SitePreludeView>(siteDetailView);
+            Game.ViewManager.ShowView<SitePreludeView>(siteDetail);
             CombatManager.GetInstance().Initialize(result);
         });
     }
@@ -229,7 +229,7 @@ public class Guide : MonoBehaviour
     /// <summary>
     /// Static so a single response handler is built once and used by every Refresh call.
     /// </summary>
-    static ServiceResponseHandler auc;
+    static ServiceResponseHandler statusResponseHandler;
 
     void GuideDialogueStart(int index, int sn)
     {
@@ -291,14 +291,14 @@ public class Guide : MonoBehaviour
         // 上传到服务器
         GameData.actor.UpdateStatus(_status);
         string json = JSON.Encode(_status);
-        if (auc == null)
+        if (statusResponseHandler == null)
         {
-            auc = new ServiceResponseHandler((response) =>
+            statusResponseHandler = new ServiceResponseHandler((response) =>
             {
                 GameUtil.CheckResponse(response, true);
             });
         }
-        GameService.ChangeActorStatus(json, auc);
+        GameService.ChangeActorStatus(json, statusResponseHandler);
     }
 
     Dictionary<int, GuideCombatRound> _roundList;
@@ -438,11 +438,11 @@ public class Guide : MonoBehaviour
     /// 检查所有地图点击，不可点击
     /// </summary>
     /// <param name="index"></param>
-    /// <param name="b"></param>
-    void CheckMapClickFail(int index, ref bool b, int x, int y)
+    /// <param name="allowed"></param>
+    void CheckMapClickFail(int index, ref bool allowed, int x, int y)
     {
         // Rejects every tap regardless of cell.
-        b = false;
+        allowed = false;
     }
 
     void DisableCombatClick()
@@ -457,37 +457,37 @@ public class Guide : MonoBehaviour
     /// <summary>
     /// 抬起时的检查过滤，所有符合的才点击
     /// </summary>
-    void CheckMapUp(int index, ref bool b, int x,int y)
+    void CheckMapUp(int index, ref bool allowed, int x,int y)
     {
         Log.Debug("---------------------------CheckMapUp------------->>>>>>>>>>>");
         Log.Debug("x ==", x, "  y====", y);
-        // Any release outside the step's end cell is vetoed by setting b to false; a match leaves
-        // b as the caller set it.
+        // Any release outside the step's end cell is vetoed by setting allowed to false; a match
+        // leaves allowed as the caller set it.
         if (x == _roundStep.ex && y == _roundStep.ey)
         {
             Log.Debug("---------------------------------------->>>>>>>>>>>");
         }
         else
         {
-            b = false;
+            allowed = false;
         }
     }
 
     /// <summary>
     /// 按下时的检查过滤，符合的不点击，过滤
     /// </summary>
-    void CheckMapDown(int index, ref bool b, int x, int y)
+    void CheckMapDown(int index, ref bool allowed, int x, int y)
     {
         Log.Debug("---------------------------CheckMapDown------------->>>>>>>>>>>");
         Log.Debug("x ==", x, "  y====", y);
-        // Any press outside the step's start cell is vetoed; a match leaves b unchanged.
+        // Any press outside the step's start cell is vetoed; a match leaves allowed unchanged.
         if (x == _roundStep.sx && y == _roundStep.sy )
         {
             Log.Debug("---------------------------------------->>>>>>>>>>>");
         }
         else
         {
-            b = false;
+            allowed = false;
         }
     }
 

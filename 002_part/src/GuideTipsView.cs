@@ -82,8 +82,8 @@ public class GuideTipsView : BaseView
 	private void SetTipImages ()
 	{
 		int i = 0;
-		var childs = this._scrollRect.content.transform.GetChildren ();
-		foreach (Transform child in childs) {
+		var children = this._scrollRect.content.transform.GetChildren ();
+		foreach (Transform child in children) {
 			// 显示提示图片
 			var img = child.GetComponentInChildren<Image> ();
 			textureFactory.SpriteFactory.SetSprite (img, this._tipImgs [i]);
@@ -125,7 +125,7 @@ public class GuideTipsView : BaseView
 		int sn = this._sn;
 		// Maps the page to 0..1. For example, with 3 pages, page 2 gives (2-1)/(3-1) = 0.5. With a
 		// single child the divisor is 0.
-		float normalizedPos = (float)(this._sn - 1) / (float)(this._scrollRect.content.childCount - 1);
+		float normalizedPos = (float)(this._sn - 1) / (this._scrollRect.content.childCount - 1);
 
 		this.MoveTipBox ();
 
@@ -181,8 +181,8 @@ public class GuideTipsView : BaseView
 	{
 		base.OnExit ();
 
-		var childs = this._scrollRect.content.transform.GetChildren ();
-		foreach (Transform child in childs) {
+		var children = this._scrollRect.content.transform.GetChildren ();
+		foreach (Transform child in children) {
 			var img = child.GetComponentInChildren<Image> ();
 			UIUtils.SetLucidSprite (img);
 		}

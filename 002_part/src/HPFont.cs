@@ -30,19 +30,19 @@ public class HPFont : CustomComponent
         }
         else
         {
-            string str = "fbm_";
+            string prefix = "fbm_";
             switch (attackUp)
             {
                 case -1:
-                    str = "fbb_";
+                    prefix = "fbb_";
                     offsetY = 190;
                     break;
                 case 0:
-                    str = "fbm_";
+                    prefix = "fbm_";
                     offsetY = 129;
                     break;
                 case 1:
-                    str = "fbs_";
+                    prefix = "fbs_";
                     offsetY = 104;
                     break;
                 // An unknown attackUp keeps the "fbm_" prefix and the previous offsetY.
@@ -51,7 +51,7 @@ public class HPFont : CustomComponent
                     break;
             }
 
-            SetAmount(amount, str);
+            SetAmount(amount, prefix);
         }
     }
 
@@ -124,14 +124,14 @@ public class HPFont : CustomComponent
         this.transform.localScale = Vector3.one * scaleValue;
     }
 
-    private void SetAmount(int amount, string str)
+    private void SetAmount(int amount, string prefix)
     {
         // The sign is dropped because the style already tells heal from damage. For example, -47
         // becomes 4 and 7.
         amount = Mathf.Abs(amount);
         if (amount < 10)
         {
-            SetSprite(_imageA, str + amount);
+            SetSprite(_imageA, prefix + amount);
             _imageA.gameObject.SetActive(true);
             _imageB.gameObject.SetActive(false);
             _imageC.gameObject.SetActive(false);
@@ -140,8 +140,8 @@ public class HPFont : CustomComponent
         {
             int valueA = amount / 10;
             int valueB = amount - valueA * 10;
-            SetSprite(_imageA, str + valueA);
-            SetSprite(_imageB, str + valueB);
+            SetSprite(_imageA, prefix + valueA);
+            SetSprite(_imageB, prefix + valueB);
             _imageA.gameObject.SetActive(true);
             _imageB.gameObject.SetActive(true);
             _imageC.gameObject.SetActive(false);
@@ -151,9 +151,9 @@ public class HPFont : CustomComponent
             int valueA = amount / 100;
             int valueB = amount / 10 % 10;
             int valueC = amount % 10;
-            SetSprite(_imageA, str + valueA);
-            SetSprite(_imageB, str + valueB);
-            SetSprite(_imageC, str + valueC);
+            SetSprite(_imageA, prefix + valueA);
+            SetSprite(_imageB, prefix + valueB);
+            SetSprite(_imageC, prefix + valueC);
             _imageA.gameObject.SetActive(true);
             _imageB.gameObject.SetActive(true);
             _imageC.gameObject.SetActive(true);

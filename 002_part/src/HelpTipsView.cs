@@ -211,8 +211,8 @@ public class HelpTipsView:Dialog
         {
             if (i >= _pointDic.Count)
             {
-                GameObject temp = GameObject.Instantiate(_pointObj, _pointLayout.transform, false);
-                _pointDic.Add(i, temp);
+                GameObject point = GameObject.Instantiate(_pointObj, _pointLayout.transform, false);
+                _pointDic.Add(i, point);
             }
         }
         // Hides every dot and its highlight first, so dots left over from a longer list stay
@@ -228,10 +228,10 @@ public class HelpTipsView:Dialog
 
         for (int i = 0; i < _helpTips.Count; i++)
         {
-            GameObject temp;
-            if (_pointDic.TryGetValue(i, out temp))
+            GameObject point;
+            if (_pointDic.TryGetValue(i, out point))
             {
-                temp.SetActive(true);
+                point.SetActive(true);
             }
         }
 

@@ -172,21 +172,21 @@ public class HeroAdvanceConfirmView : Dialog
     void RefreshArticle(HeroAdvance currentHeroAdvance)
     {
         // Slot 1 of the cost list is drawn in the first item slot, and slot 0 in the second.
-        int temp1ArtiId = currentHeroAdvance.consumeArticles[1].obj;
-        int temp1ArtiCount = currentHeroAdvance.consumeArticles[1].value;
-        int temp2ArtiId = currentHeroAdvance.consumeArticles[0].obj;
-        int temp2ArtiCount = currentHeroAdvance.consumeArticles[0].value;
+        int firstArticleId = currentHeroAdvance.consumeArticles[1].obj;
+        int firstArticleCount = currentHeroAdvance.consumeArticles[1].value;
+        int secondArticleId = currentHeroAdvance.consumeArticles[0].obj;
+        int secondArticleCount = currentHeroAdvance.consumeArticles[0].value;
 
-        ActorArticle actorArticle1 = GameData.actor.GetActorArticle(temp1ArtiId);
-        ActorArticle actorArticle2 = GameData.actor.GetActorArticle(temp2ArtiId);
+        ActorArticle actorArticle1 = GameData.actor.GetActorArticle(firstArticleId);
+        ActorArticle actorArticle2 = GameData.actor.GetActorArticle(secondArticleId);
 
         UIUtils.SetSprite(this._articleImage_1, actorArticle1.article.resource.icon1);
 
         // Shows the amount owned and the amount left after the upgrade, e.g. "30 → 10" for a cost
         // of 20. The result can be negative when too few are owned.
-        this._articleAmount_1.text = string.Format("<color=#FFFFFFFF>{0}</color><color=#FFC51DFF> → {1}</color>", actorArticle1.amount, actorArticle1.amount - temp1ArtiCount);
+        this._articleAmount_1.text = string.Format("<color=#FFFFFFFF>{0}</color><color=#FFC51DFF> → {1}</color>", actorArticle1.amount, actorArticle1.amount - firstArticleCount);
 
         UIUtils.SetSprite(this._articleImage_2, actorArticle2.article.resource.icon1);
-        this._articleAmount_2.text = string.Format("<color=#FFFFFFFF>{0}</color><color=#FFC51DFF> → {1}</color>", actorArticle2.amount, actorArticle2.amount - temp2ArtiCount);
+        this._articleAmount_2.text = string.Format("<color=#FFFFFFFF>{0}</color><color=#FFC51DFF> → {1}</color>", actorArticle2.amount, actorArticle2.amount - secondArticleCount);
     }
 }

@@ -23,7 +23,7 @@ public class HeroDetailView : Dialog {
     private UIButton _skillButton;
     private UIText _levelText;
     private UIText _expText;
-    private UIText _tittleText;
+    private UIText _titleText;
     private UIText _nameText;
     private Image _moveType;
     private Image _weaponType;
@@ -84,7 +84,7 @@ public class HeroDetailView : Dialog {
         _skillDetailComponent = uiComponents.objs [1].GetComponent<UIComponents>();
         _detailObjContainer = uiComponents.objs [2];
 
-        InitDetailCompontne ();
+        InitDetailComponent ();
         InitSkillDetailComponent ();
 
         _filterButton.buttonText.text = string.Format ("{0}{1}", Game.LOC_TEXT("HERO_DETAIL_004"), Game.LOC_TEXT (_filterType));
@@ -92,12 +92,12 @@ public class HeroDetailView : Dialog {
         _skillRect = _skillDetailComponent.GetComponent<RectTransform>();
     }
 
-    private void InitDetailCompontne() {
+    private void InitDetailComponent() {
         _skillButton = _detailComponent.buttons [0] as UIButton;
         _skillButton.buttonText.text = Game.LOC_TEXT ("BTN_33");
         _levelText = _detailComponent.texts [0] as UIText;
         _expText = _detailComponent.texts [1] as UIText;
-        _tittleText = _detailComponent.texts [2] as UIText;
+        _titleText = _detailComponent.texts [2] as UIText;
         _nameText = _detailComponent.texts [3] as UIText;
         _weaponType = _detailComponent.images [0];
         _moveType = _detailComponent.images [1];
@@ -133,7 +133,7 @@ public class HeroDetailView : Dialog {
 
         // Mode 0 hides the skill button, so only the stats panel is reachable and the skill list
         // is not loaded for this opening.
-        if (_showType == 0) {
+        if (_showType == UNABLE_TO_VIEW) {
             _skillButton.gameObject.SetActive (false);
         } else if (_showType == UNABLE_TO_LEARN_SKILL) {
             // An instance id of 0 means the hero is not owned, so the skill list is built from the
@@ -264,7 +264,7 @@ public class HeroDetailView : Dialog {
         data.direction = TipsDirection.VERTICAL;
         data.isShowClickObjBG = true;
 
-        RoleAttribute attribute = DataHelper.GetRoleAttribute(17);
+        RoleAttribute attribute = DataHelper.GetRoleAttribute(GameConstant.ROLE_ATTRIBUTE_TYPE_EXP);
         string name = string.Format("<color=#FFFFFFFF>{0}</color>", attribute.name);
         string desc = attribute.description;
         data.data = new Tuple<string, string>(name, desc);
@@ -278,7 +278,7 @@ public class HeroDetailView : Dialog {
         data.direction = TipsDirection.VERTICAL;
         data.isShowClickObjBG = true;
 
-        RoleAttribute attribute = DataHelper.GetRoleAttribute(18);
+        RoleAttribute attribute = DataHelper.GetRoleAttribute(GameConstant.ROLE_ATTRIBUTE_TYPE_LEVEL);
         string name = string.Format("<color=#FFFFFFFF>{0}</color>", attribute.name);
         string desc = attribute.description;
         data.data = new Tuple<string, string>(name, desc);
@@ -446,12 +446,12 @@ public class HeroDetailView : Dialog {
 
     private void RefreshHeroData(FigureVO vo) {
         // Role type 1 above level 40 is shown with a "+" after the level value.
-        if (vo.roleType == 1 && vo.level > 40) {
+        if (vo.roleType == CombatConstant.COMBAT_ROLE_TYPE_MINI && vo.level > 40) {
             _levelText.text = Game.LOC_TEXT ("MAIN_HERO_VIEW_07", vo.level + "+");
         } else {
             _levelText.text = Game.LOC_TEXT ("MAIN_HERO_VIEW_07", vo.level);
         }
-        _tittleText.text = vo.title;
+        _titleText.text = vo.title;
         _nameText.text = vo.name;
         UIUtils.SetSprite(_moveType, string.Format ("move_type_{0}", vo.armType));
         UIUtils.SetOnceSprite(_weaponType, vo.weaponIcon, null);
@@ -639,7 +639,7 @@ public class HeroDetailView : Dialog {
         for (int i = 0; i < skillDetailList.Count; i++) {
             // Status 3 marks an equipped skill and status 2 a learned but unequipped one. The
             // click handlers toggle only between these two.
-            if (skillDetailList[i].status == 3) {
+            if (skillDetailList[i].status == GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPED) {
                 _originalEquipSkillList.Add(skillDetailList[i]);
                 _newEquipSkillList.Add(skillDetailList[i]);
             }
@@ -657,17 +657,17 @@ public class HeroDetailView : Dialog {
 
     private void OnClickSkillDetailItem(GameObject go) {
         SkillDetailItem skillDetailItem = go.GetComponent<SkillDetailItem>();
-        SkillDetailVO tempVO = skillDetailItem.skillDetailVO;
+        SkillDetailVO skillDetailVO = skillDetailItem.skillDetailVO;
         // Tapping an equipped skill unequips it. Tapping a learned one equips it and unequips any
         // other skill of the same type, so each type holds at most one.
-        if (skillDetailItem.status == 3) {
-            skillDetailItem.status = 2;
-            _newEquipSkillList.Remove(tempVO);
-        } else if (skillDetailItem.status == 2) {
-            skillDetailItem.status = 3;
-            AddOrChangeHeroEquipSkillData(tempVO.type, tempVO.id);
+        if (skillDetailItem.status == GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPED) {
+            skillDetailItem.status = GameConstant.ACTOR_HERO_SKILL_STATUS_LEARNED;
+            _newEquipSkillList.Remove(skillDetailVO);
+        } else if (skillDetailItem.status == GameConstant.ACTOR_HERO_SKILL_STATUS_LEARNED) {
+            skillDetailItem.status = GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPED;
+            AddOrChangeHeroEquipSkillData(skillDetailVO.type, skillDetailVO.id);
         }
-        _isEquipSkillChanged = JudgeEuqipSkillDataChanged();
+        _isEquipSkillChanged = JudgeEquipSkillDataChanged();
         RefreshSkillInfoButton(_isEquipSkillChanged);
     }
 
@@ -677,16 +677,16 @@ public class HeroDetailView : Dialog {
     /// </summary>
     private void AddOrChangeHeroEquipSkillData(int type, int skillId) {
         for (int i = 0; i < _skillDetailItemList.Count; i++) {
-            SkillDetailVO tempVO = _skillDetailItemList[i].skillDetailVO;
+            SkillDetailVO skillDetailVO = _skillDetailItemList[i].skillDetailVO;
             // Unlearned skills (any status other than 2 or 3) are never touched by the swap.
-            if (tempVO.status == 3 || tempVO.status == 2) {
-                if (tempVO.type == type) {
-                    if (tempVO.id == skillId) {
-                        _skillDetailItemList[i].status = 3;
-                        _newEquipSkillList.Add(tempVO);
+            if (skillDetailVO.status == GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPED || skillDetailVO.status == GameConstant.ACTOR_HERO_SKILL_STATUS_LEARNED) {
+                if (skillDetailVO.type == type) {
+                    if (skillDetailVO.id == skillId) {
+                        _skillDetailItemList[i].status = GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPED;
+                        _newEquipSkillList.Add(skillDetailVO);
                     } else {
-                        _skillDetailItemList[i].status = 2;
-                        _newEquipSkillList.Remove(tempVO);
+                        _skillDetailItemList[i].status = GameConstant.ACTOR_HERO_SKILL_STATUS_LEARNED;
+                        _newEquipSkillList.Remove(skillDetailVO);
                     }
                 }
             }
@@ -697,14 +697,14 @@ public class HeroDetailView : Dialog {
     /// Compares by skill id, ignoring order. Equal counts with every new id present in the original
     /// means nothing changed.
     /// </summary>
-    private bool JudgeEuqipSkillDataChanged() {
+    private bool JudgeEquipSkillDataChanged() {
         bool isChanged = false;
         if (_originalEquipSkillList.Count != _newEquipSkillList.Count) {
             isChanged = true;
         } else {
             for (int i = 0; i < _newEquipSkillList.Count; i++) {
-                var originalTempVO = _originalEquipSkillList.Find(vo => vo.id == _newEquipSkillList[i].id);
-                if (originalTempVO == null) {
+                var originalVO = _originalEquipSkillList.Find(vo => vo.id == _newEquipSkillList[i].id);
+                if (originalVO == null) {
                     isChanged = true;
                 }
             }

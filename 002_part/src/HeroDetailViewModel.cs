@@ -39,8 +39,8 @@ public class HeroDetailViewModel : ViewModel
                 // the filter notice leaves it open.
                 if (SkillFilterChanged != null)
                 {
-                    string data = (string)notice.Body;
-                    SkillFilterChanged(data);
+                    string filterType = (string)notice.Body;
+                    SkillFilterChanged(filterType);
                     Game.ViewManager.CloseView<HeroSkillSortOrderView>();
                 }
                 break;

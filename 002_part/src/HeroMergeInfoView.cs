@@ -27,14 +27,14 @@ public class HeroMergeInfoView : HeroLevelUpedAttributeInfoView
         // the branch below.
         if (changeVo.grade != 0)
         {
-            var str = string.Format("{0}<color=#00C0FFFF> +{1}</color>", roleVo.level, roleVo.grade + changeVo.grade);
-            _lvAttribute.ShowAfterValue(str, true);
+            var levelText = string.Format("{0}<color=#00C0FFFF> +{1}</color>", roleVo.level, roleVo.grade + changeVo.grade);
+            _lvAttribute.ShowAfterValue(levelText, true);
         }
         else
             if (roleVo.grade != 0)
         {
-            var str = string.Format("{0}<color=#00C0FFFF> +{1}</color>", roleVo.level, roleVo.grade);
-            _lvAttribute.ShowAfterValue(str, false);
+            var levelText = string.Format("{0}<color=#00C0FFFF> +{1}</color>", roleVo.level, roleVo.grade);
+            _lvAttribute.ShowAfterValue(levelText, false);
         }
         else
         {
@@ -54,8 +54,8 @@ public class HeroMergeInfoView : HeroLevelUpedAttributeInfoView
         // match.
         if (roleVo.grade != 0)
         {
-            var str = string.Format("{0}<color=#00C0FFFF> +{1}</color>", roleVo.level, roleVo.grade);
-            _lvAttribute.UpdateValue(str);
+            var levelText = string.Format("{0}<color=#00C0FFFF> +{1}</color>", roleVo.level, roleVo.grade);
+            _lvAttribute.UpdateValue(levelText);
         }
         else
         {

@@ -290,7 +290,7 @@ public class HeroHeadItem : CustomComponent
         advanceImage.gameObject.SetActive(false);
         loveImage.gameObject.SetActive(false);
         crossImage.gameObject.SetActive(false);
-        if (status == 2)
+        if (status == GameConstant.MAIL_ATTACHMENT_PICKED)
         {
             chooseImage.gameObject.SetActive(true);
             canvasGroup.alpha = 0.5f;

@@ -111,9 +111,9 @@ public class HeroLevelUpConfirmView : Dialog
         ActorArticle actorArticle = GameData.actor.GetActorArticle(heroLevelUp.consumeArticle);
         // Article 45 is read as the gold article. When the player holds none, the amount is
         // treated as 0.
-        ActorArticle goldArticle = GameData.actor.GetActorArticle(45);
+        ActorArticle goldArticle = GameData.actor.GetActorArticle(GameConstant.ARTICLE_COMMON_JEWEL);
 
-        Article goldVoArticle = DataHelper.GetArticle(45);
+        Article goldVoArticle = DataHelper.GetArticle(GameConstant.ARTICLE_COMMON_JEWEL);
 
         // The gold icon comes from the article definition, so it is set even when the player holds
         // no gold.

@@ -82,12 +82,12 @@ public class HeroUpgradeView : HeroBaseView
         targetLevelText = _uiComponents.texts[2] as UIText;
 
         articleText = uiComponents.texts[3] as UIText;
-        ((Text)articleText).text = Game.LOC_TEXT("MAIN_HERO_VIEW_31");
+        articleText.text = Game.LOC_TEXT("MAIN_HERO_VIEW_31");
         selectHeroText = uiComponents.texts[4] as UIText;
-        ((Text)selectHeroText).text = Game.LOC_TEXT("MAIN_HERO_VIEW_30");
+        selectHeroText.text = Game.LOC_TEXT("MAIN_HERO_VIEW_30");
         currentLevelText = _uiComponents.texts[5] as UIText;
         desText = uiComponents.texts[6] as UIText;
-        ((Text)desText).text = Game.LOC_TEXT("MAIN_HERO_VIEW_29");
+        desText.text = Game.LOC_TEXT("MAIN_HERO_VIEW_29");
 
         article_1_icon = _uiComponents.images[0];
         article_2_icon = _uiComponents.images[1];
@@ -100,7 +100,7 @@ public class HeroUpgradeView : HeroBaseView
 
         heroSlot = uiComponents.objs[0].AddComponent<HeroHeadSlot>();
         heroSlot.Initialize();
-        ((UnityEngine.UI.Button)heroSlot.GetComponent<UIButton>()).enabled = false;
+        heroSlot.GetComponent<UIButton>().enabled = false;
 
         leftAttributeComponent = uiComponents.objs[1].GetComponent<UIComponents>();
         rightAttributeComponent = uiComponents.objs[2].GetComponent<UIComponents>();
@@ -134,11 +134,11 @@ public class HeroUpgradeView : HeroBaseView
         _defPhyText_1 = leftAttributeComponent.objs[3].transform.GetChild(0).GetComponent<UIText>();
         _defMagText_1 = leftAttributeComponent.objs[4].transform.GetChild(0).GetComponent<UIText>();
 
-        ((UnityEngine.UI.Text)_hpText_1).text = Game.LOC_TEXT("HERO_DETAIL_013");
-        ((UnityEngine.UI.Text)_atkText_1).text = Game.LOC_TEXT("HERO_DETAIL_014");
-        ((UnityEngine.UI.Text)_spdText_1).text = Game.LOC_TEXT("HERO_DETAIL_015");
-        ((UnityEngine.UI.Text)_defPhyText_1).text = Game.LOC_TEXT("HERO_DETAIL_016");
-        ((UnityEngine.UI.Text)_defMagText_1).text = Game.LOC_TEXT("HERO_DETAIL_017");
+        _hpText_1.text = Game.LOC_TEXT("HERO_DETAIL_013");
+        _atkText_1.text = Game.LOC_TEXT("HERO_DETAIL_014");
+        _spdText_1.text = Game.LOC_TEXT("HERO_DETAIL_015");
+        _defPhyText_1.text = Game.LOC_TEXT("HERO_DETAIL_016");
+        _defMagText_1.text = Game.LOC_TEXT("HERO_DETAIL_017");
 
         _hpValueText_1 = leftAttributeComponent.objs[0].transform.GetChild(1).GetComponent<UIText>();
         _atkValueText_1 = leftAttributeComponent.objs[1].transform.GetChild(1).GetComponent<UIText>();
@@ -155,11 +155,11 @@ public class HeroUpgradeView : HeroBaseView
         _defPhyText_2 = rightAttributeComponent.objs[3].transform.GetChild(0).GetComponent<UIText>();
         _defMagText_2 = rightAttributeComponent.objs[4].transform.GetChild(0).GetComponent<UIText>();
 
-        ((UnityEngine.UI.Text)_hpText_2).text = Game.LOC_TEXT("HERO_DETAIL_013");
-        ((UnityEngine.UI.Text)_atkText_2).text = Game.LOC_TEXT("HERO_DETAIL_014");
-        ((UnityEngine.UI.Text)_spdText_2).text = Game.LOC_TEXT("HERO_DETAIL_015");
-        ((UnityEngine.UI.Text)_defPhyText_2).text = Game.LOC_TEXT("HERO_DETAIL_016");
-        ((UnityEngine.UI.Text)_defMagText_2).text = Game.LOC_TEXT("HERO_DETAIL_017");
+        _hpText_2.text = Game.LOC_TEXT("HERO_DETAIL_013");
+        _atkText_2.text = Game.LOC_TEXT("HERO_DETAIL_014");
+        _spdText_2.text = Game.LOC_TEXT("HERO_DETAIL_015");
+        _defPhyText_2.text = Game.LOC_TEXT("HERO_DETAIL_016");
+        _defMagText_2.text = Game.LOC_TEXT("HERO_DETAIL_017");
 
         _hpValueText_2 = rightAttributeComponent.objs[0].transform.GetChild(1).GetComponent<UIText>();
         _atkValueText_2 = rightAttributeComponent.objs[1].transform.GetChild(1).GetComponent<UIText>();
@@ -174,7 +174,7 @@ public class HeroUpgradeView : HeroBaseView
         {
             ActorHero actorHero = GameData.actor.GetActorHero(actorHeroId);
             // 40 is the level cap used throughout this view; stepping never goes past it.
-            if (targetLevel < 40)
+            if (targetLevel < GameConstant.HERO_MAX_LEVEL)
             {
                 targetLevel++;
                 RefreshConsumeArticleAmount(actorHero, targetLevel);
@@ -273,9 +273,9 @@ public class HeroUpgradeView : HeroBaseView
         // disabled, and both step buttons are hidden.
         if (actorHeroId == 0)
         {
-            ((UnityEngine.UI.Text)targetLevelText).text = Game.LOC_TEXT("MAIN_HERO_VIEW_07") + "??";
-            ((UnityEngine.UI.Text)article_1_amount).text = "????";
-            ((UnityEngine.UI.Text)article_2_amount).text = "????";
+            targetLevelText.text = Game.LOC_TEXT("MAIN_HERO_VIEW_07") + "??";
+            article_1_amount.text = "????";
+            article_2_amount.text = "????";
 
             upgradeButton.GetComponent<UIEventTrigger>().enabled = false;
             foreach (var image in upgradeButton.GetComponentsInChildren<MaskableGraphic>(true))
@@ -295,11 +295,11 @@ public class HeroUpgradeView : HeroBaseView
             _heroHeadVO = HeroHeadVO.TransformActorHero(actorHeroId);
             // A hero already at the cap gets the same locked state, but the stat panel stays
             // visible.
-            if (actorHero.level >= 40)
+            if (actorHero.level >= GameConstant.HERO_MAX_LEVEL)
             {
-                ((UnityEngine.UI.Text)targetLevelText).text = Game.LOC_TEXT("MAIN_HERO_VIEW_07", actorHero.level);
-                ((UnityEngine.UI.Text)article_1_amount).text = "????";
-                ((UnityEngine.UI.Text)article_2_amount).text = "????";
+                targetLevelText.text = Game.LOC_TEXT("MAIN_HERO_VIEW_07", actorHero.level);
+                article_1_amount.text = "????";
+                article_2_amount.text = "????";
 
                 upgradeButton.GetComponent<UIEventTrigger>().enabled = false;
                 foreach (var image in upgradeButton.GetComponentsInChildren<MaskableGraphic>(true))
@@ -338,8 +338,8 @@ public class HeroUpgradeView : HeroBaseView
 
         HeroLevelUp heroLevelUp = DataHelper.GetHeroLevelUp(actorHero.GetHero().color);
         ActorArticle specialActorArticle = GameData.actor.GetActorArticle(heroLevelUp.consumeArticle);
-        ActorArticle normalActorArticle = GameData.actor.GetActorArticle(45);
-        Article normalArticle = DataHelper.GetArticle(45);
+        ActorArticle normalActorArticle = GameData.actor.GetActorArticle(GameConstant.ARTICLE_COMMON_JEWEL);
+        Article normalArticle = DataHelper.GetArticle(GameConstant.ARTICLE_COMMON_JEWEL);
 
         UIUtils.SetSprite(article_2_icon, normalArticle.resource.icon1);
 
@@ -362,7 +362,7 @@ public class HeroUpgradeView : HeroBaseView
             //经验已经超过40级
             targetLevelExpRequired = 0;
         }
-        ((UnityEngine.UI.Text)targetLevelText).text = Game.LOC_TEXT("MAIN_HERO_VIEW_12") + targetLevel;
+        targetLevelText.text = Game.LOC_TEXT("MAIN_HERO_VIEW_12") + targetLevel;
 
         bool canUpgrade = false;
 
@@ -374,35 +374,35 @@ public class HeroUpgradeView : HeroBaseView
             // needed.
             if (specialActorArticle.amount >= targetLevelExpRequired)
             {
-                ((UnityEngine.UI.Text)article_1_amount).text = string.Format("<color=#FFC51DFF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
+                article_1_amount.text = string.Format("<color=#FFC51DFF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
                     targetLevelExpRequired.ToString("N0"), specialActorArticle.amount.ToString("N0"));
-                ((UnityEngine.UI.Text)article_2_amount).text = string.Format("<color=#FFC51DFF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
+                article_2_amount.text = string.Format("<color=#FFC51DFF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
                     0, normalActorArticle == null ? "0" : normalActorArticle.amount.ToString("N0"));
 
                 canUpgrade = true;
             }
             else
             {
-                ((UnityEngine.UI.Text)article_1_amount).text = string.Format("<color=#FFC51DFF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
+                article_1_amount.text = string.Format("<color=#FFC51DFF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
                     specialActorArticle.amount.ToString("N0"), specialActorArticle.amount.ToString("N0"));
 
                 if (normalActorArticle != null)
                 {
                     if (targetLevelExpRequired - specialActorArticle.amount > normalActorArticle.amount)
                     {
-                        ((UnityEngine.UI.Text)article_2_amount).text = string.Format("<color=#FF9076FF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
+                        article_2_amount.text = string.Format("<color=#FF9076FF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
                             (targetLevelExpRequired - specialActorArticle.amount).ToString("N0"), normalActorArticle.amount.ToString("N0"));
                     }
                     else
                     {
                         canUpgrade = true;
-                        ((UnityEngine.UI.Text)article_2_amount).text = string.Format("<color=#FFC51DFF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
+                        article_2_amount.text = string.Format("<color=#FFC51DFF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
                             (targetLevelExpRequired - specialActorArticle.amount).ToString("N0"), normalActorArticle.amount.ToString("N0"));
                     }
                 }
                 else
                 {
-                    ((UnityEngine.UI.Text)article_2_amount).text = string.Format("<color=#FF9076FF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
+                    article_2_amount.text = string.Format("<color=#FF9076FF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
                         (targetLevelExpRequired - specialActorArticle.amount).ToString("N0"), 0);
                 }
             }
@@ -421,22 +421,22 @@ public class HeroUpgradeView : HeroBaseView
 
                 if (targetLevelExpRequired <= normalActorArticle.amount)
                 {
-                    ((UnityEngine.UI.Text)article_2_amount).text = string.Format("<color=#FFC51DFF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
+                    article_2_amount.text = string.Format("<color=#FFC51DFF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
                         targetLevelExpRequired.ToString("N0"), normalActorArticle.amount.ToString("N0"));
 
                     canUpgrade = true;
                 }
                 else
                 {
-                    ((UnityEngine.UI.Text)article_2_amount).text = string.Format("<color=#FF9076FF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
+                    article_2_amount.text = string.Format("<color=#FF9076FF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
                     targetLevelExpRequired.ToString("N0"), normalActorArticle.amount.ToString("N0"));
                 }
             }
             else
             {
-                ((UnityEngine.UI.Text)article_1_amount).text = string.Format("<color=#FF9076FF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
+                article_1_amount.text = string.Format("<color=#FF9076FF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
                     targetLevelExpRequired.ToString("N0"), 0);
-                ((UnityEngine.UI.Text)article_2_amount).text = string.Format("<color=#FFC51DFF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
+                article_2_amount.text = string.Format("<color=#FFC51DFF>{0}</color>/<color=#FFFFFFFF>{1}</color>",
                      0, 0);
             }
         }
@@ -473,7 +473,7 @@ public class HeroUpgradeView : HeroBaseView
             }
         }
 
-        if (targetLevel >= 40)
+        if (targetLevel >= GameConstant.HERO_MAX_LEVEL)
         {
             rightButton.gameObject.SetActive(false);
         }
@@ -495,12 +495,12 @@ public class HeroUpgradeView : HeroBaseView
     {
         if (_heroHeadVO != null)
         {
-            ((UnityEngine.UI.Text)currentLevelText).text = Game.LOC_TEXT("MAIN_HERO_VIEW_07", _heroHeadVO.level);
-            ((UnityEngine.UI.Text)_hpValueText_1).text = _heroHeadVO.hp.value.ToString();
-            ((UnityEngine.UI.Text)_atkValueText_1).text = _heroHeadVO.dmg.value.ToString();
-            ((UnityEngine.UI.Text)_spdValueText_1).text = _heroHeadVO.speed.value.ToString();
-            ((UnityEngine.UI.Text)_defPhyValueText_1).text = _heroHeadVO.defPhy.value.ToString();
-            ((UnityEngine.UI.Text)_defMagValueText_1).text = _heroHeadVO.defMag.value.ToString();
+            currentLevelText.text = Game.LOC_TEXT("MAIN_HERO_VIEW_07", _heroHeadVO.level);
+            _hpValueText_1.text = _heroHeadVO.hp.value.ToString();
+            _atkValueText_1.text = _heroHeadVO.dmg.value.ToString();
+            _spdValueText_1.text = _heroHeadVO.speed.value.ToString();
+            _defPhyValueText_1.text = _heroHeadVO.defPhy.value.ToString();
+            _defMagValueText_1.text = _heroHeadVO.defMag.value.ToString();
         }
     }
 
@@ -514,23 +514,23 @@ public class HeroUpgradeView : HeroBaseView
         // The cached figure is cleared so the transform rebuilds from the new level and doesn't
         // reuse stale stats.
         _newActorHero.figureRoleVo = null;
-        FigureVO newHeroHeadVO = FigureVO.TransformActorHero(_newActorHero);
+        FigureVO targetFigureVO = FigureVO.TransformActorHero(_newActorHero);
 
-        _hpValueText_2.StyleName = (newHeroHeadVO.hp.value == _heroHeadVO.hp.value) ? "1_36_C001_4_C005" : "1_36_C014_4_C005";
-        ((UnityEngine.UI.Text)_hpValueText_2).text = newHeroHeadVO.hp.value.ToString();
-        _atkValueText_2.StyleName = (newHeroHeadVO.dmg.value == _heroHeadVO.dmg.value) ? "1_36_C001_4_C005" : "1_36_C014_4_C005";
-        ((UnityEngine.UI.Text)_atkValueText_2).text = newHeroHeadVO.dmg.value.ToString();
-        _spdValueText_2.StyleName = (newHeroHeadVO.speed.value == _heroHeadVO.speed.value) ? "1_36_C001_4_C005" : "1_36_C014_4_C005";
-        ((UnityEngine.UI.Text)_spdValueText_2).text = newHeroHeadVO.speed.value.ToString();
-        _defPhyValueText_2.StyleName = (newHeroHeadVO.defPhy.value == _heroHeadVO.defPhy.value) ? "1_36_C001_4_C005" : "1_36_C014_4_C005";
-        ((UnityEngine.UI.Text)_defPhyValueText_2).text = newHeroHeadVO.defPhy.value.ToString();
-        _defMagValueText_2.StyleName = (newHeroHeadVO.defMag.value == _heroHeadVO.defMag.value) ? "1_36_C001_4_C005" : "1_36_C014_4_C005";
-        ((UnityEngine.UI.Text)_defMagValueText_2).text = newHeroHeadVO.defMag.value.ToString();
+        _hpValueText_2.StyleName = (targetFigureVO.hp.value == _heroHeadVO.hp.value) ? "1_36_C001_4_C005" : "1_36_C014_4_C005";
+        _hpValueText_2.text = targetFigureVO.hp.value.ToString();
+        _atkValueText_2.StyleName = (targetFigureVO.dmg.value == _heroHeadVO.dmg.value) ? "1_36_C001_4_C005" : "1_36_C014_4_C005";
+        _atkValueText_2.text = targetFigureVO.dmg.value.ToString();
+        _spdValueText_2.StyleName = (targetFigureVO.speed.value == _heroHeadVO.speed.value) ? "1_36_C001_4_C005" : "1_36_C014_4_C005";
+        _spdValueText_2.text = targetFigureVO.speed.value.ToString();
+        _defPhyValueText_2.StyleName = (targetFigureVO.defPhy.value == _heroHeadVO.defPhy.value) ? "1_36_C001_4_C005" : "1_36_C014_4_C005";
+        _defPhyValueText_2.text = targetFigureVO.defPhy.value.ToString();
+        _defMagValueText_2.StyleName = (targetFigureVO.defMag.value == _heroHeadVO.defMag.value) ? "1_36_C001_4_C005" : "1_36_C014_4_C005";
+        _defMagValueText_2.text = targetFigureVO.defMag.value.ToString();
     }
 
     private void RefreshHeroSlot(HeroHeadVO heroHeadVO)
     {
-        heroSlot.RefreshHeroHeadItem(heroHeadVO, 1, 0);
+        heroSlot.RefreshHeroHeadItem(heroHeadVO, HeroHeadItem.SHOW_TYPE_STAR, 0);
 
         // Stars and values are hidden only when the slot actually holds a hero.
         if (!heroSlot.isEmpty)

@@ -123,7 +123,7 @@ public class MailDetailView : Dialog {
 			if(i >= _mailHeroList.Count) {
 				// Cloning the template keeps its Initialize setup consistent; each clone still
 				// calls Initialize itself.
-				HeroHeadItem mailHeroHead = Object.Instantiate(_mailHeroHead,_attachmentHeroLayout.transform,false) as HeroHeadItem;
+				HeroHeadItem mailHeroHead = Object.Instantiate(_mailHeroHead,_attachmentHeroLayout.transform,false);
 				mailHeroHead.Initialize();
 				_mailHeroList.Add(mailHeroHead);
 			}
@@ -142,7 +142,7 @@ public class MailDetailView : Dialog {
 		}
 		for(int i = 0 ; i < _mailArticleVOS.Count ; i++) {
 			if(i >= _mailAttachmentItemList.Count) {
-				MailAttachmenItem mailAttachmentItem = Object.Instantiate(_attachmentItem,_attachmentArticleLayout.transform,false) as MailAttachmenItem;
+				MailAttachmenItem mailAttachmentItem = Object.Instantiate(_attachmentItem,_attachmentArticleLayout.transform,false);
 				mailAttachmentItem.Initialize();
 				_mailAttachmentItemList.Add(mailAttachmentItem);
 			}

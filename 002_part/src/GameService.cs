@@ -260,12 +260,12 @@ public static class GameService
     }
 
     /// <summary> 改变角色状态  1. 1初始化 2.2服务器主界面对话后  3. 3开场剧情 4. 4教程对战 5. 5征服任务开启 </summary>
-	/// <param name="str">status</param>
+	/// <param name="status">status</param>
 	/// <param name="handler">callback</param>
-    public static void ChangeActorStatus(string str, ServiceResponseHandler handler)
+    public static void ChangeActorStatus(string status, ServiceResponseHandler handler)
     {
         var args = CreatePostData("changeActorStatus");
-        args["status"] = str;
+        args["status"] = status;
         Game.HttpManager.POST(GAME_SERVER_URL, args, result =>
         {
             Log.Debug("ChangeActorStatus result:", result.dataAsText);

@@ -35,7 +35,7 @@ public class LevelUpEffectView : BaseView
         _sg.AnimationState.SetAnimation(0, "ui_level_up", false);
     }
     
-    protected void OnAnimationCompleted(Spine.TrackEntry d)
+    protected void OnAnimationCompleted(Spine.TrackEntry trackEntry)
     {
         Close();
     }

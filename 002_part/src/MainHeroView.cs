@@ -272,19 +272,19 @@ public class MainHeroView : BaseView, ITableViewDataSource
 	{
 		if (!(_currentSelectView == _heroTeamView))
 		{
-			RectTransform component = _currentSelectView.uiComponents.GetComponent<RectTransform>();
+			RectTransform currentRect = _currentSelectView.uiComponents.GetComponent<RectTransform>();
 			_currentSelectView.Hide();
 			_currentSelectView = _heroTeamView;
 			_currentViewType = HeroViewType.formation;
 			_heroTeamView.Show();
-			RectTransform component2 = _currentSelectView.uiComponents.GetComponent<RectTransform>();
+			RectTransform targetRect = _currentSelectView.uiComponents.GetComponent<RectTransform>();
 			if (_heroInfoComponent.figureDetailVo != null)
 			{
 				ActorHero actorHero = GameData.actor.GetActorHero(_heroInfoComponent.figureDetailVo.instanceId);
 				FigureVO figureVO = FigureVO.TransformActorHero(actorHero);
 				_heroInfoComponent.RefreshHeroInfo(figureVO);
 			}
-			PlayTopAnimation(component, component2, 1);
+			PlayTopAnimation(currentRect, targetRect, 1);
 			PlayHeroListAnimation(1);
 		}
 	}
@@ -293,15 +293,15 @@ public class MainHeroView : BaseView, ITableViewDataSource
 	{
 		if (!(_currentSelectView == _heroUpgradeView))
 		{
-			RectTransform component = _currentSelectView.uiComponents.GetComponent<RectTransform>();
+			RectTransform currentRect = _currentSelectView.uiComponents.GetComponent<RectTransform>();
 			_currentSelectView.Hide();
 			_currentSelectView = _heroUpgradeView;
 			_heroUpgradeView.Show();
 			_currentViewType = HeroViewType.upgrade;
 			RefreshHeroListView(_herosData, _heroTeamView.currentTeamVO.members);
 			_heroUpgradeView.RefreshHeroUpgradeView(0L);
-			RectTransform component2 = _currentSelectView.uiComponents.GetComponent<RectTransform>();
-            PlayTopAnimation(component, component2, 1, delegate
+			RectTransform targetRect = _currentSelectView.uiComponents.GetComponent<RectTransform>();
+            PlayTopAnimation(currentRect, targetRect, 1, delegate
             {
                 if (LocalHelpTips.CheckFirstHelpTips(GameConstant.HELP_LEVELUP))
                 {
@@ -316,7 +316,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 	{
 		if (!(_currentSelectView == _heroAdvanceView))
 		{
-			RectTransform component = _currentSelectView.uiComponents.GetComponent<RectTransform>();
+			RectTransform currentRect = _currentSelectView.uiComponents.GetComponent<RectTransform>();
 			_currentSelectView.Hide();
 			_currentSelectView = _heroAdvanceView;
 			_heroAdvanceView.Show();
@@ -326,8 +326,8 @@ public class MainHeroView : BaseView, ITableViewDataSource
 			{
 				_heroAdvanceView.RefreshAdvanceView(0L);
 			}
-			RectTransform component2 = _currentSelectView.uiComponents.GetComponent<RectTransform>();
-			PlayTopAnimation(component, component2, 1, delegate
+			RectTransform targetRect = _currentSelectView.uiComponents.GetComponent<RectTransform>();
+			PlayTopAnimation(currentRect, targetRect, 1, delegate
 			{
 				if (LocalHelpTips.CheckFirstHelpTips(GameConstant.HELP_RARITYUP))
 				{
@@ -342,7 +342,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 	{
 		if (!(_currentSelectView == _heroMergeView))
 		{
-			RectTransform component = _currentSelectView.uiComponents.GetComponent<RectTransform>();
+			RectTransform currentRect = _currentSelectView.uiComponents.GetComponent<RectTransform>();
 			_currentSelectView.Hide();
 			_currentSelectView = _heroMergeView;
 			_currentViewType = HeroViewType.merge;
@@ -352,8 +352,8 @@ public class MainHeroView : BaseView, ITableViewDataSource
 			{
 				_heroMergeView.RefreshMergeEmptyView();
 			}
-			RectTransform component2 = _currentSelectView.uiComponents.GetComponent<RectTransform>();
-            PlayTopAnimation(component, component2, 1, delegate
+			RectTransform targetRect = _currentSelectView.uiComponents.GetComponent<RectTransform>();
+            PlayTopAnimation(currentRect, targetRect, 1, delegate
 			{
 				if (LocalHelpTips.CheckFirstHelpTips(GameConstant.HELP_MERGEUP))
 				{
@@ -368,14 +368,14 @@ public class MainHeroView : BaseView, ITableViewDataSource
 	{
 		if (!(_currentSelectView == _heroEvolutionView))
 		{
-			RectTransform component = _currentSelectView.uiComponents.GetComponent<RectTransform>();
+			RectTransform currentRect = _currentSelectView.uiComponents.GetComponent<RectTransform>();
 			_currentSelectView.Hide();
 			_heroEvolutionView.Show();
 			_currentSelectView = _heroEvolutionView;
 			_currentViewType = HeroViewType.evolution;
 			RefreshHeroListView(_herosData, _heroTeamView.currentTeamVO.members);
-			RectTransform component2 = _currentSelectView.uiComponents.GetComponent<RectTransform>();
-			PlayTopAnimation(component, component2, 1);
+			RectTransform targetRect = _currentSelectView.uiComponents.GetComponent<RectTransform>();
+			PlayTopAnimation(currentRect, targetRect, 1);
 			PlayHeroListAnimation(1);
 		}
 	}
@@ -387,8 +387,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 
 	public void RefreshHeroListView(List<HeroHeadVO> datas, Dictionary<int, long> currentTeam = null)
 	{
-		List<HeroHeadVO> list = _viewModel.FilterHeroDateByHeroViewType(datas, _currentViewType);
-		_currentHeroListData = list;
+		_currentHeroListData = _viewModel.FilterHeroDateByHeroViewType(datas, _currentViewType);
 		// isChoose marks heroes already in the current team only in formation view; every other
 		// view clears the flag on the full data so no stale team marks show.
 		if (_currentViewType == HeroViewType.formation && currentTeam != null)
@@ -441,11 +440,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 			_heroListDescribeText.gameObject.SetActive(value: false);
 			break;
 		}
-        _heroCountText.text = Game.LOC_TEXT("MAIN_HERO_VIEW_08", new object[]
-		{
-			_currentHeroListData.Count,
-			GameData.actor.barrackSize
-		});
+        _heroCountText.text = Game.LOC_TEXT("MAIN_HERO_VIEW_08", _currentHeroListData.Count, GameData.actor.barrackSize);
 		// The scroll resets to the top on each list rebuild, since the row count may shrink below
 		// the old position.
 		_scrollView.verticalNormalizedPosition = 1f;
@@ -475,7 +470,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 	{
 		// 1350 is the horizontal distance each top panel slides; direction 1 brings the new panel
 		// in from the right and pushes the old one left, -1 does the opposite.
-		float num = direction * 1350;
+		float distance = direction * 1350;
 		// The target is reset to x = 0 first, so the slide always ends at 0 even if an earlier
 		// tween was cut short.
 		targetRect.anchoredPosition = new Vector2(0f, targetRect.anchoredPosition.y);
@@ -483,12 +478,12 @@ public class MainHeroView : BaseView, ITableViewDataSource
 		// The target is switched off before it is moved off-screen and then on again, so it is not
 		// drawn for a frame at its resting position.
 		targetRect.gameObject.SetActive(value: false);
-		targetRect.anchoredPosition = new Vector2(num, targetRect.anchoredPosition.y);
+		targetRect.anchoredPosition = new Vector2(distance, targetRect.anchoredPosition.y);
 		targetRect.gameObject.SetActive(value: true);
-		currentRect.DOAnchorPosX(currentRect.anchoredPosition.x - num, 0.3f, false);
+		currentRect.DOAnchorPosX(currentRect.anchoredPosition.x - distance, 0.3f, false);
 		// callBack runs only when the incoming panel's tween completes; OnExit's DOTween.KillAll
 		// stops it without completing, so help tips queued here are not shown after leaving.
-		targetRect.DOAnchorPosX(targetRect.anchoredPosition.x - num, 0.3f, false).OnComplete(delegate
+		targetRect.DOAnchorPosX(targetRect.anchoredPosition.x - distance, 0.3f, false).OnComplete(delegate
 		{
 			Utils.SafeInvoke(callBack);
 		});
@@ -598,27 +593,27 @@ public class MainHeroView : BaseView, ITableViewDataSource
 	private HeroHeadItem GetHeroHeadItemByActorHeroId(long actorHeroId)
 	{
 		HeroHeadItem result = null;
-		int num = 0;
+		int position = 0;
 		for (int i = 0; i < _currentHeroListData.Count; i++)
 		{
 			if (_currentHeroListData[i].instanceId == actorHeroId)
 			{
 				// The loop keeps the last match, so if an id appears twice the later position
 				// wins.
-				num = i + 1;
+				position = i + 1;
 			}
 		}
 		int row;
 		if (_currentViewType == HeroViewType.formation)
 		{
 			// Same one-cell offset as the row count: in formation view the hero at list index 3
-			// (num 4) sits in row ceil(5/5) = 1, the one at index 4 (num 5) in row ceil(6/5) = 2.
-			// num is a one-based position and stays 0 when the id is not in the list.
-			row = (int)Math.Ceiling((double)(num + 1) / 5.0);
+			// (position 4) sits in row ceil(5/5) = 1, the one at index 4 (position 5) in row
+			// ceil(6/5) = 2. position is one-based and stays 0 when the id is not in the list.
+			row = (int)Math.Ceiling((position + 1) / 5.0);
 		}
 		else
 		{
-			row = (int)Math.Ceiling((double)num / 5.0);
+			row = (int)Math.Ceiling(position / 5.0);
 		}
 		// GetCellAtRow returns only a visible cell; when the row is scrolled out the result is
 		// null and callers fall back to editing the list data, which the table reads when the row
@@ -693,35 +688,35 @@ public class MainHeroView : BaseView, ITableViewDataSource
 
 	private void OnClickHeroHeadItem(GameObject go)
 	{
-		HeroHeadItem component = go.GetComponent<HeroHeadItem>();
+		HeroHeadItem heroHeadItem = go.GetComponent<HeroHeadItem>();
 		if (_currentViewType == HeroViewType.formation)
 		{
 			// The info panel is refreshed only when a different hero is tapped, so tapping the
 			// selection again just toggles it.
-			if (currentClickHeroHeadVO != component.heroHeadVO)
+			if (currentClickHeroHeadVO != heroHeadItem.heroHeadVO)
 			{
-				long instanceId = component.heroHeadVO.instanceId;
+				long instanceId = heroHeadItem.heroHeadVO.instanceId;
 				RefreshHeroInfoPanel(instanceId);
 			}
-			ClickHeroHeadItemInFormationViewCallBack(component);
+			ClickHeroHeadItemInFormationViewCallBack(heroHeadItem);
 			return;
 		}
 		// Crossed heroes cannot be selected outside formation view.
-		if (component.isCross)
+		if (heroHeadItem.isCross)
 		{
 			return;
 		}
-		SetClickHeroHeadBG(component);
+		SetClickHeroHeadBG(heroHeadItem);
 		ClickHeroHeadItemCallBack(currentClickHeroHeadVO);
 	}
 
 	private void OnLongClickHeroHeadItem(GameObject go)
 	{
-		HeroHeadItem component = go.GetComponent<HeroHeadItem>();
-		ActorHero actorHero = GameData.actor.GetActorHero(component.heroHeadVO.instanceId);
-		FigureVO param = FigureVO.TransformActorHero(actorHero);
-		Tuple<FigureVO, int> param2 = new Tuple<FigureVO, int>(param, 2);
-		Game.ViewManager.OpenHeroDetailView(param2);
+		HeroHeadItem heroHeadItem = go.GetComponent<HeroHeadItem>();
+		ActorHero actorHero = GameData.actor.GetActorHero(heroHeadItem.heroHeadVO.instanceId);
+		FigureVO figureVO = FigureVO.TransformActorHero(actorHero);
+		Tuple<FigureVO, int> detailArgs = new Tuple<FigureVO, int>(figureVO, 2);
+		Game.ViewManager.OpenHeroDetailView(detailArgs);
 	}
 
 	private void ClickHeroHeadItemInFormationViewCallBack(HeroHeadItem heroHeadItem)
@@ -816,11 +811,11 @@ public class MainHeroView : BaseView, ITableViewDataSource
 			{
 				// With nothing selected, undo removes the member in the highest slot first, from
 				// slot 4 down to 1; slot 0, if used, is never removed here.
-				for (int num = 4; num > 0; num--)
+				for (int slot = 4; slot > 0; slot--)
 				{
-					if (_heroTeamView.currentTeamVO.members.ContainsKey(num))
+					if (_heroTeamView.currentTeamVO.members.ContainsKey(slot))
 					{
-						long actorTeamHeroId = _heroTeamView.currentTeamVO.members[num];
+						long actorTeamHeroId = _heroTeamView.currentTeamVO.members[slot];
 						_heroTeamView.RemoveTeamMember(actorTeamHeroId);
 						return;
 					}
@@ -920,18 +915,18 @@ public class MainHeroView : BaseView, ITableViewDataSource
 			// Formation view reserves one extra cell for the undo button, so 9 heroes need
 			// ceil(10/5) = 2 rows while other views need ceil(9/5) = 2 and 10 heroes give 3 rows
 			// versus 2.
-			_rowCount = (int)Math.Ceiling((double)(_currentHeroListData.Count + 1) / 5.0);
+			_rowCount = (int)Math.Ceiling((_currentHeroListData.Count + 1) / 5.0);
 		}
 		else
 		{
-			_rowCount = (int)Math.Ceiling((double)_currentHeroListData.Count / 5.0);
+			_rowCount = (int)Math.Ceiling(_currentHeroListData.Count / 5.0);
 		}
 		return _rowCount;
 	}
 
 	public float GetHeightForRowInTableView(TableView tableView, int row)
 	{
-		return 200f;
+		return heroHeadItemCellHeight;
 	}
 
 	public TableViewCell GetCellForRowInTableView(TableView tableView, int row)
@@ -962,7 +957,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 
 	private List<HeroHeadVO> GetCellDatasByRowNum(int row)
 	{
-		List<HeroHeadVO> list = new List<HeroHeadVO>();
+		List<HeroHeadVO> cellDatas = new List<HeroHeadVO>();
 		if (_currentViewType == HeroViewType.formation)
 		{
 			if (row == 1)
@@ -973,7 +968,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 				{
 					if (i < _currentHeroListData.Count)
 					{
-						list.Add(_currentHeroListData[i]);
+						cellDatas.Add(_currentHeroListData[i]);
 					}
 				}
 			}
@@ -982,27 +977,27 @@ public class MainHeroView : BaseView, ITableViewDataSource
 				// Formation rows after the first start one slot earlier because row 1 holds only
 				// four heroes: row 2 covers indices 4..8, row 3 covers 9..13 (row 3 gives 3*5-5-1
 				// = 9).
-				int num = row * 5 - 5 - 1;
-				for (int j = num; j < num + 5; j++)
+				int startIndex = row * 5 - 5 - 1;
+				for (int j = startIndex; j < startIndex + 5; j++)
 				{
 					if (j < _currentHeroListData.Count)
 					{
-						list.Add(_currentHeroListData[j]);
+						cellDatas.Add(_currentHeroListData[j]);
 					}
 				}
 			}
 		}
 		else
 		{
-			int num2 = row * 5 - 5;
-			for (int k = num2; k < num2 + 5; k++)
+			int startIndex = row * 5 - 5;
+			for (int k = startIndex; k < startIndex + 5; k++)
 			{
 				if (k < _currentHeroListData.Count)
 				{
-					list.Add(_currentHeroListData[k]);
+					cellDatas.Add(_currentHeroListData[k]);
 				}
 			}
 		}
-		return list;
+		return cellDatas;
 	}
 }

@@ -99,7 +99,7 @@ public class RoleAnimation : Container
         switch (animationData.Name)
         {
             case "attack_point":
-                DispatchEvent(new CEvent("COMBAT_EVENT", 3));
+                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_ATTACKING));
                 break;
         }
     }
@@ -116,40 +116,40 @@ public class RoleAnimation : Container
         switch (animationData.name)
         {
             case "attack":
-                DispatchEvent(new CEvent("COMBAT_EVENT", 1));
+                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_ATTACK_COMPLETED));
                 break;
             case "attack_walk":
-                DispatchEvent(new CEvent("COMBAT_EVENT", 2));
+                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_ATTACK_WALK_COMPLETED));
                 break;
             case "attack_end":
-                DispatchEvent(new CEvent("COMBAT_EVENT", 4));
+                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_ATTACK_END_COMPLETED));
                 break;
             case "attack_1_ready":
-                DispatchEvent(new CEvent("COMBAT_EVENT", 15));
+                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_ATTACK_1_READY_COMPLETED));
                 break;
             case "attack_1":
-                DispatchEvent(new CEvent("COMBAT_EVENT", 17));
+                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_ATTACK_1_COMPLETED));
                 break;
             case "attack_2":
-                DispatchEvent(new CEvent("COMBAT_EVENT", 18));
+                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_ATTACK_2_COMPLETED));
                 break;
             case "skill":
-                DispatchEvent(new CEvent("COMBAT_EVENT", 5));
+                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_SKILL_COMPLETED));
                 break;
             case "skill_walk":
-                DispatchEvent(new CEvent("COMBAT_EVENT", 7));
+                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_SKILL_WALK_COMPLETED));
                 break;
             case "skill_loop":
-                DispatchEvent(new CEvent("COMBAT_EVENT", 6));
+                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_SKILL_LOOP_COMPLETED));
                 break;
             case "skill_end":
-                DispatchEvent(new CEvent("COMBAT_EVENT", 8));
+                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_SKILL_END_COMPLETED));
                 break;
             case "hurt":
-                DispatchEvent(new CEvent("COMBAT_EVENT", 11));
+                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_HURT_COMPLETED));
                 break;
             case "skill_1":
-                DispatchEvent(new CEvent("COMBAT_EVENT", 19));
+                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_SKILL_1_COMPLETEED));
                 break;
             case "skill_1_loop":
                 break;
@@ -177,7 +177,7 @@ public class RoleAnimation : Container
         // role has gone from view.
         FadeAnimation(alpha, duration, () =>
         {
-            DispatchEvent(new CEvent("COMBAT_EVENT", 14));
+            DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_DIE_COMPLETEED));
         });
     }
 
@@ -300,8 +300,8 @@ public class RoleAnimation : Container
                 // Assumes the default skin has an attachment named the same as its slot; if it
                 // does not, GetRemappedClone is called on null.
                 var baseAttachment = defaultSkin.GetAttachment(slotIndex, item.Key);
-                var attchment = baseAttachment.GetRemappedClone(item.Value, sourceMaterial);
-                customSkin.SetAttachment(slotIndex, item.Key, attchment);
+                var attachment = baseAttachment.GetRemappedClone(item.Value, sourceMaterial);
+                customSkin.SetAttachment(slotIndex, item.Key, attachment);
             }
             var repackedSkin = new Spine.Skin("repacked skin");
             repackedSkin.Append(skeleton.Data.DefaultSkin);
@@ -371,12 +371,12 @@ public class RoleAnimation : Container
         var skeleton = spineGraphic.Skeleton;
         var customSkin = new Skin("custom skin");
         var baseDataSkin = skeleton.data.FindSkin("default");
-        var visorSlotIndex = skeleton.FindSlotIndex("weapon");
-        var baseAttachment = baseDataSkin.GetAttachment(visorSlotIndex, "weapon");
+        var weaponSlotIndex = skeleton.FindSlotIndex("weapon");
+        var baseAttachment = baseDataSkin.GetAttachment(weaponSlotIndex, "weapon");
         TextureFactory.Instance.GetTexture<Sprite>("weapon_green_axe", (sprite) =>
         {
-            var attchment = baseAttachment.GetRemappedClone(sprite, sourceMaterial);
-            customSkin.SetAttachment(visorSlotIndex, "weapon", attchment);
+            var attachment = baseAttachment.GetRemappedClone(sprite, sourceMaterial);
+            customSkin.SetAttachment(weaponSlotIndex, "weapon", attachment);
             var repackedSkin = new Spine.Skin("repacked skin");
             repackedSkin.Append(skeleton.Data.DefaultSkin);
             repackedSkin.Append(customSkin);

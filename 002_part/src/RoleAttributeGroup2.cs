@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 public class RoleAttributeGroup2 : CustomComponent
 {
-    private Text _valeText;
+    private Text _valueText;
     private Slider _slider;
     private GameObject _addBox;
 
@@ -15,14 +15,14 @@ public class RoleAttributeGroup2 : CustomComponent
     protected override void InitComponent()
     {
         base.InitComponent();
-        _valeText = uiComponents.texts[0];
+        _valueText = uiComponents.texts[0];
         _slider = uiComponents.sliders[0];
         _addBox = uiComponents.objs[0];
     }
 
     public void UpdateValue(int value, int maxValue)
     {
-        _valeText.text = value.ToString();
+        _valueText.text = value.ToString();
         // maxValue is set first, so the value is not clamped to the old maximum.
         _slider.maxValue = maxValue;
         _slider.value = value;

@@ -144,8 +144,8 @@ public class MainCityView : BaseView {
     }
 
     void OnClickTrainingTower(GameObject go = null) {
-        // The training tower always opens from StoryVO.Initialize(4, 1).
-        StoryVO storyVO = StoryVO.Initialize(4, 1);
+        // The training tower always opens at its first floor (sn 1).
+        StoryVO storyVO = StoryVO.Initialize(GameConstant.CHAPTER_TYPE_TRAINING, 1);
         Game.ViewManager.OpenTrainingTowerView(storyVO);
     }
         

@@ -207,7 +207,7 @@ public class MainTopView : BaseView
     }
     protected virtual void RefreshFeather()
     {
-        ActorArticle actorAct = GameData.actor.GetActorArticle(31);
+        ActorArticle actorAct = GameData.actor.GetActorArticle(GameConstant.ARTICLE_FEATHER);
         if (actorAct != null)
         {
             // "N0" adds group separators with no decimals, e.g. 12345 becomes "12,345" in en-US.
@@ -221,7 +221,7 @@ public class MainTopView : BaseView
 
     protected virtual void RefreshCrystal()
     {
-        Money m = GameData.actor.money[21];
+        Money m = GameData.actor.money[GameConstant.CURRENCY_TYPE_CRYSTAL];
         if (m != null)
         {
             _crystalCount.text = m.amount.ToString("N0");

@@ -42,8 +42,7 @@ public class PositionMap : CustomComponent
 		{
 			if (!_swapTileDic.ContainsKey(position.key))
 			{
-				PositionTile value2 = CreateTile(position);
-				_swapTileDic[position.key] = value2;
+				_swapTileDic[position.key] = CreateTile(position);
 			}
 		});
 	}
@@ -51,7 +50,7 @@ public class PositionMap : CustomComponent
 	/// <summary>
 	/// State -1 is the background used by every hide and reset call in this class.
 	/// </summary>
-	private PositionTile CreateTile(Vector5 point, int state = -1)
+	private PositionTile CreateTile(Vector5 point, int state = GameConstant.ROLE_STATE_NULL)
 	{
 		PositionTile positionTile = Object.Instantiate(_positionTile, base.transform, false);
 		positionTile.Initialize();
@@ -107,8 +106,8 @@ public class PositionMap : CustomComponent
 	{
 		PositionTile positionTile = _tileDic[roleId];
 		// Cooldown zero gives background 6. Any other value, including negatives, gives 1.
-		int num = (cd == 0) ? 6 : 1;
-		positionTile.UpdateBackground(num);
+		int state = (cd == 0) ? GameConstant.ROLE_STATE_SPECIAL : GameConstant.ROLE_STATE_ENABLE;
+		positionTile.UpdateBackground(state);
 	}
 
 	public void ShowSelectedTipTile(string roleId)
@@ -116,25 +115,25 @@ public class PositionMap : CustomComponent
 		foreach (KeyValuePair<string, PositionTile> item in _tileDic)
 		{
 			// Only the selected role gets background 5. Every other tile is reset to -1.
-			item.Value.UpdateBackground((!(item.Key == roleId)) ? (-1) : 5);
+			item.Value.UpdateBackground((!(item.Key == roleId)) ? GameConstant.ROLE_STATE_NULL : GameConstant.ROLE_STATE_SELECTED);
 		}
 	}
 
 	public void ShowAttackTipTile(string id, Vector5 tp)
 	{
 		PositionTile positionTile = _tileDic[id];
-		positionTile.UpdateBackground(3);
+		positionTile.UpdateBackground(GameConstant.ROLE_STATE_ATTACK);
 	}
 
 	public void ShowSupportTipTile(string roleId, Vector5 point)
 	{
 		PositionTile positionTile = _tileDic[roleId];
-		positionTile.UpdateBackground(2);
+		positionTile.UpdateBackground(GameConstant.ROLE_STATE_HELP);
 	}
 
 	public void HideTile(string roleId)
 	{
-		_tileDic[roleId].UpdateBackground(-1);
+		_tileDic[roleId].UpdateBackground(GameConstant.ROLE_STATE_NULL);
 	}
 
 	public void HideTiles()
@@ -142,7 +141,7 @@ public class PositionMap : CustomComponent
 		foreach (KeyValuePair<string, PositionTile> item in _tileDic)
 		{
 			PositionTile value = item.Value;
-			value.UpdateBackground(-1);
+			value.UpdateBackground(GameConstant.ROLE_STATE_NULL);
 		}
 	}
 

@@ -27,7 +27,7 @@ public class PositionTile : CustomComponent
 
     public void UpdateBackground(int state)
     {
-        if (state == -1)
+        if (state == GameConstant.ROLE_STATE_NULL)
         {
             UIUtils.SetLucidSprite(_background);
             return;

@@ -33,7 +33,7 @@ public class SiteDetailVO
         vo.description = site.description;
         vo.type = site.siteType;
         ActorSite actorSite = GameData.actor.GetActorSite(site);
-        vo.status = actorSite == null ? -1 : actorSite.status;
+        vo.status = actorSite == null ? GameConstant.ACTOR_SITE_STATUS_NOT_OPEN : actorSite.status;
         vo.roundLimit = site.roundLimit;
         vo.victoryConditions = site.victoryConditions;
         vo.rewardList = site.rewards.ConvertAll(AwardVO.Initialize);

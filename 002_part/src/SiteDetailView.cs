@@ -58,10 +58,10 @@ public class SiteDetailView : Dialog {
 		_attackBtn = this.uiComponents.buttons[0] as UIButton;
 		_backBtn = this.uiComponents.buttons[1] as UIButton;
 
-		InitialzeLabels();
+		InitializeLabels();
 	}
 
-	private void InitialzeLabels() {
+	private void InitializeLabels() {
 		_awardContent.StyleName = "1_32_C011_4_C002";
 		_costText.StyleName = "1_36_C001_4_C002";
 
@@ -110,14 +110,14 @@ public class SiteDetailView : Dialog {
 
 	protected virtual void UpdateRwardContentText() {
 		// Status 1 shows the passed-reward label instead of the reward list.
-		if (_siteDetailVo.status == 1) {
+		if (_siteDetailVo.status == GameConstant.ACTOR_SITE_STATUS_PASS) {
 			_awardLabel.gameObject.SetActive(false);
 			_awardContent.gameObject.SetActive(false);
 			_passAwardLabel.gameObject.SetActive(true);
 		} else {
 			_passAwardLabel.gameObject.SetActive(false);
 			List<AwardVO> awards = _siteDetailVo.rewardList;
-			// This style replaces the one set in InitialzeLabels each time rewards are shown.
+			// This style replaces the one set in InitializeLabels each time rewards are shown.
 			_awardContent.StyleName = "1_60_C001_4_C002";
 			string awardText = string.Empty;
 			awards.ForEach((vo) => {

@@ -36,7 +36,7 @@ public class SiteVO
         vo.type = site.siteType;
         vo.diff = site.diff;
         ActorSite actorSite = GameData.actor.GetActorSite(site);
-        vo.status = actorSite == null ? -1 : actorSite.status;
+        vo.status = actorSite == null ? GameConstant.ACTOR_SITE_STATUS_NOT_OPEN : actorSite.status;
         vo.costVo = CreateStaminaCost(site);
         vo.members = new List<MemberVO>();
         List<CombatTeamMember> defenders = DataHelper.GetCombatTeamMembers(site.defenderTeamId);

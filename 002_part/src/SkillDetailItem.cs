@@ -177,7 +177,7 @@ public class SkillDetailItem : SkillItem
             {
                 // A prerequisite counts as learned only when its status is above 1. A single
                 // prerequisite at 0 or 1 blocks learning.
-                if (hero.GetSkillStatus(skill.preSkill[i]) <= 1)
+                if (hero.GetSkillStatus(skill.preSkill[i]) <= GameConstant.ACTOR_HERO_SKILL_STATUS_UNLOCKED)
                 {
                     isLearnedPreskill = false;
                     break;
@@ -291,7 +291,7 @@ public class SkillDetailItem : SkillItem
             bool isLearnedPreskill = true;
             for (int i = 0; i < skill.preSkill.Length; i++)
             {
-                if (hero.GetSkillStatus(skill.preSkill[i]) <= 1)
+                if (hero.GetSkillStatus(skill.preSkill[i]) <= GameConstant.ACTOR_HERO_SKILL_STATUS_UNLOCKED)
                 {
                     isLearnedPreskill = false;
                     break;

@@ -166,7 +166,7 @@ public class TPSDK
 	public void UserloginOver (SDKResult sdkResult)
 	{
 		if (sdkResult.IsOK) {
-			Log.Debug (new object[]{"user login success !"});
+			Log.Debug ("user login success !");
 			var loginResult = sdkResult.result as LoginResult;
 			// Assumes a successful login always carries a LoginResult; a different result type
 			// would fail here with a null reference.
@@ -186,7 +186,7 @@ public class TPSDK
 				// Pressing the blue button reruns the same call with the same arguments, so the
 				// player can retry as often as needed.
 				var view = Game.ViewManager.ShowView <AlertView>(null, false, true);
-				view.SetContent (Game.LOC_TEXT ("CONNECTION_ERROR_01", new object[0])).SetBlueLabel (Game.LOC_TEXT ("BTN_08", new object[0])).SetRedLabel (Game.LOC_TEXT ("BTN_02", new object[0])).SetBlueBtnHandler (delegate {
+				view.SetContent (Game.LOC_TEXT ("CONNECTION_ERROR_01")).SetBlueLabel (Game.LOC_TEXT ("BTN_08")).SetRedLabel (Game.LOC_TEXT ("BTN_02")).SetBlueBtnHandler (delegate {
 					this.MasterInitialCall (userid, sessionId, masterParams, gameParams);
 				});
 				return;
@@ -206,19 +206,19 @@ public class TPSDK
 			// Must be stored before the game init step, because the Braleza purchase reads the
 			// user id from it.
 			GameData.msGameUserInitData = msGameUserInitData;
-			GameIniticalCall (msGameUserInitData.lastPlayerId.ToString (), msGameUserInitData.gameUser.sessionId, msGameUserInitData.newPlayer, gameParams);
+			GameInitialCall (msGameUserInitData.lastPlayerId.ToString (), msGameUserInitData.gameUser.sessionId, msGameUserInitData.newPlayer, gameParams);
 		});
 	}
 
-	private void GameIniticalCall (string acorId, string sessionId, bool newPlayer, Dictionary<string, string> additionArgs = null)
+	private void GameInitialCall (string actorId, string sessionId, bool newPlayer, Dictionary<string, string> additionArgs = null)
 	{
 		HUDView.Show (null);
-		GameService.GameInitialCall (acorId, sessionId, GameUtil.GetUDID (), additionArgs, delegate(ResponseResult result) {
+		GameService.GameInitialCall (actorId, sessionId, GameUtil.GetUDID (), additionArgs, delegate(ResponseResult result) {
 			HUDView.Remove ();
 			if (!result.ok) {
 				AlertView view = Game.ViewManager.ShowView <AlertView>(null, false, true);
-				view.SetContent (Game.LOC_TEXT ("CONNECTION_ERROR_01", new object[0])).SetBlueLabel (Game.LOC_TEXT ("BTN_08", new object[0])).SetRedLabel (Game.LOC_TEXT ("BTN_02", new object[0])).SetBlueBtnHandler (delegate {
-					this.GameIniticalCall (acorId, sessionId, newPlayer, additionArgs);
+				view.SetContent (Game.LOC_TEXT ("CONNECTION_ERROR_01")).SetBlueLabel (Game.LOC_TEXT ("BTN_08")).SetRedLabel (Game.LOC_TEXT ("BTN_02")).SetBlueBtnHandler (delegate {
+					this.GameInitialCall (actorId, sessionId, newPlayer, additionArgs);
 				});
 				return;
 			}
@@ -229,7 +229,7 @@ public class TPSDK
 				switch (serviceResponse.error.errorCode) {
 				// Both 9014 and 9988 trigger a logout instead of an error log.
 				case 9014:
-				case 9988:
+				case GameConstant.ERROR_CODE_REINIT_MASTER:
 					Logout ();
 					return;
 				default:
@@ -238,7 +238,7 @@ public class TPSDK
 					return;
 				}
 			}
-			Log.Debug (new object[]{"game init call success !"});
+			Log.Debug ("game init call success !");
 			IsSdkLogout = false;
 			IsLogout = false;
 			// The caller hears of success only after both server calls pass; the new-player flag
@@ -280,10 +280,10 @@ public class TPSDK
 		accountSdk.Exit ();
 	}
 
-	private static void ResponseError (string str, ServiceError err)
+	private static void ResponseError (string title, ServiceError err)
 	{
-		string text = err.ToSafeString ();
-		UnityEngine.Debug.LogError (string.Format ("{0}|{1}", str, text));
+		string errorText = err.ToSafeString ();
+		UnityEngine.Debug.LogError (string.Format ("{0}|{1}", title, errorText));
 	}
 
 }

@@ -5,10 +5,6 @@ public static class SDKResultHandler
 	/// </summary>
 	public static void Handler(string message)
 	{
-		Log.Debug(new object[]
-		{
-			"SDKResultHandler:",
-			message
-		});
+		Log.Debug("SDKResultHandler:", message);
 	}
 }

@@ -70,19 +70,19 @@ public class MainMailView : Dialog, ITableViewDataSource
         RefreshMailView();
     }
 
-    private void CreateTeamPoint(int taskTypeCount)
+    private void CreateTeamPoint(int groupCount)
     {
         // The template dot is always slot 0; extra dots are cloned from it and kept in the
         // dictionary so reopening the dialog reuses them instead of instantiating again.
         _pointDic[0] = _pointObj;
 
-        if(taskTypeCount == 0)
+        if(groupCount == 0)
         {
             _pointDic[0].gameObject.SetActive(false);
             return;
         }
 
-        for (int i = 1; i < taskTypeCount; i++)
+        for (int i = 1; i < groupCount; i++)
         {
             // Only creates dots for indexes not yet in the dictionary, so repeated OnEnter calls
             // with the same or fewer groups add nothing.
@@ -93,7 +93,7 @@ public class MainMailView : Dialog, ITableViewDataSource
             }
         }
 
-        // Hides every dot and its highlight first; only the first taskTypeCount are shown again
+        // Hides every dot and its highlight first; only the first groupCount are shown again
         // below, so surplus dots from an earlier, larger group count stay hidden.
         foreach (var item in _pointDic)
         {
@@ -104,12 +104,12 @@ public class MainMailView : Dialog, ITableViewDataSource
             }
         }
 
-        for (int i = 0; i < taskTypeCount; i++)
+        for (int i = 0; i < groupCount; i++)
         {
-            GameObject obj;
-            if (_pointDic.TryGetValue(i, out obj))
+            GameObject point;
+            if (_pointDic.TryGetValue(i, out point))
             {
-                obj.SetActive(true);
+                point.SetActive(true);
             }
         }
 
@@ -143,17 +143,17 @@ public class MainMailView : Dialog, ITableViewDataSource
     {
         // Checks every mail in the view model, not just the current group, because Claim All
         // collects attachments across all groups.
-        bool allReady = false;
+        bool hasReward = false;
         for (int i = 0; i < _viewModel.actorMails.Count; i++)
         {
             var actorMail = _viewModel.actorMails[i];
             if (actorMail.attachmentStatus == (int)AttachmentStatus.REWARD)
             {
-                allReady = true;
+                hasReward = true;
                 break;
             }
         }
-        if (allReady)
+        if (hasReward)
         {
             // Turning off the trigger stops clicks while the button is greyed; both branches must
             // stay paired or the button could look disabled but still respond.

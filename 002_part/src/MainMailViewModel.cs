@@ -50,15 +50,15 @@ public class MainMailViewModel : ViewModel
     /// </summary>
     public List<MailAwardVO> GetAllAttachmentAwards()
     {
-        List<MailAwardVO> list = new List<MailAwardVO>();
+        List<MailAwardVO> awards = new List<MailAwardVO>();
         foreach (ActorMail actorMail in actorMails)
         {
             if (actorMail.attachmentStatus == GameConstant.MAIL_ATTACHMENT_AVAILABLE && actorMail.mail.attachments != null)
             {
-                actorMail.mail.attachments.ForEach(acquisition => list.Add(MailAwardVO.Initialize(acquisition)));
+                actorMail.mail.attachments.ForEach(acquisition => awards.Add(MailAwardVO.Initialize(acquisition)));
             }
         }
-        return list;
+        return awards;
     }
 
     public void PickAllAttachments(Action callback)

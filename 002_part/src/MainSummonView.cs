@@ -134,7 +134,7 @@ public class MainSummonView : BaseView
         UIEventTrigger.Get(_leftButton).onClick = OnClickLeftButton;
         UIEventTrigger.Get(_rightButton).onClick = OnClickRightButton;
         UIEventTrigger.Get(_infoButton).onClick = OnClickInfoButton;
-        UIEventTrigger.Get(_summonFocusImage).onBeginDrag = OnBeginDarg;
+        UIEventTrigger.Get(_summonFocusImage).onBeginDrag = OnBeginDrag;
         UIEventTrigger.Get(_helpButton).onClick = OnClickHelpButton;
         UIEventTrigger.Get(_summonFocusImage).onEndDrag = OnEndDrag;
         _viewModel.endSummonCallBack += EndSummonCallBack;
@@ -153,7 +153,7 @@ public class MainSummonView : BaseView
         _viewModel.endSummonCallBack -= EndSummonCallBack;
     }
 
-    void OnBeginDarg(GameObject go, PointerEventData data)
+    void OnBeginDrag(GameObject go, PointerEventData data)
     {
         _startTime = Time.time;
         _endPosX = 0;
@@ -231,8 +231,8 @@ public class MainSummonView : BaseView
             // Keys stay contiguous from 0, so Count marks the next free key.
             if (i >= _pointDic.Count)
             {
-                GameObject obj = GameObject.Instantiate<GameObject>(_pointObj, _pointLayout, false);
-                _pointDic[i] = obj;
+                GameObject newPoint = GameObject.Instantiate<GameObject>(_pointObj, _pointLayout, false);
+                _pointDic[i] = newPoint;
             }
         }
         foreach (KeyValuePair<int, GameObject> item in _pointDic)
@@ -486,7 +486,7 @@ public class MainSummonView : BaseView
             });
         }
 
-        var daytime = TimeUtil.FormatCountdown(deltaTime);
-        _endTimeText.text = Game.LOC_TEXT("MAIN_SUMMON_VIEW_01", new object[] { daytime });
+        var countdown = TimeUtil.FormatCountdown(deltaTime);
+        _endTimeText.text = Game.LOC_TEXT("MAIN_SUMMON_VIEW_01", countdown);
     }
 }

@@ -32,7 +32,7 @@ public class MergeConfirmView : Dialog
 	private void InitComponent()
 	{
 		_titleText = uiComponents.texts[0] as UIText;
-		(_titleText as UIText).text = Game.LOC_TEXT("HERO_MERGE_VIEW_003");
+		_titleText.text = Game.LOC_TEXT("HERO_MERGE_VIEW_003");
 		_describeText = (uiComponents.texts[1] as UIText);
 		_describeText.text = Game.LOC_TEXT_N("HERO_MERGE_VIEW_004");
 		_confirmButton = (uiComponents.buttons[0] as UIButton);
@@ -48,9 +48,9 @@ public class MergeConfirmView : Dialog
 		base.OnEnter();
 		// Data must be an object array: the selected HeroHeadVO at index 0 and a boxed long target
 		// id at index 1. The cast to long throws unless the boxed value is exactly a long.
-		object[] array = data as object[];
-		_selectHeroHeadVO = (array[0] as HeroHeadVO);
-		_targetId = (long)array[1];
+		object[] args = data as object[];
+		_selectHeroHeadVO = (args[0] as HeroHeadVO);
+		_targetId = (long)args[1];
 		// The click flag is cleared before drawing the head item.
 		_selectHeroHeadVO.isClick = false;
 		_heroHeadItem.UpdateHeroHead(_selectHeroHeadVO, 1, 0);

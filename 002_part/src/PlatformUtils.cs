@@ -7,14 +7,12 @@ public static class PlatformUtils
     /// </summary>
     public static string GetIMEI()
     {
-        var obj = Game.activity.Call<AndroidJavaObject>("getSystemService", "phone");
-        var imei = obj.Call<string>("getDeviceId");
-        return imei;
+        var telephonyManager = Game.activity.Call<AndroidJavaObject>("getSystemService", "phone");
+        return telephonyManager.Call<string>("getDeviceId");
     }
 
     public static string GetIDFA()
     {
-        var idfa = NorrorixApple.GetIDFA();
-        return idfa;
+        return NorrorixApple.GetIDFA();
     }
 }

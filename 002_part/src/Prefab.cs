@@ -14,8 +14,7 @@ public class Prefab {
     }
 
     public static Prefab Initialize() {
-        var tor = new Prefab();
-        return tor;
+        return new Prefab();
     }
 
     public Prefab CreateComponent<T>(string prefabName, Transform parent, Vector3 localPosition, Vector3 scale) where T : Component {

@@ -53,10 +53,10 @@ public class SpecialSiteDetailView : Dialog {
 		_attackBtn = uiComponents.buttons [0] as UIButton;
 		_backBtn = uiComponents.buttons [1] as UIButton;
 
-		InitialzeLabels ();
+		InitializeLabels ();
 	}
 
-	void InitialzeLabels(){
+	void InitializeLabels(){
 		_passLabel.text = Game.LOC_TEXT ("SITE_TEXT_01");
 		_awardLabel.text = Game.LOC_TEXT ("SITE_TEXT_02");
 		_passAwardLabel.text = Game.LOC_TEXT ("SITE_TEXT_06");
@@ -86,13 +86,13 @@ public class SpecialSiteDetailView : Dialog {
 		int siteId = (int)data;
 		_siteDetailVo = _viewModel.GetSiteDetailVo (siteId);
 
-		UpdateHeandInfo ();
-		UpdatePassLables ();
+		UpdateHeadInfo ();
+		UpdatePassLabels ();
 		UpdateCostLabel ();
-		UpdateRwardContentText ();
+		UpdateRewardContentText ();
 	}
 
-	void UpdateHeandInfo(){
+	void UpdateHeadInfo(){
 		_siteNameText.text = _siteDetailVo.name;
 	}
 	 
@@ -100,7 +100,7 @@ public class SpecialSiteDetailView : Dialog {
 	/// Joins localized conditions with newlines, feeding roundLimit to each; an empty list gives
 	/// "&lt;size&gt;&lt;/size&gt;".
 	/// </summary>
-	void UpdatePassLables(){
+	void UpdatePassLabels(){
 		List<string> victoryConditions = _siteDetailVo.victoryConditions;
 		string condition = string.Empty;
 		victoryConditions.ForEach(str =>{
@@ -112,9 +112,9 @@ public class SpecialSiteDetailView : Dialog {
 	}
 
 
-	void UpdateRwardContentText(){
+	void UpdateRewardContentText(){
 		// Status 1 shows only the passed-reward label and hides the reward list.
-		if (_siteDetailVo.status == 1) {
+		if (_siteDetailVo.status == GameConstant.ACTOR_SITE_STATUS_PASS) {
 			_awardLabel.gameObject.SetActive(false);
 			_awardContent.gameObject.SetActive(false);
 			_passAwardLabel.gameObject.SetActive (true);

@@ -31,7 +31,7 @@ public class SpecialStoryItem :TableViewCell
 		_weaponGroup = components.objs [0];
 		// Status -1 is locked; a tap then shows an alert instead of the detail dialog.
 		UIEventTriggerInScrollRect.Get (gameObject).onClick = (GameObject go) => {
-			if(siteVO.status > -1)
+			if(siteVO.status > GameConstant.ACTOR_SITE_STATUS_NOT_OPEN)
 				Game.ViewManager.ShowView<SiteDetailView>(siteVO.siteId);
 			else
 			{
@@ -108,11 +108,11 @@ public class SpecialStoryItem :TableViewCell
 		tip.gameObject.SetActive (false);
 		complete.gameObject.SetActive (false);
 		gameObject.SetActive (true);
-		if (siteVO.status == 0) {
+		if (siteVO.status == GameConstant.ACTOR_SITE_STATUS_OPEN) {
 			tip.gameObject.SetActive(true);
-		} else if (siteVO.status == 1) {
+		} else if (siteVO.status == GameConstant.ACTOR_SITE_STATUS_PASS) {
 			complete.gameObject.SetActive(true);
-		}else if (siteVO.status == -1) {   // -1是封禁内容
+		}else if (siteVO.status == GameConstant.ACTOR_SITE_STATUS_NOT_OPEN) {   // -1是封禁内容
 			gameObject.SetActive(false);
 		}
 	}

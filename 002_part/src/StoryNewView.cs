@@ -174,7 +174,7 @@ public class StoryNewView : BaseView
         {
             var item = _storyItemList[i];
             item.UpdateStoryItem(siteVos[i]);
-            item.gameObject.SetActive(siteVos[i].status > -1);
+            item.gameObject.SetActive(siteVos[i].status > GameConstant.ACTOR_SITE_STATUS_NOT_OPEN);
         }
         _scrollRect.DOVerticalNormalizedPos(1, 0);
     }
@@ -216,7 +216,7 @@ public class StoryNewView : BaseView
     private void ShowNewOpenedChapter()
     {
         // Only the base difficulties 1 and 21 move the player to a newly opened chapter.
-        if (_model != 1 && _model != 21)
+        if (_model != GameConstant.CHAPTER_TYPE_BATTLE_EASY && _model != GameConstant.CHAPTER_TYPE_BATTLE_EASY2)
         {
             return;
         }
@@ -334,18 +334,18 @@ public class StoryNewView : BaseView
         // Both worlds' codes share a style: 1/21, 2/22 and 3/23.
         switch (_model)
         {
-            case 1:
-            case 21:
+            case GameConstant.CHAPTER_TYPE_BATTLE_EASY:
+            case GameConstant.CHAPTER_TYPE_BATTLE_EASY2:
                 UIUtils.SetSprite(image, "button_011");
                 uiText.text = Game.LOC_TEXT("STORY_TEXT_01");
                 break;
-            case 2:
-            case 22:
+            case GameConstant.CHAPTER_TYPE_BATTLE_HARD:
+            case GameConstant.CHAPTER_TYPE_BATTLE_HARD2:
                 UIUtils.SetSprite(image, "button_05");
                 uiText.text = Game.LOC_TEXT("STORY_TEXT_02");
                 break;
-            case 3:
-            case 23:
+            case GameConstant.CHAPTER_TYPE_BATTLE_LUNATIC:
+            case GameConstant.CHAPTER_TYPE_BATTLE_LUNATIC2:
                 UIUtils.SetSprite(image, "button_04");
                 uiText.text = Game.LOC_TEXT("STORY_TEXT_03");
                 break;
@@ -419,7 +419,7 @@ public class StoryItem : TableViewCell
         UIEventTriggerInScrollRect.Get(gameObject).onClick = delegate(GameObject go)
         {
             // Status -1 (locked) shows a notice instead of the detail view.
-            if (siteVO.status > -1)
+            if (siteVO.status > GameConstant.ACTOR_SITE_STATUS_NOT_OPEN)
             {
                 Game.ViewManager.ShowView<SiteDetailView>(siteVO.siteId, false, true);
             }
@@ -444,15 +444,15 @@ public class StoryItem : TableViewCell
 
         // 0 shows the tip mark, 1 shows the completed mark, -1 hides the whole cell; other values
         // show neither mark.
-        if (vo.status == 0)
+        if (vo.status == GameConstant.ACTOR_SITE_STATUS_OPEN)
         {
             tip.gameObject.SetActive(true);
         }
-        else if (vo.status == 1)
+        else if (vo.status == GameConstant.ACTOR_SITE_STATUS_PASS)
         {
             complete.gameObject.SetActive(true);
         }
-        else if (vo.status == -1)
+        else if (vo.status == GameConstant.ACTOR_SITE_STATUS_NOT_OPEN)
         {
             gameObject.SetActive(false);
         }

@@ -12,7 +12,7 @@ public class SummonDetailView : Dialog
     private UIButton _returnButton;
 
     private UIText _titleText;
-    private UIText _descriableText;
+    private UIText _descriptionText;
     private UIText _starText;
 
     private UIText _rateText;
@@ -47,7 +47,7 @@ public class SummonDetailView : Dialog
 
         InitComponent();
 
-        _descriableText.text = Game.LOC_TEXT("SUMMON_DETAIL_VIEW_01");
+        _descriptionText.text = Game.LOC_TEXT("SUMMON_DETAIL_VIEW_01");
         _returnButton.buttonText.text = Game.LOC_TEXT("BTN_04");
     }
 
@@ -56,7 +56,7 @@ public class SummonDetailView : Dialog
         _background = uiComponents.images[1];
         _returnButton = uiComponents.buttons[0] as UIButton;
         _titleText = uiComponents.texts[0] as UIText;
-        _descriableText = uiComponents.texts[1] as UIText;
+        _descriptionText = uiComponents.texts[1] as UIText;
         _starText = uiComponents.texts[2] as UIText;
         _rateText = uiComponents.texts[3] as UIText;
         _titleBG = uiComponents.images[0];
@@ -134,12 +134,12 @@ public class SummonDetailView : Dialog
             _summonDetailHeroes[i].gameObject.SetActive(false);
         }
 
-        var i2 = 0;
+        var heroIndex = 0;
         // Each key in hero is a hero id. The pool grows past its current size and extra old cells
         // stay hidden.
         foreach (var keyValuePair in _summonFocus.hero)
         {
-            if (i2 > _summonDetailHeroes.Count - 1)
+            if (heroIndex > _summonDetailHeroes.Count - 1)
             {
                 var sdfh = Instantiate(_summonDetailHero, _heroLayout.transform, false);
                 sdfh.Initialize();
@@ -151,10 +151,10 @@ public class SummonDetailView : Dialog
             else
             {
                 var hero = DataHelper.GetHero(keyValuePair.Key);
-                _summonDetailHeroes[i2].UpdatePrefab(hero);
-                _summonDetailHeroes[i2].gameObject.SetActive(true);
+                _summonDetailHeroes[heroIndex].UpdatePrefab(hero);
+                _summonDetailHeroes[heroIndex].gameObject.SetActive(true);
             }
-            i2++;
+            heroIndex++;
         }
     }
 
@@ -207,15 +207,15 @@ public class SummonDetailView : Dialog
             {
                 var text = Instantiate(_rateText, _rateLayout.transform, false);
                 // Rate is in ten-thousandths: 150 -> 0.015 -> "1.50%".
-                var num = _summonRates[i].rate / 10000f;
-                text.text = num.ToString("0.00%");
+                var rate = _summonRates[i].rate / 10000f;
+                text.text = rate.ToString("0.00%");
                 text.gameObject.SetActive(true);
                 _rateTexts.Add(text);
             }
             else
             {
-                var num = _summonRates[i].rate / 10000f;
-                _rateTexts[i].text = num.ToString("0.00%");
+                var rate = _summonRates[i].rate / 10000f;
+                _rateTexts[i].text = rate.ToString("0.00%");
                 _rateTexts[i].gameObject.SetActive(true);
             }
         }

@@ -9,7 +9,7 @@ public class SummonEndView : Dialog
     public const string UI_RES_NAME = "SummonEndPanel";
 
     private UIText _titleText;
-    private UIText _endDescriableText;
+    private UIText _endDescriptionText;
 
     private UIButton _endButton;
     private UIButton _continueButton;
@@ -30,8 +30,8 @@ public class SummonEndView : Dialog
         _titleText = uiComponents.texts[0] as UIText;
         _titleText.text = Game.LOC_TEXT("SUMMON_VIEW_12");
 
-        _endDescriableText = uiComponents.texts[1] as UIText;
-        _endDescriableText.text = Game.LOC_TEXT_N("SUMMON_VIEW_13", 5);
+        _endDescriptionText = uiComponents.texts[1] as UIText;
+        _endDescriptionText.text = Game.LOC_TEXT_N("SUMMON_VIEW_13", 5);
 
         _endButton = uiComponents.buttons[0] as UIButton;
         _continueButton = uiComponents.buttons[1] as UIButton;

@@ -157,7 +157,7 @@ public class TaskItem : TableViewCell
         switch (status)
         {
             // Not done yet. The go-to button shows only when the task has a path.
-            case 1:
+            case GameConstant.TASK_STATUS_ACCEPT:
                 if(!string.IsNullOrEmpty(task.path))
                 {
                     challengeBtn.gameObject.SetActive(true);
@@ -165,11 +165,11 @@ public class TaskItem : TableViewCell
                 UIUtils.SetSprite(itemBG, "task_item_bg_01", false, () => { itemBG.CrossFadeAlpha(1, 0, true); });
                 taskScheduleText.text = Game.LOC_TEXT("TASK_VIEW_02",progress);
                 break;
-            case 2:
+            case GameConstant.TASK_STATUS_COMPLETED:
                 UIUtils.SetSprite(itemBG, "task_item_bg_02", false, () => { itemBG.CrossFadeAlpha(1, 0, true); });
                 taskScheduleText.text = Game.LOC_TEXT("TASK_VIEW_01");
                 break;
-            case 3:
+            case GameConstant.TASK_STATUS_AWARDED:
                 // Claimed: the background is dimmed to 0.6 alpha and the reward display is hidden
                 // in favour of the claimed label.
                 UIUtils.SetSprite(itemBG, "task_item_bg_02", false, () => { itemBG.CrossFadeAlpha(0.6f, 0, true); });
@@ -201,7 +201,7 @@ public class TaskItem : TableViewCell
     {
         // A claim request is sent only when the task is claimable. Rows that are done or in
         // progress ignore taps.
-        if (status == 2) //可领取
+        if (status == GameConstant.TASK_STATUS_COMPLETED) //可领取
         {
             Game.ViewModelManager.taskViewModel.ClaimTaskAward(taskVO.taskId);
 

@@ -114,7 +114,7 @@ public class TaskView : Dialog,ITableViewDataSource
                 // smaller count adds nothing.
                 if (i >= _pointDic.Count)
                 {
-                var clone = (GameObject)Instantiate(_pointObj, _pointLayout.transform, false);
+                var clone = Instantiate(_pointObj, _pointLayout.transform, false);
                 _pointDic.Add(i, clone);
             }
         }
@@ -251,19 +251,19 @@ public class TaskView : Dialog,ITableViewDataSource
     {
         // Counts tasks with status 2 (claimable) or 3 (claimed) as done. For example, 2 claimable
         // plus 1 claimed out of 5 shows "3/5".
-        int halfRow = 0;
+        int doneCount = 0;
         for (var i = 0; i < tasks.Count; i++)
         {
-            if (tasks[i].status == 3 || tasks[i].status == 2)
+            if (tasks[i].status == GameConstant.TASK_STATUS_AWARDED || tasks[i].status == GameConstant.TASK_STATUS_COMPLETED)
             {
-                halfRow++;
+                doneCount++;
             }
         }
         // The category title comes from the first task's definition, so an empty category throws
         // here.
         var task = DataHelper.GetTask(tasks[0].taskId);
         _taskTypeText.text = task.name;
-        _taskAmountText.text = string.Format("{0}{1}/{2}",Game.LOC_TEXT("TASK_VIEW_09"), halfRow, tasks.Count);
+        _taskAmountText.text = string.Format("{0}{1}/{2}",Game.LOC_TEXT("TASK_VIEW_09"), doneCount, tasks.Count);
         // Sets the row count before the data source is reassigned in RefreshTaskView, so the table
         // reads the new count.
         _row = tasks.Count;
@@ -338,7 +338,7 @@ public class TaskView : Dialog,ITableViewDataSource
     {
        // 如果有任意一个任务 status为2
 
-        bool button = false;
+        bool hasClaimable = false;
         // Scans every category, not just the current one. The break only leaves the inner loop, so
         // the outer loop keeps running after a match.
         for (int i = 0; i <  _viewModel.taskVOGroup.Count; i++)
@@ -346,14 +346,14 @@ public class TaskView : Dialog,ITableViewDataSource
             List<TaskVO> tasks =  _viewModel.taskVOGroup[i];
             for (int j = 0; j < tasks.Count; j++)
             {
-                if (tasks[j].status == 2)
+                if (tasks[j].status == GameConstant.TASK_STATUS_COMPLETED)
                 {
-                    button = true;
+                    hasClaimable = true;
                     break;
                 }
             }
         }
-        if(button)
+        if(hasClaimable)
         {
             // Disables the trigger and greys out the graphics together. The button then neither
             // reacts nor looks active when nothing is claimable.
@@ -494,7 +494,7 @@ public class TaskView : Dialog,ITableViewDataSource
         // Type 1 counts down to the view model's RemainingTime. Other types count down to
         // acceptTime + endTime on the server clock. For example, 1000 + 5000 with the server at
         // 4000 leaves 2000 ms.
-        if (_currentTaskTypeDatas[0].type == 1)  //当前类型为每日任务（刷新时间为零点）
+        if (_currentTaskTypeDatas[0].type == GameConstant.TASK_TYPE_DAILY)  //当前类型为每日任务（刷新时间为零点）
         {
             totalTimeMillisecond = (long)_viewModel.RemainingTime().TotalMilliseconds;
         }

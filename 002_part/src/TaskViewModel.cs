@@ -79,16 +79,16 @@ public class TaskViewModel : ViewModel
     /// </summary>
     public List<AwardVO> GetAllCompleteTaskAwards()
     {
-        List<AwardVO> list = new List<AwardVO>();
+        List<AwardVO> awards = new List<AwardVO>();
         foreach (List<TaskVO> group in taskVOGroup)
         {
             foreach (TaskVO vo in group)
             {
                 if (vo.status == GameConstant.TASK_STATUS_COMPLETED)
-                    DataHelper.GetTask(vo.taskId).rewards.ForEach(reward => list.Add(AwardVO.Initialize(reward)));
+                    DataHelper.GetTask(vo.taskId).rewards.ForEach(reward => awards.Add(AwardVO.Initialize(reward)));
             }
         }
-        return list;
+        return awards;
     }
 
     public void ClaimAllTaskAward(Action callback)

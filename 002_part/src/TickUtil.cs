@@ -44,15 +44,15 @@ public static class TickUtil {
   /// Matches intervals by exact float equality, so 0.1f and 0.10000001f count as separate groups.
   /// </summary>
   static List<Action> GetHandlers(float time) {
-    List<Action> list = new List<Action>();
+    List<Action> handlers = new List<Action>();
 
     foreach(var item in _ticks) {
       if(item.Value.duration == time) {
-        list.Add(item.Value.handler);
+        handlers.Add(item.Value.handler);
       }
     }
 
-    return list;
+    return handlers;
   }
 
   public static long TickPerSecond(Action handler) {

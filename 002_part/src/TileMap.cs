@@ -11,7 +11,7 @@ public class TileMap : CustomComponent, ITileMap
     private Dictionary<string, Tile> _tiles;
     private List<Vector5> _attackerBase;
     private string _preSelectedRoleId = string.Empty;
-    private string _preRoleId2 = string.Empty;
+    private string _preTargetRoleId = string.Empty;
     private readonly
         Dictionary<string, Dictionary<string, int>>
         _ranges =
@@ -25,14 +25,12 @@ public class TileMap : CustomComponent, ITileMap
     {
         _tiles = new Dictionary<string, Tile>();
 
-        int _width = width;
-        int _height = height;
         int left = 0;
-        for (int i = 0; i < _height; i++)
+        for (int i = 0; i < height; i++)
         {
             // left is reset after each row, so every row builds columns 0 to width-1. For example,
             // a 3x2 map gives keys 0_0..2_0 and 0_1..2_1.
-            for (; left < _width; left++)
+            for (; left < width; left++)
             {
                 GameObject go = PrefabUtils.GetGameObject("Tile");
                 go.transform.SetParent(transform, false);
@@ -86,21 +84,21 @@ public class TileMap : CustomComponent, ITileMap
         //9:self 10:my reachable 11:enemy reachable 12:ex reachable
         vo.reachable.ForEach(
             (Vector5 point) => {
-                range[point.key] = 4;
+                range[point.key] = GameConstant.TILE_TYPE_REACHABLE;
             }
         );
         List<Vector5> area = selectRole.IsAttacker ? vo.attackArea : vo.dangerArea;
         if (area != null)
             area.ForEach((Vector5 point) => {
-                range[point.key] = 5;
+                range[point.key] = GameConstant.TILE_TYPE_HITTABLE;
             });
         if (vo.stuntArea != null)
             vo.stuntArea.ForEach((Vector5 point) => {
-                range[point.key] = 6;
+                range[point.key] = GameConstant.TILE_TYPE_SUPPORTABLE;
             });
         if (vo.reachableEx != null)
             vo.reachableEx.ForEach((Vector5 point) => {
-                range[point.key] = 12;
+                range[point.key] = GameConstant.TILE_TYPE_REACHABLEEX;
             });
         foreach (SpriteComponent role in roles.Values)
         {
@@ -113,20 +111,20 @@ public class TileMap : CustomComponent, ITileMap
             int val = !range.ContainsKey(role.tilePoint.key) ? 11 : range[role.tilePoint.key];
             switch (val)
             {
-                case 5:
-                    if (role.teamType != selectRole.teamType) val = 7;
+                case GameConstant.TILE_TYPE_HITTABLE:
+                    if (role.teamType != selectRole.teamType) val = GameConstant.TILE_TYPE_HITTARGET;
                     break;
-                case 6:
-                    val = 8;
+                case GameConstant.TILE_TYPE_SUPPORTABLE:
+                    val = GameConstant.TILE_TYPE_SUPPORTTARGET;
                     break;
-                case 4:
+                case GameConstant.TILE_TYPE_REACHABLE:
                     val = 10;
                     break;
             }
             range[role.tilePoint.key] = val;
         }
         // The selected role's own tile is set last, so it is always 9.
-        range[selectRole.tilePoint.key] = 9;
+        range[selectRole.tilePoint.key] = GameConstant.TILE_TYPE_OWNER;
     }
 
     public void ShowRange(SpriteComponent role)
@@ -149,28 +147,28 @@ public class TileMap : CustomComponent, ITileMap
             Tile tile = _tiles[kv.Key];
             switch (kv.Value)
             {
-                case 4:
+                case GameConstant.TILE_TYPE_REACHABLE:
                     tile.ShowReachableTile();
                     break;
-                case 9:
+                case GameConstant.TILE_TYPE_OWNER:
                     tile.ShowReachableTile();
                     break;
                 case 10:
                     tile.ShowReachableTile();
                     break;
-                case 5:
+                case GameConstant.TILE_TYPE_HITTABLE:
                     tile.ShowHittableTile();
                     break;
-                case 7:
+                case GameConstant.TILE_TYPE_HITTARGET:
                     tile.ShowHittableTile();
                     break;
-                case 6:
+                case GameConstant.TILE_TYPE_SUPPORTABLE:
                     tile.ShowStunttableTile();
                     break;
-                case 12:
+                case GameConstant.TILE_TYPE_REACHABLEEX:
                     tile.ShowReachableExTile(0.5f);
                     break;
-                case 8:
+                case GameConstant.TILE_TYPE_SUPPORTTARGET:
                     tile.ShowStunttableTile();
                     break;
                 default:
@@ -184,27 +182,27 @@ public class TileMap : CustomComponent, ITileMap
     {
         // Has its own guard, separate from ShowRange. Also, unlike ShowRange, it throws if the
         // role has no range.
-        if (_preRoleId2 == role.id)
+        if (_preTargetRoleId == role.id)
         {
             return;
         }
-        _preRoleId2 = role.id;
+        _preTargetRoleId = role.id;
         Dictionary<string, int> range = _ranges[role.id];
         foreach (KeyValuePair<string, int> kv in range)
         {
             Tile tile = _tiles[kv.Key];
             switch (kv.Value)
             {
-                case 4:
+                case GameConstant.TILE_TYPE_REACHABLE:
                     tile.ShowAttackerTile();
                     break;
-                case 7:
+                case GameConstant.TILE_TYPE_HITTARGET:
                     tile.ShowDefenderTile();
                     break;
-                case 8:
+                case GameConstant.TILE_TYPE_SUPPORTTARGET:
                     tile.ShowSupportTile();
                     break;
-                case 12:
+                case GameConstant.TILE_TYPE_REACHABLEEX:
                     tile.ShowReachableExTile();
                     break;
                 default:
@@ -232,14 +230,14 @@ public class TileMap : CustomComponent, ITileMap
             tile.Hide();
         }
         _preSelectedRoleId = string.Empty;
-        _preRoleId2 = string.Empty;
+        _preTargetRoleId = string.Empty;
     }
 
     public int GetTileType(SpriteComponent role, Vector5 tp)
     {
         Dictionary<string, int> range = _ranges[role.id];
         // Tiles not in the role's range come back as 0.
-        return !range.ContainsKey(tp.key) ? 0 : range[tp.key];
+        return !range.ContainsKey(tp.key) ? GameConstant.TILE_TYPE_NULL : range[tp.key];
     }
 
     private Tile FindTile(Vector5 tp)
@@ -256,7 +254,7 @@ public class TileMap : CustomComponent, ITileMap
         _attackerBase.Clear();
         _tiles.Clear();
         _preSelectedRoleId = string.Empty;
-        _preRoleId2 = string.Empty;
+        _preTargetRoleId = string.Empty;
         transform.DestroyChildren();
     }
 

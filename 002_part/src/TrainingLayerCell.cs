@@ -147,12 +147,10 @@ public class TrainingLayerCell:CustomComponent
     /// </summary>
     private Site GetRandomSite(Dictionary<int, Site> chapterSites)
     {
-        Site site;
         int count = chapterSites.Count;
         // 这是一个随机的数,UnityEngine需要2个参数
         int randomNum = UnityEngine.Random.Range(0, count) + 1;
-        site = chapterSites[randomNum];
-        return site;
+        return chapterSites[randomNum];
     }
 
     private void GetCombatEnemies(List<Vector7> defenderBase)
@@ -176,14 +174,12 @@ public class TrainingLayerCell:CustomComponent
 
     private int GetTrainingLayerLevel(List<CombatEnemyUnit> combatEnemies)
     {
-        int maxLevel = combatEnemies.Select((CombatEnemyUnit t) => t.combatEnemy.level).Max();
-        return maxLevel;
+        return combatEnemies.Select((CombatEnemyUnit t) => t.combatEnemy.level).Max();
     }
 
     private int GetTrainingLayerStar(List<CombatEnemyUnit> combatEnemies)
     {
-        int maxStar = combatEnemies.Select((CombatEnemyUnit t) => t.combatEnemy.star).Max();
-        return maxStar;
+        return combatEnemies.Select((CombatEnemyUnit t) => t.combatEnemy.star).Max();
     }
 
     private void RefreshTrainingLayerEnemyType(List<CombatEnemyUnit> combatEnemies)
@@ -218,12 +214,11 @@ public class TrainingLayerCell:CustomComponent
         }
     }
 
-    private int GetEmemyLevel(int minLevel, int maxLevel)
+    private int GetEnemyLevel(int minLevel, int maxLevel)
     {
         // The int overload of Range excludes the upper bound, so maxLevel + 1 makes maxLevel
         // reachable; 10..20 gives 11 possible levels.
-        int enemyLevel = UnityEngine.Random.Range(minLevel, maxLevel + 1);
-        return enemyLevel;
+        return UnityEngine.Random.Range(minLevel, maxLevel + 1);
     }
 
     /// <summary>
@@ -331,8 +326,7 @@ public class TrainingLayerCell:CustomComponent
             enemy.skills = GetEnemySkills(enemyID, enemy.star, enemy.roleType);
         }
 
-        int enemyLevel = GetEmemyLevel(minLevel, maxLevel);
-        enemy.level = enemyLevel;
+        enemy.level = GetEnemyLevel(minLevel, maxLevel);
         return enemy;
     }
 
@@ -413,13 +407,13 @@ public class TrainingLayerCell:CustomComponent
     private List<int> ListRandom(List<int> myList)
     {
         // Shuffles the list in place and returns the same list.
-        System.Random ram = new System.Random();
+        System.Random random = new System.Random();
         int randomIndex = 0;
         int temp = 0;
 
         for (int j = 0; j < myList.Count; j++)
         {
-            randomIndex = ram.Next(j, myList.Count);
+            randomIndex = random.Next(j, myList.Count);
             if (randomIndex != j)
             {
                 temp = myList[j];

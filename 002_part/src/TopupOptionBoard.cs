@@ -21,9 +21,7 @@ public class TopupOptionBoard
 	{
 		// Only logs a warning; a null array still throws at the loop below.
 		if (Utils.IsEmpty<string> (payments)) {
-			Log.Warn (new object[]{
-				"payments is null or empty!"
-			});
+			Log.Warn ("payments is null or empty!");
 		}
 		var result = new List<TopupOption> ();
 		string[] array = payments;

@@ -94,7 +94,7 @@ public class Unic : HTSDK
 
 	public override void DefaultHandler (TPSDKResult result)
 	{
-		Log.Debug (new object[]{"DefaultHandler:", result.type});
+		Log.Debug ("DefaultHandler:", result.type);
 	}
 
 	public override void Logout (Action<SDKResult> callback)

@@ -27,7 +27,7 @@ public class UnicPayment : IPaymentSdk
 
 	public void Consume (string productId, Action<SDKResult> callback)
 	{
-		Log.Debug (new object[]{"UnicPayment.Consume"});
+		Log.Debug ("UnicPayment.Consume");
 	}
 
 	public void DefaultHandler (TPSDKResult tpsdkResult)

@@ -71,10 +71,10 @@ public class ViewManager
         // A display counts as tall when height/width exceeds 16:9 (1.7777778) by more than 0.01,
         // so 1080x1920 (exactly 1.7778) stays on the normal path while 1080x2340 (about 2.167) is
         // tall.
-        if (((float)UnityEngine.Screen.height / (float)UnityEngine.Screen.width - 1.7777778f) > 0.01f)
+        if (((float)UnityEngine.Screen.height / UnityEngine.Screen.width - 1.7777778f) > 0.01f)
         {
-            CanvasScaler[] objs = UnityEngine.GameObject.FindObjectsOfType<CanvasScaler>();
-            foreach (CanvasScaler scaler in objs)
+            CanvasScaler[] scalers = UnityEngine.GameObject.FindObjectsOfType<CanvasScaler>();
+            foreach (CanvasScaler scaler in scalers)
             {
                 // On tall displays the scalers match width against a 1080x1920 reference, so the
                 // canvas grows taller than 1920 instead of shrinking the content; ShowView relies
@@ -87,8 +87,8 @@ public class ViewManager
         }
         else
         {
-            CanvasScaler[] objs = UnityEngine.GameObject.FindObjectsOfType<CanvasScaler>();
-            foreach (CanvasScaler scaler in objs)
+            CanvasScaler[] scalers = UnityEngine.GameObject.FindObjectsOfType<CanvasScaler>();
+            foreach (CanvasScaler scaler in scalers)
             {
                 // Otherwise the scalers match height against a 1600x1920 reference, and
                 // _isShrinkScreen keeps its previous value; it is never reset to false here.
@@ -166,9 +166,9 @@ public class ViewManager
                 {
                     // Insets a stretch-anchored panel so it keeps a centred 1920-high area; with a
                     // 2340-high container the inset is (2340 - 1920) / 2 = 210 at top and bottom.
-                    float complentHeight = (FrontContainer.GetComponent<RectTransform>().GetHeight() - 1920f) / 2f;
-                    rt.offsetMax = new Vector2(0, -complentHeight);
-                    rt.offsetMin = new Vector2(0, complentHeight);
+                    float complementHeight = (FrontContainer.GetComponent<RectTransform>().GetHeight() - 1920f) / 2f;
+                    rt.offsetMax = new Vector2(0, -complementHeight);
+                    rt.offsetMin = new Vector2(0, complementHeight);
                 }
                 else
                 {
@@ -269,7 +269,7 @@ public class ViewManager
                 view.Unload();
                 view.Destroy(t);
             }
-            UpldateModalLayer(viewType);
+            UpdateModalLayer(viewType);
         }
     }
 
@@ -308,14 +308,14 @@ public class ViewManager
 
         // Runs even if the view was not cached, so a stale dialog record for the type is still
         // cleared.
-        UpldateModalLayer(type);
+        UpdateModalLayer(type);
     }
 
     /// <summary>
     /// Only a type that was registered as a dialog triggers a refresh, delayed 0.2 s like
     /// RemoveAllView.
     /// </summary>
-    private void UpldateModalLayer(Type type)
+    private void UpdateModalLayer(Type type)
     {
         Dialog dialog;
         if (!_dialogs.TryGetValue(type, out dialog))

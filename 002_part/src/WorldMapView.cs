@@ -177,22 +177,22 @@ public class WorldMapView : BaseView
 
     private bool CheckMapStatus(int sn)
     {
-        bool isExisted = false;
+        bool isUnlocked = false;
         int worldId;
         if (_maps.TryGetValue(sn, out worldId))
         {
-            Dictionary<int, ChapterVO> chpaters = _viewModel.GetChapters(sn, _maps[sn]);
+            Dictionary<int, ChapterVO> chapters = _viewModel.GetChapters(sn, _maps[sn]);
             ChapterVO firstChapter;
-            if (chpaters.TryGetValue(1, out firstChapter))
+            if (chapters.TryGetValue(1, out firstChapter))
             {
                 // A map counts as unlocked when its chapter 1 exists and is not locked (-1).
                 if (firstChapter.status != -1)
                 {
-                    isExisted = true;
+                    isUnlocked = true;
                 }
             }
         }
-        return isExisted;
+        return isUnlocked;
     }
 
     /// <summary>
@@ -215,11 +215,11 @@ public class WorldMapView : BaseView
         foreach (var item in mapIndices)
         {
             ChapterMap map = GetChapterMap(item - 1);
-            int sn2 = item;
+            int mapSn = item;
             map.Refresh(item, () => {
-                if (sn2 == _sn)
+                if (mapSn == _sn)
                 {
-                    RefreshCurrentMapChaptersStatus(sn2);
+                    RefreshCurrentMapChaptersStatus(mapSn);
                     RefreshMapTitle(_sn);
                 }
             });
@@ -237,8 +237,7 @@ public class WorldMapView : BaseView
     private void RefreshMapTitle(int sn)
     {
         ChapterMap map = GetChapterMap(sn - 1);
-        string title = map.mapTitleName;
-        _titleText.text = title;
+        _titleText.text = map.mapTitleName;
     }
 
     private ChapterMap GetChapterMap(int index)

@@ -49,7 +49,7 @@ public class SpecialStoryItem :TableViewCell
 		UpdateCostLabel ();
 		UpdateEnemyLevelText ();
 		UpdateEnemyWeapons ();
-		UpdateEnemyStartIcon ();
+		UpdateEnemyStarIcon ();
 		UpdateStatus ();
 	}
 
@@ -97,7 +97,7 @@ public class SpecialStoryItem :TableViewCell
 		}
 	}
 
-	void UpdateEnemyStartIcon(){
+	void UpdateEnemyStarIcon(){
 		UIUtils.SetSprite (starImage, "icon_star_" + siteVO.maxEnemyStar);
 	}
 

@@ -461,7 +461,7 @@ public class StoryItem : TableViewCell
         UpdateCostLabel();
         UpdateEnemyLevelText();
         UpdateEnemyWeapons();
-        UpdateEnemyStartIcon();
+        UpdateEnemyStarIcon();
     }
 
     private void UpdateItemBG()
@@ -535,7 +535,7 @@ public class StoryItem : TableViewCell
     /// <summary>
     /// 设置星级标签
     /// </summary>
-    private void UpdateEnemyStartIcon()
+    private void UpdateEnemyStarIcon()
     {
         UIUtils.SetSprite(starImage ,"icon_star_" + siteVO.maxEnemyStar);
     }

@@ -74,13 +74,13 @@ public class UIButton : Button
 
     }
 
-    public void SetSpriteSwapTransition(Sprite highlightedSprite, Sprite pressedSprite, Sprite disiabledSprite)
+    public void SetSpriteSwapTransition(Sprite highlightedSprite, Sprite pressedSprite, Sprite disabledSprite)
     {
         this.transition = Transition.SpriteSwap;
         SpriteState state = new SpriteState();
         state.highlightedSprite = highlightedSprite;
         state.pressedSprite = pressedSprite;
-        state.disabledSprite = disiabledSprite;
+        state.disabledSprite = disabledSprite;
         this.spriteState = state; 
     }
     [SerializeField]

@@ -21,10 +21,10 @@ public class AlertView : SmallWindowView
     public override void Init()
     {
         base.Init();
-        InitCompnent();
+        InitComponent();
     }
 
-    protected override void InitCompnent()
+    protected override void InitComponent()
     {
         _title = uiComponents.texts[0] as UIText;
         _content = uiComponents.texts[1] as UIText;
@@ -82,7 +82,7 @@ public class AlertView : SmallWindowView
     }
 
     #region Setters
-    public AlertView SetTile(string value)
+    public AlertView SetTitle(string value)
     {
         if (!string.IsNullOrEmpty(value))
         {
@@ -127,7 +127,7 @@ public class AlertView : SmallWindowView
         return this;
     }
 
-    public void setTileStyle(string value)
+    public void setTitleStyle(string value)
     {
         _title.StyleName = value;
     }

@@ -8,7 +8,7 @@ public class AnnounceView : Dialog
 {
     public const string UI_RES_NAME = "AnnouncePanel";
 
-    private Text _tileText;
+    private Text _titleText;
     private Text _contentText;
 
     private Text _btnText;
@@ -20,13 +20,13 @@ public class AnnounceView : Dialog
     public override void Init()
     {
         base.Init();
-        InitCompnents();
+        InitComponents();
         InitStaticalLabels();
     }
 
-    private void InitCompnents()
+    private void InitComponents()
     {
-        _tileText = uiComponents.texts[0];
+        _titleText = uiComponents.texts[0];
         _contentText = uiComponents.texts[1];
         _btnText = uiComponents.texts[2];
         _button = uiComponents.buttons[0];
@@ -46,13 +46,13 @@ public class AnnounceView : Dialog
         // data must be an Announce; any other type throws an InvalidCastException.
         var announcement = (Announce) data;
         _locked = announcement.locked;
-        UpdateTileText(announcement.title);
+        UpdateTitleText(announcement.title);
         UpdateContentText(announcement.content);
     }
 
-    private void UpdateTileText(string tile)
+    private void UpdateTitleText(string title)
     {
-        _tileText.text = tile;
+        _titleText.text = title;
     }
 
     private void UpdateContentText(string content)

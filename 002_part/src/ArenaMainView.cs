@@ -379,7 +379,7 @@ public class ArenaMainView : BaseView
         if (heroForm == null || heroForm.form.Count <= 0)
         {
             view = Game.ViewManager.ShowView<AlertView>();
-            view.SetTile(Game.LOC_TEXT_N("SITE_TEXT_05"))
+            view.SetTitle(Game.LOC_TEXT_N("SITE_TEXT_05"))
                 .SetBlueLabel(Game.LOC_TEXT_N("BTN_01"));
             return;
         }

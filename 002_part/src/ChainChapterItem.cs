@@ -9,16 +9,16 @@ public class ChainChapterItem : TableViewCell
     public UIComponents uiComponents;
     public UIText siteNameText;
     public UIText siteNumText;
-    public UIText staminCountText;
+    public UIText staminaCountText;
     public UIText levelText;
     public Image tipImage;
     public Image completeImage;
-    public Image staminImage;
+    public Image staminaImage;
     public Image starImage;
     public Image bg;
     public GameObject weaponGroup;
 
-    public ChainChapterVO chainChallengeVO;
+    public ChainChapterVO chainChapterVO;
 
     /// <summary>
     /// Must run before UpdateItem; the component slots are read by index and must match the prefab
@@ -29,11 +29,11 @@ public class ChainChapterItem : TableViewCell
         uiComponents = GetComponent<UIComponents>();
         siteNameText = uiComponents.texts[0] as UIText;
         siteNumText = uiComponents.texts[1] as UIText;
-        staminCountText = uiComponents.texts[2] as UIText;
+        staminaCountText = uiComponents.texts[2] as UIText;
         levelText = uiComponents.texts[3] as UIText;
         tipImage = uiComponents.images[0];
         completeImage = uiComponents.images[1];
-        staminImage = uiComponents.images[2];
+        staminaImage = uiComponents.images[2];
         starImage = uiComponents.images[3];
         bg = uiComponents.images[4];
         weaponGroup = uiComponents.objs[0];
@@ -41,7 +41,7 @@ public class ChainChapterItem : TableViewCell
 
     public void UpdateItem(ChainChapterVO chapterVO)
     {
-        chainChallengeVO = chapterVO;
+        chainChapterVO = chapterVO;
         siteNameText.text = chapterVO.chapterName;
         siteNumText.text = chapterVO.title;
         SetStatus(chapterVO.status);

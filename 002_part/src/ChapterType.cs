@@ -5,6 +5,6 @@ public static class ChapterType
 {
     public const int NormalStory = GameConstant.CHAPTER_TYPE_BATTLE_EASY;
     public const int Adventure = GameConstant.CHAPTER_TYPE_BATTLE_EASY2;
-    public const int CHAPTER8 = GameConstant.CHAPTER_TYPE_HERO;
-    public const int CHAPTER10 = GameConstant.CHAPTER_TYPE_HERO_TEST;
+    public const int Hero = GameConstant.CHAPTER_TYPE_HERO;
+    public const int HeroTest = GameConstant.CHAPTER_TYPE_HERO_TEST;
 }

@@ -125,7 +125,7 @@ public class CombatSetView : Dialog
         Game.ViewManager.CloseView<CombatSetView>();
 
         var alert = Game.ViewManager.ShowView<AlertView>(null);
-        alert.SetTile(Game.LOC_TEXT_N("BATTLE_TEXT_05"))
+        alert.SetTitle(Game.LOC_TEXT_N("BATTLE_TEXT_05"))
              .SetContent(Game.LOC_TEXT_N("BATTLE_TEXT_06"))
              .SetBlueLabel(Game.LOC_TEXT_N("BTN_03"))
              .SetRedLabel(Game.LOC_TEXT_N("BTN_04"))

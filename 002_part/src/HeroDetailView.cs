@@ -556,7 +556,7 @@ public class HeroDetailView : Dialog {
     private void OnClickReturnStatusButton(GameObject go) {
         if (_isEquipSkillChanged) {
             AlertView alertView = Game.ViewManager.ShowView<AlertView>(null);
-            alertView.SetTile(Game.LOC_TEXT("HERO_DETAIL_005")).SetContent(Game.LOC_TEXT("HERO_DETAIL_006")).SetBlueLabel(Game.LOC_TEXT("BTN_32")).SetRedLabel(Game.LOC_TEXT("BTN_04")).SetBlueBtnHandler(delegate() {
+            alertView.SetTitle(Game.LOC_TEXT("HERO_DETAIL_005")).SetContent(Game.LOC_TEXT("HERO_DETAIL_006")).SetBlueLabel(Game.LOC_TEXT("BTN_32")).SetRedLabel(Game.LOC_TEXT("BTN_04")).SetBlueBtnHandler(delegate() {
                 EndEquipSkillCallBack();
             });
         } else {

@@ -139,14 +139,14 @@ public class MainCityViewModel : ViewModel
   
         var isShow = false;
 
-        // CHAPTER10 is checked only when CHAPTER8 has no newly opened site.
-        List<ActorChapter> actorChapters = GameData.actor.GetActorChapters(ChapterType.CHAPTER8);
+        // The HeroTest chapters are checked only when the Hero chapters have no newly opened site.
+        List<ActorChapter> actorChapters = GameData.actor.GetActorChapters(ChapterType.Hero);
 
         isShow = CheckSpecialStory(actorChapters);
 
         if(!isShow)
         {
-            actorChapters = GameData.actor.GetActorChapters(ChapterType.CHAPTER10);
+            actorChapters = GameData.actor.GetActorChapters(ChapterType.HeroTest);
 
             isShow = CheckSpecialStory(actorChapters);
         }
@@ -187,8 +187,8 @@ public class MainCityViewModel : ViewModel
         {
             foreach (var item in levelTasks.Value)
             {
-                // An UN_FINISH task in any level turns the task dot on.
-                if (item.Value.status == TaskState.UN_FINISH)
+                // A completed task (reward not yet claimed) in any level turns the task dot on.
+                if (item.Value.status == TaskState.COMPLETED)
                 {
                     isShow = true;
                     return isShow;

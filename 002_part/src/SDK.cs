@@ -107,9 +107,9 @@ public class TPSDK
 		private set;
 	}
 
-	public TPSDK (IAccountSdk sdk1, IPaymentSdk sdk2)
+	public TPSDK (IAccountSdk accountSdk, IPaymentSdk paymentSdk)
 	{
-		Create (sdk1, sdk2);
+		Create (accountSdk, paymentSdk);
 	}
 
 	/// <summary>
@@ -121,10 +121,10 @@ public class TPSDK
 
 	public IPaymentSdk paymentSdk { get; private set; }
 
-	public void Create (IAccountSdk sdk1, IPaymentSdk sdk2)
+	public void Create (IAccountSdk accountSdk, IPaymentSdk paymentSdk)
 	{
-		this.accountSdk = sdk1;
-		this.paymentSdk = sdk2;
+		this.accountSdk = accountSdk;
+		this.paymentSdk = paymentSdk;
 	}
 
 	public void Initialize (Action callback)
@@ -135,7 +135,7 @@ public class TPSDK
 	public void Login (Action<bool> callback)
 	{
 		GameInitCallOver = callback;
-		accountSdk.Login (UserloginOver);
+		accountSdk.Login (UserLoginOver);
 	}
 
 	/// <summary>
@@ -163,7 +163,7 @@ public class TPSDK
 	}
 
 
-	public void UserloginOver (SDKResult sdkResult)
+	public void UserLoginOver (SDKResult sdkResult)
 	{
 		if (sdkResult.IsOK) {
 			Log.Debug ("user login success !");

@@ -33,7 +33,7 @@ public class SiteDetailViewModel : ViewModel
         if (form == null || form.form.Count <= 0)
         {
             AlertView view = Game.ViewManager.ShowView<AlertView>();
-            view.SetTile(Game.LOC_TEXT_N("SITE_TEXT_05"))
+            view.SetTitle(Game.LOC_TEXT_N("SITE_TEXT_05"))
                 .SetBlueLabel(Game.LOC_TEXT_N("BTN_01"));
             return;
         }

@@ -42,8 +42,8 @@ public class SpecialStoryViewModel : ViewModel
     public List<SpecialChapterVO> GetSpecialStoryActorChapters()
     {
         _specialChapterVOs.Clear();
-        List<ActorChapter> actorChapters = GameData.actor.GetActorChapters(ChapterType.CHAPTER8);
-        actorChapters.AddRange(GameData.actor.GetActorChapters(ChapterType.CHAPTER10));
+        List<ActorChapter> actorChapters = GameData.actor.GetActorChapters(ChapterType.Hero);
+        actorChapters.AddRange(GameData.actor.GetActorChapters(ChapterType.HeroTest));
         foreach (ActorChapter actorChapter in actorChapters)
         {
             if (actorChapter.status >= 0 && (actorChapter.endTime == 0 || actorChapter.endTime > TimeUtil.ServerMilliseconds))

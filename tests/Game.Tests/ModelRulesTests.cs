@@ -55,7 +55,7 @@ public class ModelRulesTests
         Assert.Equal(-1, actor.GetActorSite(100105).status);
         Assert.NotNull(actor.GetActorSite(100301));
         Assert.Null(actor.GetActorSite(100302));
-        Assert.Null(actor.GetActorChapter(ChapterType.CHAPTER8, 1003));
+        Assert.Null(actor.GetActorChapter(ChapterType.Hero, 1003));
     }
 
     [Fact]

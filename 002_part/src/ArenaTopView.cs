@@ -23,7 +23,7 @@ public class ArenaTopView : StoryHeadView
     protected override void RefreshTopView()
     {
         RefreshActorName();
-        RefreshStamain();
+        RefreshStamina();
         RefreshCrystal();
         RefreshArenaCount();
     }

@@ -64,6 +64,6 @@ public class ArticleItem : CustomComponent
         });
 
         articleName = vo.name;
-        description = vo.descriaption;
+        description = vo.description;
     }
 }

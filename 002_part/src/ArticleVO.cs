@@ -7,7 +7,7 @@ public class ArticleVO
     public string name { get; set; }
     public string icon { get; set; }
     public int amount { get; set; }
-    public string descriaption { get; set; }
+    public string description { get; set; }
 
     public ArticleVO()
     {
@@ -22,7 +22,7 @@ public class ArticleVO
         vo.name = article.name;
         vo.icon = article.resource.icon1;
         vo.amount = owned == null ? 0 : owned.amount;
-        vo.descriaption = article.description;
+        vo.description = article.description;
         return vo;
     }
 }

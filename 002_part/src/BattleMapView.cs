@@ -393,7 +393,7 @@ public class BattleMapView : BaseView, IMap
         _teamType = action.teamId;
         _ranges = action.ranges;
         _executors = action.executors;
-        _dangerRange.RefresRange(_ranges);
+        _dangerRange.RefreshRange(_ranges);
         ShowOperationalTiles();
         RefreshGrey();
         if (_teamType != CombatConstant.COMBAT_TEAM_TYPE_ATTACK)

@@ -131,7 +131,7 @@ public class BuyStaminaConsumeView : Dialog
     {
         if (_exchangeType == EXCHANGE_BY_ARTICLE)
         {
-            _viewModel.ExchangeStaminByArticle(() => ExchangeOrBuyStaminaCallback());
+            _viewModel.ExchangeStaminaByArticle(() => ExchangeOrBuyStaminaCallback());
         }
         else if (_exchangeType == EXCHANGE_BY_MONEY)
         {

@@ -27,7 +27,7 @@ public class ChainChallengeChapterTopView : StoryHeadView
 		RefreshCrystal();
 		RefreshArenaCount();
 		// Stamina is refreshed because its container is shown here.
-		RefreshStamain();
+		RefreshStamina();
 	}
 
 	protected override void OnBackBtnClick(GameObject go)

@@ -835,7 +835,7 @@ public class CombatManager
             _log.UpdateReport(combatReport);
 
             // The whole log, including costs and the arena opponent, is stored so
-            // RestartUnFinishedCombat and GiveupUnFinisedCombat can rebuild the battle from it.
+            // RestartUnFinishedCombat and GiveupUnFinishedCombat can rebuild the battle from it.
             PlayerPrefs.SetString(PREFS_KEY, JSON.Encode(_log)); // 保存
         });
     }
@@ -883,7 +883,7 @@ public class CombatManager
         CombatInitData initData = report.initData;
         Site site = SetSite(_log.siteId);
 
-        _operations = report.GetOperationses();
+        _operations = report.GetOperations();
 
         var operationCount = _operations.Count;
         // A negative count (the default) or one past the end means replay every saved operation,
@@ -922,11 +922,11 @@ public class CombatManager
         });
     }
 
-    public void GiveupUnFinisedCombat(string str) {
+    public void GiveupUnFinishedCombat(string str) {
         _log = JSON.Decode<CombatLog>(str);
         CombatReport report = JSON.Decode<CombatReport>(_log.reportStr);
         _site = DataHelper.GetSite(_log.siteId);
-        _operations = report.GetOperationses();
+        _operations = report.GetOperations();
 
         // The saved battle is replayed in full, then surrendered, and the resulting report is sent
         // to the server. Responses are ignored and the local save is deleted without waiting for

@@ -20,7 +20,7 @@ public class CombatReport
         get { return JSON.Decode<CombatInitData>(combatInitData); }
     }
 
-    public List<UserOperation> GetOperationses()
+    public List<UserOperation> GetOperations()
     {
         return operations ?? new List<UserOperation>();
     }

@@ -29,7 +29,7 @@ public class CombatReportView : BaseView
         {
             PrefabUtils.GetGameObjectAsync("stage_clear", effect =>
             {
-                UIUtils.SetTransforLayer(effect, "FrontUI", true);
+                UIUtils.SetTransformLayer(effect, "FrontUI", true);
                 effect.transform.SetParent(this.transform, false);
 
                 Animator animator = effect.GetComponent<Animator>();
@@ -54,7 +54,7 @@ public class CombatReportView : BaseView
         {
             PrefabUtils.GetGameObjectAsync("game_over", effect =>
             {
-                UIUtils.SetTransforLayer(effect, "FrontUI", true);
+                UIUtils.SetTransformLayer(effect, "FrontUI", true);
                 effect.transform.SetParent(this.transform, false);
 
                 _coroutine = Game.Mono.StartCoroutine(Wait(5f));

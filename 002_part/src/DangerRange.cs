@@ -99,7 +99,7 @@ public class DangerRange : CustomComponent {
 
     /// <summary>
     /// Clicking the same unit a second time removes it from the selection. Nothing happens until
-    /// RefresRange has supplied ranges.
+    /// RefreshRange has supplied ranges.
     /// </summary>
     public void UpdateUnitRange(SpriteComponent role) {
         if (_ranges == null) {
@@ -118,7 +118,7 @@ public class DangerRange : CustomComponent {
         ShowMapRange();
     }
 
-    public void RefresRange(List<Range> ranges) {
+    public void RefreshRange(List<Range> ranges) {
         _ranges = ranges;
         ShowMapRange();
     }
@@ -221,9 +221,9 @@ public class DangerRange : CustomComponent {
                     dots.ForEach(dot => {
                         string key = dot.tp.key;
                         if (_tileVos.ContainsKey(key)) {
-                            _tileVos[key].UPdateTileSprite8(dot, dot.even, type);
+                            _tileVos[key].UpdateTileSprite8(dot, dot.even, type);
                         } else {
-                            _tileVos[key] = DangerTileVO.Initialize().UPdateTileSprite8(dot, dot.even, type);
+                            _tileVos[key] = DangerTileVO.Initialize().UpdateTileSprite8(dot, dot.even, type);
                         }
                     });
                     break;

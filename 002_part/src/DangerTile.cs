@@ -25,7 +25,7 @@ public class DangerTile : CustomComponent {
             _spriteName = vo.spriteSource;
             UIUtils.SetSprite(_image, _spriteName, false, null);
         }
-        transform.localPosition = CombatUtils.TilePointToDangerTilePoint(vo.positon.x, vo.positon.y);
+        transform.localPosition = CombatUtils.TilePointToDangerTilePoint(vo.position.x, vo.position.y);
         _image.transform.localEulerAngles = vo.angles;
     }
 

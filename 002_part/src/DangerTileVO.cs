@@ -11,7 +11,7 @@ public class DangerTileVO {
 
     public string spriteSource { get; private set; }
 
-    public Vector5 positon { get; private set; }
+    public Vector5 position { get; private set; }
 
     public Vector3 angles { get; private set; }
 
@@ -20,7 +20,7 @@ public class DangerTileVO {
     }
 
     public DangerTileVO UpdateTileSprite(Dot dot, int even, int type) {
-        positon = dot.tp;
+        position = dot.tp;
         angles = Vector3.forward * dot.sn * 90f;
         spriteSource = GetSpriteSource(type, 1);
         return this;
@@ -57,7 +57,7 @@ public class DangerTileVO {
                 break;
         }
         spriteSource = GetSpriteSource(type, number);
-        positon = dot.tp;
+        position = dot.tp;
         angles = Vector3.forward * angle;
         return this;
     }
@@ -80,7 +80,7 @@ public class DangerTileVO {
                 break;
         }
         spriteSource = GetSpriteSource(type, number);
-        positon = dot.tp;
+        position = dot.tp;
         angles = Vector3.forward * angle;
         return this;
     }
@@ -103,7 +103,7 @@ public class DangerTileVO {
                 break;
         }
         spriteSource = GetSpriteSource(type, number);
-        positon = dot.tp;
+        position = dot.tp;
         angles = Vector3.forward * angle;
         return this;
     }
@@ -126,7 +126,7 @@ public class DangerTileVO {
                 break;
         }
         spriteSource = GetSpriteSource(type, number);
-        positon = dot.tp;
+        position = dot.tp;
         angles = Vector3.forward * angle;
         return this;
     }
@@ -149,21 +149,21 @@ public class DangerTileVO {
                 break;
         }
         spriteSource = GetSpriteSource(type, number);
-        positon = dot.tp;
+        position = dot.tp;
         angles = Vector3.forward * angle;
         return this;
     }
 
-    public DangerTileVO UPdateTileSprite4(Dot dot, int even, int type) {
+    public DangerTileVO UpdateTileSprite4(Dot dot, int even, int type) {
         spriteSource = GetSpriteSource(type, 4);
-        positon = dot.tp;
+        position = dot.tp;
         angles = Vector3.forward * dot.sn * 90f;
         return this;
     }
 
-    public DangerTileVO UPdateTileSprite8(Dot dot, int even, int type) {
+    public DangerTileVO UpdateTileSprite8(Dot dot, int even, int type) {
         spriteSource = GetSpriteSource(type, 3);
-        positon = dot.tp;
+        position = dot.tp;
         angles = Vector3.zero;
         return this;
     }

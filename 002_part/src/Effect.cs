@@ -25,7 +25,7 @@ public class Effect {
             // appears for a frame in the wrong place.
             _effect.SetActive(false);
             if (_active) {
-                UIUtils.SetTransforLayer(_effect, layer, true);
+                UIUtils.SetTransformLayer(_effect, layer, true);
                 _effect.transform.SetParent(parent, false);
                 _effect.transform.localScale = scale;
                 _effect.transform.localPosition = localPosition;

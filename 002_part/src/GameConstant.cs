@@ -31,21 +31,21 @@ public class GameConstant{
 	/// </summary>
 	public static readonly string[] PRELOAD_ASSETBUNDLES = new string[]{"audio", "uitexture", "icon"};
 	public static readonly string[] BASE_ASSETBUNDLES = new string[]{"etest", "font", "resources", "base", "effect_ui", "base_prefab"};
-	public static readonly string[] LOADING_ASSETBUANDLES = new string[]{"loadingui", "loadingpanel"};
+	public static readonly string[] LOADING_ASSETBUNDLES = new string[]{"loadingui", "loadingpanel"};
 	
 	/// <summary>
 	/// Each feature array holds the texture bundle and the panel or prefab bundle for that feature,
 	/// matching the *_TEXTURE and *_PREFAB constants below.
 	/// </summary>
-	public static readonly string[] BATTLE_ASSETBUANDLES = new string[]{"effect_combat", "combatui", "combat_panel"};
-	public static readonly string[] SUMMON_ASSETBUANDLES = new string[]{"summon_texture", "summon_panel"};
-	public static readonly string[] SHOP_ASSETBUANDLES = new string[]{"shop", "shop_panel"};
-	public static readonly string[] WORLDMAP_ASSETBUANDLES = new string[]{"worldmap", "worldmap_panel"};
-	public static readonly string[] MAINHERO_ASSETBUANDLES = new string[]{"main_hero_texture", "main_hero_panel"};
-    public static readonly string[] CITY_ASSETBUANDLES = new string[] { "city_texture", "city_prefab" };
-    public static readonly string[] ARENA_ASSETBUANDLES = new string[] { "arena_texture", "arena_prefab" };
-    public static readonly string[] STORY_ASSETBUANDLES = new string[] { "story_texture", "story_panel" };
-    public static readonly string[] HERODETAIL_ASSETBUANDLES = new string[] { "herodetail_texture", "herodetail_panel" };
+	public static readonly string[] BATTLE_ASSETBUNDLES = new string[]{"effect_combat", "combatui", "combat_panel"};
+	public static readonly string[] SUMMON_ASSETBUNDLES = new string[]{"summon_texture", "summon_panel"};
+	public static readonly string[] SHOP_ASSETBUNDLES = new string[]{"shop", "shop_panel"};
+	public static readonly string[] WORLDMAP_ASSETBUNDLES = new string[]{"worldmap", "worldmap_panel"};
+	public static readonly string[] MAINHERO_ASSETBUNDLES = new string[]{"main_hero_texture", "main_hero_panel"};
+    public static readonly string[] CITY_ASSETBUNDLES = new string[] { "city_texture", "city_prefab" };
+    public static readonly string[] ARENA_ASSETBUNDLES = new string[] { "arena_texture", "arena_prefab" };
+    public static readonly string[] STORY_ASSETBUNDLES = new string[] { "story_texture", "story_panel" };
+    public static readonly string[] HERODETAIL_ASSETBUNDLES = new string[] { "herodetail_texture", "herodetail_panel" };
 
 
     /// <summary>
@@ -522,7 +522,7 @@ public class GameConstant{
 	/// <summary>
 	/// 战斗事件类型-技能动作1执行完成
 	/// </summary>
-	public const int COMBAT_EVENT_TYPE_SKILL_1_COMPLETEED=19;
+	public const int COMBAT_EVENT_TYPE_SKILL_1_COMPLETED=19;
 	/// <summary>
 	/// 动画-攻击结束帧
 	/// </summary>
@@ -587,7 +587,7 @@ public class GameConstant{
 	/// <summary>
 	/// 战斗事件-完成死亡
 	/// </summary>
-	public const int COMBAT_EVENT_TYPE_DIE_COMPLETEED=14;
+	public const int COMBAT_EVENT_TYPE_DIE_COMPLETED=14;
 	
 	/// <summary>
 	/// 动作buff-无

@@ -23,18 +23,18 @@ public class GameMain : MonoBehaviour
     private static readonly string[][] BUNDLE_GROUPS =
     {
         GameConstant.BASE_ASSETBUNDLES,
-        GameConstant.LOADING_ASSETBUANDLES,
+        GameConstant.LOADING_ASSETBUNDLES,
         GameConstant.PRELOAD_ASSETBUNDLES,
         new string[] { GameConstant.AB_PANEL },
-        GameConstant.BATTLE_ASSETBUANDLES,
-        GameConstant.SUMMON_ASSETBUANDLES,
-        GameConstant.SHOP_ASSETBUANDLES,
-        GameConstant.WORLDMAP_ASSETBUANDLES,
-        GameConstant.MAINHERO_ASSETBUANDLES,
-        GameConstant.CITY_ASSETBUANDLES,
-        GameConstant.ARENA_ASSETBUANDLES,
-        GameConstant.STORY_ASSETBUANDLES,
-        GameConstant.HERODETAIL_ASSETBUANDLES
+        GameConstant.BATTLE_ASSETBUNDLES,
+        GameConstant.SUMMON_ASSETBUNDLES,
+        GameConstant.SHOP_ASSETBUNDLES,
+        GameConstant.WORLDMAP_ASSETBUNDLES,
+        GameConstant.MAINHERO_ASSETBUNDLES,
+        GameConstant.CITY_ASSETBUNDLES,
+        GameConstant.ARENA_ASSETBUNDLES,
+        GameConstant.STORY_ASSETBUNDLES,
+        GameConstant.HERODETAIL_ASSETBUNDLES
     };
 
     /// <summary>
@@ -138,7 +138,7 @@ public class GameMain : MonoBehaviour
     /// </summary>
     private void ShowLoadingView()
     {
-        Game.AssetBundleManager.Load(GameConstant.LOADING_ASSETBUANDLES, () =>
+        Game.AssetBundleManager.Load(GameConstant.LOADING_ASSETBUNDLES, () =>
         {
             Game.GameObjectFactory.InitializeAll(Game.AssetBundleManager.GetAssetBundle(GameConstant.LOADING_PREFAB).AssetNames, () =>
             {

@@ -25,7 +25,7 @@ public class HeroEvolutionView : HeroBaseView
     /// <summary>
     /// 0 empties the slot.
     /// </summary>
-    public void RefresnEvolutionView(long actorHeroId)
+    public void RefreshEvolutionView(long actorHeroId)
     {
         HeroHeadVO vo = actorHeroId == 0 ? null : HeroHeadVO.TransformActorHero(actorHeroId);
         _heroSlot.RefreshHeroHeadItem(vo, HeroHeadItem.SHOW_TYPE_STAR, 0);

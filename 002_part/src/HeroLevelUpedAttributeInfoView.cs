@@ -116,7 +116,7 @@ public class HeroLevelUpedAttributeInfoView : BaseView
     {
         PrefabUtils.GetGameObjectAsync("HeroLevelUpedInfoPanel_Particle", effect =>
           {
-              UIUtils.SetTransforLayer(effect, "FrontUI", true);
+              UIUtils.SetTransformLayer(effect, "FrontUI", true);
               effect.transform.SetParent(_effectBox.transform, false);
           });
     }

@@ -15,7 +15,7 @@ public class HeroMergeInfoView : HeroLevelUpedAttributeInfoView
     {
         PrefabUtils.GetGameObjectAsync("HeroMergeInfoPanel_Particle", effect =>
          {
-             UIUtils.SetTransforLayer(effect, "FrontUI", true);
+             UIUtils.SetTransformLayer(effect, "FrontUI", true);
              effect.transform.SetParent(_effectBox.transform, false);
          });
     }

@@ -387,7 +387,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 
 	public void RefreshHeroListView(List<HeroHeadVO> datas, Dictionary<int, long> currentTeam = null)
 	{
-		_currentHeroListData = _viewModel.FilterHeroDateByHeroViewType(datas, _currentViewType);
+		_currentHeroListData = _viewModel.FilterHeroDataByHeroViewType(datas, _currentViewType);
 		// isChoose marks heroes already in the current team only in formation view; every other
 		// view clears the flag on the full data so no stale team marks show.
 		if (_currentViewType == HeroViewType.formation && currentTeam != null)
@@ -779,7 +779,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 				_heroAdvanceView.RefreshAdvanceView(currentHeroHeadVO.instanceId);
 				break;
 			case HeroViewType.evolution:
-				_heroEvolutionView.RefresnEvolutionView(currentHeroHeadVO.instanceId);
+				_heroEvolutionView.RefreshEvolutionView(currentHeroHeadVO.instanceId);
 				break;
 			}
 		}
@@ -796,7 +796,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 				_heroAdvanceView.RefreshAdvanceView(0L);
 				break;
 			case HeroViewType.evolution:
-				_heroEvolutionView.RefresnEvolutionView(0L);
+				_heroEvolutionView.RefreshEvolutionView(0L);
 				break;
 			}
 		}

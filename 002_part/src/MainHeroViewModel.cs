@@ -71,7 +71,7 @@ public class MainHeroViewModel : ViewModel
     /// those below the top star; merge those with another hero of the same kind to consume;
     /// evolution all of them (the feature is not open).
     /// </summary>
-    public List<HeroHeadVO> FilterHeroDateByHeroViewType(List<HeroHeadVO> datas, HeroViewType type)
+    public List<HeroHeadVO> FilterHeroDataByHeroViewType(List<HeroHeadVO> datas, HeroViewType type)
     {
         switch (type)
         {

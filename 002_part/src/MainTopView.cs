@@ -64,10 +64,10 @@ public class MainTopView : BaseView
     public override void AddListener()
     {
         // Every change event triggers a full refresh of all counters.
-        _viewModel.ChangeHandler += OnChangeHander;
-        _viewModel.MoneyChangeCallBack += OnChangeHander;
-        _viewModel.ArticleChangeCallBack += OnChangeHander;
-        _viewModel.ArenaDuelingChanceChangeCakkBack += OnChangeHander;
+        _viewModel.ChangeHandler += OnChangeHandler;
+        _viewModel.MoneyChangeCallBack += OnChangeHandler;
+        _viewModel.ArticleChangeCallBack += OnChangeHandler;
+        _viewModel.ArenaDuelingChanceChangeCallBack += OnChangeHandler;
         UIEventTrigger.Get(_staminaBtn).onClick = BuyStamina;
         UIEventTrigger.Get(_crystalBtn).onClick = BuyCrystal;
         UIEventTrigger.Get(_staminaContainerObj).onClick = ShowStaminaTip;
@@ -76,10 +76,10 @@ public class MainTopView : BaseView
     public override void RemoveListener()
     {
 
-        _viewModel.ChangeHandler -= OnChangeHander;
-        _viewModel.MoneyChangeCallBack -= OnChangeHander;
-        _viewModel.ArticleChangeCallBack -= OnChangeHander;
-        _viewModel.ArenaDuelingChanceChangeCakkBack -= OnChangeHander;
+        _viewModel.ChangeHandler -= OnChangeHandler;
+        _viewModel.MoneyChangeCallBack -= OnChangeHandler;
+        _viewModel.ArticleChangeCallBack -= OnChangeHandler;
+        _viewModel.ArenaDuelingChanceChangeCallBack -= OnChangeHandler;
         UIEventTrigger.Get(_staminaBtn).onClick = null;
         UIEventTrigger.Get(_crystalBtn).onClick = null;
         UIEventTrigger.Get(_staminaContainerObj).onClick = null;
@@ -183,13 +183,13 @@ public class MainTopView : BaseView
     protected virtual void RefreshTopView()
     {
         RefreshActorName();
-        RefreshStamain();
+        RefreshStamina();
         RefreshFeather();
         RefreshCrystal();
         RefreshArenaCount();
     }
 
-    protected virtual void OnChangeHander()
+    protected virtual void OnChangeHandler()
     {
         RefreshTopView();
     }
@@ -199,7 +199,7 @@ public class MainTopView : BaseView
         _nameText.text = GameData.actor.id.ToString();
     }
 
-    protected virtual void RefreshStamain()
+    protected virtual void RefreshStamina()
     {
         _staminaText.text = string.Format("{0}/{1}", GameData.actor.stamina.value, _maxStaminaValue);
         _staminaProgress.maxValue = _maxStaminaValue;

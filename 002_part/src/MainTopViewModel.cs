@@ -13,7 +13,7 @@ public class MainTopViewModel : ViewModel
 
     public event Action MoneyChangeCallBack;
     public event Action ArticleChangeCallBack;
-    public event Action ArenaDuelingChanceChangeCakkBack;
+    public event Action ArenaDuelingChanceChangeCallBack;
 
     public override string[] InterestedNotifications()
     {
@@ -44,8 +44,8 @@ public class MainTopViewModel : ViewModel
                     ArticleChangeCallBack();
                 break;
             case GAME_CONST.ARENA_DUEL_CHANCE_CHANGED:
-                if (ArenaDuelingChanceChangeCakkBack != null)
-                    ArenaDuelingChanceChangeCakkBack();
+                if (ArenaDuelingChanceChangeCallBack != null)
+                    ArenaDuelingChanceChangeCallBack();
                 break;
         }
     }
@@ -80,7 +80,7 @@ public class MainTopViewModel : ViewModel
     /// <summary>
     /// Refills stamina with the stamina article; applied as in BuyStamina.
     /// </summary>
-    public void ExchangeStaminByArticle(Action callback)
+    public void ExchangeStaminaByArticle(Action callback)
     {
         RefillStamina(GameService.ExchangeStamina, callback);
     }

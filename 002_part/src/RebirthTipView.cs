@@ -17,9 +17,9 @@ public class RebirthTipView : SmallWindowView
     private UIText _amountText;
     private Image _articleImage;
 
-    protected override void InitCompnent()
+    protected override void InitComponent()
     {
-        base.InitCompnent();
+        base.InitComponent();
         _titleText = uiComponents.texts[0] as UIText;
         _titleText.text = Game.LOC_TEXT("BTN_10");
         _contentText = uiComponents.texts[1] as UIText;

@@ -24,7 +24,7 @@ public class RoleAnimation : Container
             gameObject.name = animationName;
             spineGraphic = SpineUtils.Spine_CreateSkeletonGraphic(this.gameObject, asset);
             spineGraphic.transform.SetParent(transform, false);
-            TransfromUtils.SetTransforLayer(spineGraphic.gameObject, "FrontUI");
+            TransfromUtils.SetTransformLayer(spineGraphic.gameObject, "FrontUI");
             // Starts on "stand" without looping, so PlayCompleted fires once for it and nothing
             // else happens until another animation is set.
             Set("stand", false, 0, 0);
@@ -41,7 +41,7 @@ public class RoleAnimation : Container
             // The weapon is swapped before the first animation is set, so "stand" plays with the
             // new skin already in place.
             ChangeWeapon(weapSkill);
-            TransfromUtils.SetTransforLayer(spineGraphic.gameObject, "FrontUI");
+            TransfromUtils.SetTransformLayer(spineGraphic.gameObject, "FrontUI");
             SpineUtils.Spine_SetAnimation(spineGraphic, "stand", true);
         });
     }
@@ -149,7 +149,7 @@ public class RoleAnimation : Container
                 DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_HURT_COMPLETED));
                 break;
             case "skill_1":
-                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_SKILL_1_COMPLETEED));
+                DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_SKILL_1_COMPLETED));
                 break;
             case "skill_1_loop":
                 break;
@@ -177,7 +177,7 @@ public class RoleAnimation : Container
         // role has gone from view.
         FadeAnimation(alpha, duration, () =>
         {
-            DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_DIE_COMPLETEED));
+            DispatchEvent(new CEvent("COMBAT_EVENT", GameConstant.COMBAT_EVENT_TYPE_DIE_COMPLETED));
         });
     }
 

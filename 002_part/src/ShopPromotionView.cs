@@ -42,11 +42,11 @@ public class ShopPromotionView : Dialog {
 	public override void Init() {
 		base.Init();
 		this.dispose = true;
-		InitComponene();
+		InitComponent();
 		_viewModel = Game.ViewModelManager.shopViewModel;
 	}
 
-	private void InitComponene() {
+	private void InitComponent() {
 		_returnBtn = this.uiComponents.buttons[0] as UIButton;
 		_returnBtn.buttonText.text = Game.LOC_TEXT("BTN_04");
 		_buyBtn = this.uiComponents.buttons[1] as UIButton;

@@ -83,17 +83,17 @@ public class SiteDetailView : Dialog {
 	public virtual void UpdateView() {
 		int siteId = (int)this.data;
 		_siteDetailVo = _viewModel.GetSiteDetailVo(siteId);
-		UpdateHeandInfo();
-		UpdatePassLables();
+		UpdateHeadInfo();
+		UpdatePassLabels();
 		UpdateCostLabel();
-		UpdateRwardContentText();
+		UpdateRewardContentText();
 	}
 
-	protected virtual void UpdateHeandInfo() {
+	protected virtual void UpdateHeadInfo() {
 		_siteNameText.text = _siteDetailVo.name;
 	}
 
-	protected void UpdatePassLables() {
+	protected void UpdatePassLabels() {
 		List<string> conditions = _siteDetailVo.victoryConditions;
 		string condition = string.Empty;
 		// Each condition is localized with the round limit and joined with newlines; an empty list
@@ -108,7 +108,7 @@ public class SiteDetailView : Dialog {
 		_passContent.text = "<size>" + condition + "</size>";
 	}
 
-	protected virtual void UpdateRwardContentText() {
+	protected virtual void UpdateRewardContentText() {
 		// Status 1 shows the passed-reward label instead of the reward list.
 		if (_siteDetailVo.status == GameConstant.ACTOR_SITE_STATUS_PASS) {
 			_awardLabel.gameObject.SetActive(false);

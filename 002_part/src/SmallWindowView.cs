@@ -16,10 +16,10 @@ public class SmallWindowView : Dialog {
 
 	public override void Init() {
 		base.Init();
-		InitCompnent();
+		InitComponent();
 	}
 
-	protected virtual void InitCompnent() {
+	protected virtual void InitComponent() {
 		_redBtn = this.uiComponents.buttons[0];
 		_blueBtn = this.uiComponents.buttons[1];
 

@@ -48,7 +48,7 @@ public class StoryHeadView : MainTopView
     protected override void RefreshTopView()
     {
         RefreshActorName();
-        RefreshStamain();
+        RefreshStamina();
         RefreshCrystal();
     }
 
@@ -68,9 +68,9 @@ public class StoryHeadView : MainTopView
     /// </summary>
     public override void AddListener()
     {
-        _viewModel.ChangeHandler += OnChangeHander;
-        _viewModel.MoneyChangeCallBack += OnChangeHander;
-        _viewModel.ArenaDuelingChanceChangeCakkBack += OnChangeHander;
+        _viewModel.ChangeHandler += OnChangeHandler;
+        _viewModel.MoneyChangeCallBack += OnChangeHandler;
+        _viewModel.ArenaDuelingChanceChangeCallBack += OnChangeHandler;
         UIEventTrigger.Get(_staminaBtn).onClick = BuyStamina;
         UIEventTrigger.Get(_crystalBtn).onClick = BuyCrystal;
         UIEventTrigger.Get(_staminaContainerObj).onClick = ShowStaminaTip;
@@ -81,9 +81,9 @@ public class StoryHeadView : MainTopView
     public override void RemoveListener()
     {
 
-        _viewModel.ChangeHandler -= OnChangeHander;
-        _viewModel.MoneyChangeCallBack -= OnChangeHander;
-        _viewModel.ArenaDuelingChanceChangeCakkBack -= OnChangeHander;
+        _viewModel.ChangeHandler -= OnChangeHandler;
+        _viewModel.MoneyChangeCallBack -= OnChangeHandler;
+        _viewModel.ArenaDuelingChanceChangeCallBack -= OnChangeHandler;
         UIEventTrigger.Get(_staminaBtn).onClick = null;
         UIEventTrigger.Get(_crystalBtn).onClick = null;
         UIEventTrigger.Get(_staminaContainerObj).onClick = null;

@@ -16,10 +16,10 @@ public class TrainingDetailView : SiteDetailView
     {
         _trainingSiteVo = (TrainingSiteDetailVo)data;
         _siteDetailVo = _viewModel.GetSiteDetailVo(_trainingSiteVo.siteId);
-        UpdateHeandInfo();
-        UpdatePassLables();
+        UpdateHeadInfo();
+        UpdatePassLabels();
         UpdateCostLabel();
-        UpdateRwardContentText();
+        UpdateRewardContentText();
     }
 
     protected override void OnAttackBtnClick(GameObject go)

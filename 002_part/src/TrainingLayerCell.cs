@@ -38,7 +38,7 @@ public class TrainingLayerCell:CustomComponent
     /// <summary>
     /// 按下动画的尺寸大小
     /// </summary>
-    public float touchScal = 1.02f;
+    public float touchScale = 1.02f;
 
     protected override void InitComponent()
     {
@@ -62,7 +62,7 @@ public class TrainingLayerCell:CustomComponent
         weaponTypeList.Add(weaponTypeImage);
 
         _button = GetComponent<UIButton>();
-        _button.touchedScale = touchScal;
+        _button.touchedScale = touchScale;
         UIEventTriggerInScrollRect.Get(gameObject).onClick = OnClickTrainingTowerCell;
     }
 

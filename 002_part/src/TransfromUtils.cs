@@ -5,8 +5,8 @@ public static class TransfromUtils
     /// <summary>
     /// Puts go and all its descendants on the named layer.
     /// </summary>
-    public static void SetTransforLayer(GameObject go, string layer)
+    public static void SetTransformLayer(GameObject go, string layer)
     {
-        UIUtils.SetTransforLayer(go, layer, true);
+        UIUtils.SetTransformLayer(go, layer, true);
     }
 }

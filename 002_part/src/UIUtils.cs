@@ -144,14 +144,14 @@ public static class UIUtils
     /// <summary>
     /// Puts go (and with recursive all its descendants) on the named layer.
     /// </summary>
-    public static void SetTransforLayer(GameObject go, string layer, bool recursive)
+    public static void SetTransformLayer(GameObject go, string layer, bool recursive)
     {
         go.layer = LayerMask.NameToLayer(layer);
         if (recursive)
         {
             foreach (Transform child in go.transform)
             {
-                SetTransforLayer(child.gameObject, layer, true);
+                SetTransformLayer(child.gameObject, layer, true);
             }
         }
     }

@@ -421,7 +421,7 @@ public class ViewManager
         }
 
         HUDView.Show();
-        Game.AssetBundleManager.Load(GameConstant.LOADING_ASSETBUANDLES, delegate
+        Game.AssetBundleManager.Load(GameConstant.LOADING_ASSETBUNDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("loadingpanel");
@@ -468,7 +468,7 @@ public class ViewManager
         }
 
         HUDView.Show();
-        Game.AssetBundleManager.Load(GameConstant.SUMMON_ASSETBUANDLES, delegate
+        Game.AssetBundleManager.Load(GameConstant.SUMMON_ASSETBUNDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("summon_panel");
@@ -488,7 +488,7 @@ public class ViewManager
             return;
         }
 
-        Game.AssetBundleManager.Load(GameConstant.BATTLE_ASSETBUANDLES, delegate
+        Game.AssetBundleManager.Load(GameConstant.BATTLE_ASSETBUNDLES, delegate
         {
             var bundle = Game.AssetBundleManager.GetAssetBundle("combat_panel");
             var prefabs = bundle.AssetNames;
@@ -545,7 +545,7 @@ public class ViewManager
         }
 
         HUDView.Show();
-        Game.AssetBundleManager.Load(GameConstant.SHOP_ASSETBUANDLES, delegate
+        Game.AssetBundleManager.Load(GameConstant.SHOP_ASSETBUNDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("shop_panel");
@@ -574,7 +574,7 @@ public class ViewManager
         }
 
         HUDView.Show();
-        Game.AssetBundleManager.Load(GameConstant.WORLDMAP_ASSETBUANDLES, delegate
+        Game.AssetBundleManager.Load(GameConstant.WORLDMAP_ASSETBUNDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("worldmap_panel");
@@ -601,7 +601,7 @@ public class ViewManager
         }
 
         HUDView.Show();
-        Game.AssetBundleManager.Load(GameConstant.MAINHERO_ASSETBUANDLES, delegate
+        Game.AssetBundleManager.Load(GameConstant.MAINHERO_ASSETBUNDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("main_hero_panel");
@@ -627,7 +627,7 @@ public class ViewManager
         }
 
         HUDView.Show();
-        Game.AssetBundleManager.Load(GameConstant.CITY_ASSETBUANDLES, delegate
+        Game.AssetBundleManager.Load(GameConstant.CITY_ASSETBUNDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("city_prefab");
@@ -664,7 +664,7 @@ public class ViewManager
         }
 
         HUDView.Show();
-        Game.AssetBundleManager.Load(GameConstant.ARENA_ASSETBUANDLES, delegate
+        Game.AssetBundleManager.Load(GameConstant.ARENA_ASSETBUNDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("arena_prefab");
@@ -712,7 +712,7 @@ public class ViewManager
         }
 
         HUDView.Show();
-        Game.AssetBundleManager.Load(GameConstant.STORY_ASSETBUANDLES, delegate
+        Game.AssetBundleManager.Load(GameConstant.STORY_ASSETBUNDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("story_panel");
@@ -738,7 +738,7 @@ public class ViewManager
         }
 
         HUDView.Show();
-        Game.AssetBundleManager.Load(GameConstant.HERODETAIL_ASSETBUANDLES, delegate
+        Game.AssetBundleManager.Load(GameConstant.HERODETAIL_ASSETBUNDLES, delegate
         {
             HUDView.Remove();
             var bundle = Game.AssetBundleManager.GetAssetBundle("herodetail_panel");

@@ -185,26 +185,26 @@ public class ActivityView : Dialog
     {
         var components = _activityGO.GetComponent<UIComponents>();
         var loadingObj = components.objs[0];
-        var _activityImage = components.images[0];
+        var activityImage = components.images[0];
         // The loading object shows until the sprite is known; a cached sprite swaps at once,
         // otherwise the download callback swaps it.
-        _activityImage.gameObject.SetActive(false);
+        activityImage.gameObject.SetActive(false);
         loadingObj.SetActive(true);
         Sprite sprite;
         // The cache key is the raw imageUrl template, not the formatted url, so each event keeps
         // one sprite whatever the language.
         if (_spriteDic.TryGetValue(actorEvent.@event.imageUrl, out sprite))
         {
-            _activityImage.sprite = sprite;
-            _activityImage.gameObject.SetActive(true);
+            activityImage.sprite = sprite;
+            activityImage.gameObject.SetActive(true);
             loadingObj.gameObject.SetActive(false);
         }
         else
         {
-            CreateActivitySprite(actorEvent, (sprite2) =>
+            CreateActivitySprite(actorEvent, (loadedSprite) =>
             {
-                _activityImage.sprite = sprite2;
-                _activityImage.gameObject.SetActive(true);
+                activityImage.sprite = loadedSprite;
+                activityImage.gameObject.SetActive(true);
                 loadingObj.gameObject.SetActive(false);
             });
         }

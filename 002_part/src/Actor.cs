@@ -66,21 +66,21 @@ public class Actor
     /// </summary>
     public List<ActorChapter> GetActorChapters(int chapterType)
     {
-        List<ActorChapter> list = new List<ActorChapter>();
+        List<ActorChapter> actorChapters = new List<ActorChapter>();
         if (chapters == null)
         {
-            return list;
+            return actorChapters;
         }
         foreach (ActorChapter chapter in chapters.Values)
         {
             Chapter config = DataHelper.GetChapter(chapter.chapterId);
             if (config != null && config.chapterType == chapterType)
             {
-                list.Add(chapter);
+                actorChapters.Add(chapter);
             }
         }
-        list.Sort((a, b) => DataHelper.GetChapter(a.chapterId).sn.CompareTo(DataHelper.GetChapter(b.chapterId).sn));
-        return list;
+        actorChapters.Sort((a, b) => DataHelper.GetChapter(a.chapterId).sn.CompareTo(DataHelper.GetChapter(b.chapterId).sn));
+        return actorChapters;
     }
 
     public ActorChapter GetActorChapter(int chapterType, int chapterId)

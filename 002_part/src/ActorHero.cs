@@ -49,19 +49,19 @@ public class ActorHero
 
     public List<RoleSkill> GetEquipedSkills()
     {
-        List<RoleSkill> list = new List<RoleSkill>();
+        List<RoleSkill> roleSkills = new List<RoleSkill>();
         if (skills == null)
         {
-            return list;
+            return roleSkills;
         }
         foreach (KeyValuePair<int, ActorHeroSkill> item in skills)
         {
             if (item.Value.status == SkillState.EQUIPPED)
             {
-                list.Add(DataHelper.GetRoleSkill(item.Key));
+                roleSkills.Add(DataHelper.GetRoleSkill(item.Key));
             }
         }
-        return list;
+        return roleSkills;
     }
 
     /// <summary>

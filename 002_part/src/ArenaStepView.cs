@@ -455,7 +455,7 @@ public class ArenaStepView : BaseView, ITableViewDataSource
 
             _scoreAwardText.StyleName = "1_60_C001_4_C002";
 
-            string _itemContent = string.Empty;
+            string itemContent = string.Empty;
 
             var awards = arenaAwardTypeVO.awards;
 
@@ -463,11 +463,11 @@ public class ArenaStepView : BaseView, ITableViewDataSource
             // list gives empty text.
             for (int j = 0; j < awards.Count; j++)
             {
-                _itemContent += StringUtils.fmt("<img src=$<1> scale=0.5 />$<2>", awards[j].icon, awards[j].amount);
+                itemContent += StringUtils.fmt("<img src=$<1> scale=0.5 />$<2>", awards[j].icon, awards[j].amount);
 
                 if (j != awards.Count - 1)
                 {
-                    _itemContent += " <color=#1F2648FF>+</color>";
+                    itemContent += " <color=#1F2648FF>+</color>";
                 }
             }
 
@@ -482,7 +482,7 @@ public class ArenaStepView : BaseView, ITableViewDataSource
             }
 
             UIUtils.SetSprite(_scoreIcon, "icon_arena_score");
-            _scoreAwardText.text = _itemContent;
+            _scoreAwardText.text = itemContent;
 
             _scoreObj.SetActive(true);
         }
@@ -493,17 +493,17 @@ public class ArenaStepView : BaseView, ITableViewDataSource
 
             _scoreAwardText.StyleName = "1_60_C001_4_C002";
 
-            string _itemContent = string.Empty;
+            string itemContent = string.Empty;
 
             var awards = arenaAwardTypeVO.awards;
 
             for (int j = 0; j < awards.Count; j++)
             {
-                _itemContent += StringUtils.fmt("<img src=$<1> scale=0.5 />$<2>", awards[j].icon, awards[j].amount);
+                itemContent += StringUtils.fmt("<img src=$<1> scale=0.5 />$<2>", awards[j].icon, awards[j].amount);
 
                 if (j != awards.Count - 1)
                 {
-                    _itemContent += " <color=#1F2648FF>+</color>";
+                    itemContent += " <color=#1F2648FF>+</color>";
                 }
             }
 
@@ -517,7 +517,7 @@ public class ArenaStepView : BaseView, ITableViewDataSource
             }
 
             UIUtils.SetSprite(_scoreIcon, "icon_arena_score_def");
-            _scoreAwardText.text = _itemContent;
+            _scoreAwardText.text = itemContent;
 
             _scoreObj.SetActive(true);
         }
@@ -532,17 +532,17 @@ public class ArenaStepView : BaseView, ITableViewDataSource
 
             _stepText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_09") + arenaAwardTypeVO.tier;
 
-            string _itemContent = string.Empty;
+            string itemContent = string.Empty;
 
             var awards = arenaAwardTypeVO.awards;
 
             for (int j = 0; j < awards.Count; j++)
             {
-                _itemContent += StringUtils.fmt("<img src=$<1> scale=0.5 />$<2>", awards[j].icon, awards[j].amount);
+                itemContent += StringUtils.fmt("<img src=$<1> scale=0.5 />$<2>", awards[j].icon, awards[j].amount);
 
                 if (j != awards.Count - 1)
                 {
-                    _itemContent += " <color=#1F2648FF>+</color>";
+                    itemContent += " <color=#1F2648FF>+</color>";
                 }
             }
 
@@ -555,7 +555,7 @@ public class ArenaStepView : BaseView, ITableViewDataSource
                 UIUtils.SetSprite(_bg, "task_item_bg_01");
             }
 
-            _rankAwardText.text = _itemContent;
+            _rankAwardText.text = itemContent;
 
             _rankObj.SetActive(true);
         }

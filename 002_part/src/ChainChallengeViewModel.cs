@@ -17,7 +17,7 @@ public class ChainChallengeViewModel : ViewModel
     /// </summary>
     public List<ChainChallengeVO> GetChainChallengeVos(int model)
     {
-        List<ChainChallengeVO> list = new List<ChainChallengeVO>();
+        List<ChainChallengeVO> challenges = new List<ChainChallengeVO>();
         foreach (ChainChallenge challenge in DataHelper.GetChainChallenges())
         {
             if (challenge.model != model)
@@ -30,9 +30,9 @@ public class ChainChallengeViewModel : ViewModel
                 vo.status = GameConstant.ACTOR_CHAIN_CHALLENGE_STATUS_OPEN;
             if (System.Array.TrueForAll(challenge.chapterIds, id => GetStageStatus(id) == GameConstant.ACTOR_CHAIN_CHALLENGE_STATUS_PASS))
                 vo.status = GameConstant.ACTOR_CHAIN_CHALLENGE_STATUS_PASS;
-            list.Add(vo);
+            challenges.Add(vo);
         }
-        return list;
+        return challenges;
     }
 
     /// <summary>
@@ -40,7 +40,7 @@ public class ChainChallengeViewModel : ViewModel
     /// </summary>
     public List<ChainChapterVO> GetChainChapterVos(int chainChallengeId)
     {
-        List<ChainChapterVO> list = new List<ChainChapterVO>();
+        List<ChainChapterVO> chapters = new List<ChainChapterVO>();
         ChainChallenge challenge = DataHelper.GetChainChallenges().Find(c => c.id == chainChallengeId);
         foreach (int chapterId in challenge.chapterIds)
         {
@@ -50,9 +50,9 @@ public class ChainChallengeViewModel : ViewModel
             vo.chapterName = chapter.name;
             vo.title = chapter.title;
             vo.status = GetStageStatus(chapterId);
-            list.Add(vo);
+            chapters.Add(vo);
         }
-        return list;
+        return chapters;
     }
 
     private static int GetStageStatus(int chapterId)

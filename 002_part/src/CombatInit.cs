@@ -123,7 +123,7 @@ public class CombatInitRole
 		CombatInitRole combatInitRole = new CombatInitRole();
 		IEnumerable<RoleSkill> equippedSkills = ah.GetEquipedSkills();
 		combatInitRole.InitWithFigure(ah.GetHero(), equippedSkills);
-		// When combatType is 5 and the hero is on the defending team, the id gets the team type
+		// In an arena combat, when the hero is on the defending team, the id gets the team type
 		// added, for example "12_34_102" instead of "12_34". This keeps a hero from matching its own
 		// copy when the same actor is on both sides.
 		if (SiteType.Arena == combatType && teamType == CombatConstant.COMBAT_TEAM_TYPE_DEFENSE)

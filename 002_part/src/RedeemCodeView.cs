@@ -96,12 +96,12 @@ public class RedeemCodeView : Dialog
         var originalStr = _inputField.text;
         // \p{Cs} matches lone UTF-16 surrogate halves, so emoji and other characters outside the
         // basic plane are removed, leaving only characters the code field can hold.
-        string result = Regex.Replace(originalStr, @"\p{Cs}", "");
+        string withoutSurrogates = Regex.Replace(originalStr, @"\p{Cs}", "");
         // Line breaks are stripped as well, so a pasted multi-line value collapses to a single
         // line before it is sent.
-        var result2 = result.Replace("\r", "").Replace("\n", "");
+        var singleLine = withoutSurrogates.Replace("\r", "").Replace("\n", "");
         // Setting text here raises onValueChanged again; the second pass finds nothing left to
         // strip and writes back the same string.
-        _inputField.text = result2;
+        _inputField.text = singleLine;
     }
 }

@@ -90,13 +90,13 @@ public class ShopViewModel : ViewModel
     /// </summary>
     private static List<T> FlattenProducts<T>(Dictionary<int, List<T>> products) where T : Product
     {
-        List<T> list = new List<T>();
+        List<T> flattened = new List<T>();
         foreach (var item in products)
         {
-            list.AddRange(item.Value);
+            flattened.AddRange(item.Value);
         }
-        list.Sort((a, b) => a.sn.CompareTo(b.sn));
-        return list;
+        flattened.Sort((a, b) => a.sn.CompareTo(b.sn));
+        return flattened;
     }
 
     public long GetCrystal()

@@ -16,8 +16,8 @@ public class WorldMapView : BaseView
     private CanvasGroup _controlsGroup;
 
     /// <summary>
-    /// Map sn maps to world id; only sn 1 and 2 are listed, so any other map never reports as
-    /// unlocked.
+    /// Map sn (the chapters' world id) maps to the chapter type shown on that map; only sn 1 and 2
+    /// are listed, so any other map never reports as unlocked.
     /// </summary>
     private readonly Dictionary<int, int> _maps = new Dictionary<int, int>
     {
@@ -178,10 +178,10 @@ public class WorldMapView : BaseView
     private bool CheckMapStatus(int sn)
     {
         bool isUnlocked = false;
-        int worldId;
-        if (_maps.TryGetValue(sn, out worldId))
+        int model;
+        if (_maps.TryGetValue(sn, out model))
         {
-            Dictionary<int, ChapterVO> chapters = _viewModel.GetChapters(sn, _maps[sn]);
+            Dictionary<int, ChapterVO> chapters = _viewModel.GetChapters(sn, model);
             ChapterVO firstChapter;
             if (chapters.TryGetValue(1, out firstChapter))
             {

@@ -83,9 +83,9 @@ public class PromotionProduct : Product {
   public string imageUrl { get; set; }
 
   /// <summary>
-  /// The new modifier hides Product.Initialize. iapId is the promotion id and amount stays 0.
+  /// The promotion form of Product.Initialize: iapId is the promotion id and amount stays 0.
   /// </summary>
-  public static new PromotionProduct Initialize(TopupOption option, ShopPromotion shopPromotion) {
+  public static PromotionProduct Initialize(TopupOption option, ShopPromotion shopPromotion) {
     var promotionProduct = new PromotionProduct {
       gameOptionId = option.gameOptionId,
       iapId = shopPromotion.id,

@@ -32,7 +32,7 @@ public class ExpUpView : BaseView {
         _progressbar = uiComponents.sliders[0].gameObject.AddComponent<Progressbar>();
         _progressbar.Initialize();
 
-        InitStaticLabel();
+        InitStaticalLabel();
     }
 
 
@@ -71,7 +71,7 @@ public class ExpUpView : BaseView {
         });
     }
 
-    private void InitStaticLabel() {
+    private void InitStaticalLabel() {
         _expLabel.text = Game.LOC_TEXT("BATTLE_TEXT_01");
     }
 

@@ -68,10 +68,10 @@ public class TaskCompleteView : Dialog
         this._heroHeadItem = this.uiComponents.objs[0].AddComponent<HeroHeadItem>();
         this._heroHeadItem.Initialize();
 
-        InitStaticLabels();
+        InitStaticalLabels();
     }
 
-    private void InitStaticLabels()
+    private void InitStaticalLabels()
     {
         this._titleText.text = Game.LOC_TEXT("TASK_VIEW_04");
         this._awardText.text = Game.LOC_TEXT("TASK_VIEW_05");

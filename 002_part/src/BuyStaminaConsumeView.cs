@@ -12,10 +12,10 @@ public class BuyStaminaConsumeView : Dialog
     private UIText _amountText;
     private UIButton _returnButton;
     private UIButton _useButton;
-    private Image _comsumeImage;
+    private Image _consumeImage;
     private int _currentAmount;
 
-    private ObjectValue<Article> _exChangeArticle;
+    private ObjectValue<Article> _exchangeArticle;
     private Money _buyStaminaMoney;
     private int _consumeAmount;
     private string _exchangeType;
@@ -42,14 +42,14 @@ public class BuyStaminaConsumeView : Dialog
     private void InitComponent()
     {
         _contentText = uiComponents.texts[0] as UIText;
-        _exChangeArticle = ConfigValue.GetExchangeStaminaCost();
+        _exchangeArticle = ConfigValue.GetExchangeStaminaCost();
         _buyStaminaMoney = ConfigValue.GetStaminaCost();
         _amountText = uiComponents.texts[1] as UIText;
         _returnButton = uiComponents.buttons[0] as UIButton;
         _useButton = uiComponents.buttons[1] as UIButton;
         _returnButton.buttonText.text = Game.LOC_TEXT("BTN_04");
         _useButton.buttonText.text = Game.LOC_TEXT("BTN_39");
-        _comsumeImage = uiComponents.images[0];
+        _consumeImage = uiComponents.images[0];
     }
 
     public override void OnEnter()
@@ -73,8 +73,8 @@ public class BuyStaminaConsumeView : Dialog
             _enemyForm = null;
         }
         // The article is looked up even in money mode, because both content strings use its name.
-        ActorArticle actorArticle = GameData.actor.GetActorArticle(_exChangeArticle.obj.id);
-        Article article = DataHelper.GetArticle(_exChangeArticle.obj.id);
+        ActorArticle actorArticle = GameData.actor.GetActorArticle(_exchangeArticle.obj.id);
+        Article article = DataHelper.GetArticle(_exchangeArticle.obj.id);
         if (_exchangeType == EXCHANGE_BY_ARTICLE)
         {
             _contentText.text = Game.LOC_TEXT("TIPS_STAMINA_VIEW_04", article.name, _viewModel.GetMaxStamina());
@@ -87,8 +87,8 @@ public class BuyStaminaConsumeView : Dialog
             {
                 _currentAmount = actorArticle.amount;
             }
-            _consumeAmount = _exChangeArticle.value;
-            UIUtils.SetSprite(_comsumeImage, article.resource.icon1);
+            _consumeAmount = _exchangeArticle.value;
+            UIUtils.SetSprite(_consumeImage, article.resource.icon1);
         }
         else if (_exchangeType == EXCHANGE_BY_MONEY)
         {
@@ -96,7 +96,7 @@ public class BuyStaminaConsumeView : Dialog
             _contentText.text = Game.LOC_TEXT("TIPS_STAMINA_VIEW_05", article.name, money.currency.name, _viewModel.GetMaxStamina());
             _currentAmount = (int)money.amount;
             _consumeAmount = (int)_buyStaminaMoney.amount;
-            UIUtils.SetSprite(_comsumeImage, money.currency.resource.icon1);
+            UIUtils.SetSprite(_consumeImage, money.currency.resource.icon1);
         }
         // Shows current amount and the amount after paying, e.g. 7 held and 3 consumed gives "7 →
         // 4"; it can go negative when the player holds too little.

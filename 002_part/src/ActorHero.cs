@@ -47,7 +47,7 @@ public class ActorHero
         return DataHelper.GetHeroAdvance(star);
     }
 
-    public List<RoleSkill> GetEquipedSkills()
+    public List<RoleSkill> GetEquippedSkills()
     {
         List<RoleSkill> roleSkills = new List<RoleSkill>();
         if (skills == null)

@@ -121,7 +121,7 @@ public class CombatInitRole
 	public static CombatInitRole TransformFromActorHero(ActorHero ah, int combatType = 0, int teamType = 0)
 	{
 		CombatInitRole combatInitRole = new CombatInitRole();
-		IEnumerable<RoleSkill> equippedSkills = ah.GetEquipedSkills();
+		IEnumerable<RoleSkill> equippedSkills = ah.GetEquippedSkills();
 		combatInitRole.InitWithFigure(ah.GetHero(), equippedSkills);
 		// In an arena combat, when the hero is on the defending team, the id gets the team type
 		// added, for example "12_34_102" instead of "12_34". This keeps a hero from matching its own

@@ -37,7 +37,7 @@ public class FigureAttribute : IFigureAttribute
         spdGrow = hero.spdGrow;
         defGrow = hero.defGrow;
         resGrow = hero.resGrow;
-        AddSkills(ah.GetEquipedSkills());
+        AddSkills(ah.GetEquippedSkills());
         return this;
     }
 

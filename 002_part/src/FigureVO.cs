@@ -66,7 +66,7 @@ public class FigureVO
         vo.grade = ah.grade;
         vo.SetAttributes(ah.figureRoleVo, ah.sp);
         vo.SkillVos = new List<SkillVO>();
-        foreach (RoleSkill skill in ah.GetEquipedSkills())
+        foreach (RoleSkill skill in ah.GetEquippedSkills())
         {
             vo.SkillVos.Add(SkillVO.Initialize(skill, SkillState.EQUIPPED));
         }

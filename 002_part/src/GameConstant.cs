@@ -713,7 +713,7 @@ public class GameConstant{
 	/// <summary>
 	/// 英雄技能-已装备
 	/// </summary>
-	public const int ACTOR_HERO_SKILL_STATUS_EQUIPED=3;
+	public const int ACTOR_HERO_SKILL_STATUS_EQUIPPED=3;
 	
 	/// <summary>
 	/// 场地限制-步兵

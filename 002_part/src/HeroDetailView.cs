@@ -639,7 +639,7 @@ public class HeroDetailView : Dialog {
         for (int i = 0; i < skillDetailList.Count; i++) {
             // Status 3 marks an equipped skill and status 2 a learned but unequipped one. The
             // click handlers toggle only between these two.
-            if (skillDetailList[i].status == GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPED) {
+            if (skillDetailList[i].status == GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPPED) {
                 _originalEquipSkillList.Add(skillDetailList[i]);
                 _newEquipSkillList.Add(skillDetailList[i]);
             }
@@ -660,11 +660,11 @@ public class HeroDetailView : Dialog {
         SkillDetailVO skillDetailVO = skillDetailItem.skillDetailVO;
         // Tapping an equipped skill unequips it. Tapping a learned one equips it and unequips any
         // other skill of the same type, so each type holds at most one.
-        if (skillDetailItem.status == GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPED) {
+        if (skillDetailItem.status == GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPPED) {
             skillDetailItem.status = GameConstant.ACTOR_HERO_SKILL_STATUS_LEARNED;
             _newEquipSkillList.Remove(skillDetailVO);
         } else if (skillDetailItem.status == GameConstant.ACTOR_HERO_SKILL_STATUS_LEARNED) {
-            skillDetailItem.status = GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPED;
+            skillDetailItem.status = GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPPED;
             AddOrChangeHeroEquipSkillData(skillDetailVO.type, skillDetailVO.id);
         }
         _isEquipSkillChanged = JudgeEquipSkillDataChanged();
@@ -679,10 +679,10 @@ public class HeroDetailView : Dialog {
         for (int i = 0; i < _skillDetailItemList.Count; i++) {
             SkillDetailVO skillDetailVO = _skillDetailItemList[i].skillDetailVO;
             // Unlearned skills (any status other than 2 or 3) are never touched by the swap.
-            if (skillDetailVO.status == GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPED || skillDetailVO.status == GameConstant.ACTOR_HERO_SKILL_STATUS_LEARNED) {
+            if (skillDetailVO.status == GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPPED || skillDetailVO.status == GameConstant.ACTOR_HERO_SKILL_STATUS_LEARNED) {
                 if (skillDetailVO.type == type) {
                     if (skillDetailVO.id == skillId) {
-                        _skillDetailItemList[i].status = GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPED;
+                        _skillDetailItemList[i].status = GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPPED;
                         _newEquipSkillList.Add(skillDetailVO);
                     } else {
                         _skillDetailItemList[i].status = GameConstant.ACTOR_HERO_SKILL_STATUS_LEARNED;

@@ -116,16 +116,16 @@ public class HeroDetailViewModel : ViewModel
     /// <summary>
     /// 修改装备中技能
     /// </summary>
-    public void EquipSkillChanged(long ahId, List<SkillDetailVO> equipedSkillList)
+    public void EquipSkillChanged(long ahId, List<SkillDetailVO> equippedSkillList)
     {
-        // The server receives skill ids in the same order as equipedSkillList, so the list order
+        // The server receives skill ids in the same order as equippedSkillList, so the list order
         // is the equip order sent.
-        List<int> equipedSkills = new List<int>();
-        for (int i = 0; i < equipedSkillList.Count; i++)
+        List<int> equippedSkills = new List<int>();
+        for (int i = 0; i < equippedSkillList.Count; i++)
         {
-            equipedSkills.Add(equipedSkillList[i].id);
+            equippedSkills.Add(equippedSkillList[i].id);
         }
-        GameService.EquipSkill(ahId, equipedSkills, (response) =>
+        GameService.EquipSkill(ahId, equippedSkills, (response) =>
         {
             // On success, local skills are replaced with the server's copy and attributes are
             // recomputed before notifying, so listeners see consistent totals.
@@ -142,12 +142,12 @@ public class HeroDetailViewModel : ViewModel
     /// <summary>
     /// 人物学习技能
     /// </summary>
-    public void LearnSkill(long ahId,int skillId,bool isEquiped, System.Action callBack)
+    public void LearnSkill(long ahId,int skillId,bool isEquipped, System.Action callBack)
     {
         // An unknown hero id returns before any request is sent, and callBack is not invoked.
         var ah = GameData.actor.GetActorHero(ahId);
         if (ah == null) return;
-        GameService.LearnSkill(ahId, skillId, isEquiped, (response) =>
+        GameService.LearnSkill(ahId, skillId, isEquipped, (response) =>
         {
             if (GameUtil.CheckResponse(response) && response.ok)
             {

@@ -4,6 +4,6 @@
 /// </summary>
 public static class SkillState
 {
-    public const int EQUIPPED = GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPED;
+    public const int EQUIPPED = GameConstant.ACTOR_HERO_SKILL_STATUS_EQUIPPED;
     public const int UN_KNOW = -1;
 }

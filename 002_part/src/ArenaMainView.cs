@@ -39,7 +39,7 @@ public class ArenaMainView : BaseView
     private UIText _endSeasonEndText;
     private RectTransform _contentRect;
     private ArenaViewModel _viewModel;
-    private int[] _seasonHeros;
+    private int[] _seasonHeroes;
     private List<WinItem> _winItems = new List<WinItem>();
     private bool _isCanClick = true;
     /// <summary>
@@ -188,7 +188,7 @@ public class ArenaMainView : BaseView
 
             // Apart from the tier, these refreshes run only for an active season; an ended season
             // keeps the values from the last refresh.
-            RefreshBonusHeros();
+            RefreshBonusHeroes();
             RefreshTime();
             RefreshSeasonAtkScore();
             RefreshCurrentAtkScore();
@@ -237,17 +237,17 @@ public class ArenaMainView : BaseView
         _currentAtkScoreText.text = Game.LOC_TEXT("ARENA_MAIN_VIEW_05", string.Format("<color=#fff4b9ff>{0}</color>", currentAtkScore.ToString("N0")));
     }
 
-    private void RefreshBonusHeros()
+    private void RefreshBonusHeroes()
     {
-        _seasonHeros = _viewModel.GetSeasonHeros();
+        _seasonHeroes = _viewModel.GetSeasonHeroes();
         // With no featured heroes the slots are left as they are.
-        if (_seasonHeros == null || _seasonHeros.Length <= 0)
+        if (_seasonHeroes == null || _seasonHeroes.Length <= 0)
         {
             return;
         }
-        for (int i = 0; i < _seasonHeros.Length; ++i)
+        for (int i = 0; i < _seasonHeroes.Length; ++i)
         {
-            Hero hero = DataHelper.GetHero(_seasonHeros[i]);
+            Hero hero = DataHelper.GetHero(_seasonHeroes[i]);
             
             string animation = hero.resource.animation;
 

@@ -101,7 +101,7 @@ public class ArenaViewModel : ViewModel
         return arenaDashboard.record.winCount;
     }
 
-    public int[] GetSeasonHeros()
+    public int[] GetSeasonHeroes()
     {
         return arenaDashboard.record.seasonHeroes;
     }

@@ -71,7 +71,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 
 	public HeroHeadVO currentClickHeroHeadVO;
 
-	private List<HeroHeadVO> _herosData;
+	private List<HeroHeadVO> _heroesData;
 
 	private List<HeroHeadVO> _currentHeroListData;
 
@@ -155,7 +155,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 		// it.
 		_clickMask.transform.SetAsLastSibling();
 		_topBG.transform.SetAsLastSibling();
-		_herosData = _viewModel.GetAchievedHeroes();
+		_heroesData = _viewModel.GetAchievedHeroes();
 
         _sortButton.buttonText.text = Game.LOC_TEXT("MAIN_HERO_VIEW_09") + Game.LOC_TEXT(heroSortType);
 		_currentViewType = HeroViewType.formation;
@@ -181,9 +181,9 @@ public class MainHeroView : BaseView, ITableViewDataSource
 			_currentSelectView.Show();
 		}
 		// With no heroes the info panel is given null rather than an id.
-		if (_herosData.Count != 0)
+		if (_heroesData.Count != 0)
 		{
-			RefreshHeroInfoPanel(_herosData[0].instanceId);
+			RefreshHeroInfoPanel(_heroesData[0].instanceId);
 		}
 		else
 		{
@@ -298,7 +298,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 			_currentSelectView = _heroUpgradeView;
 			_heroUpgradeView.Show();
 			_currentViewType = HeroViewType.upgrade;
-			RefreshHeroListView(_herosData, _heroTeamView.currentTeamVO.members);
+			RefreshHeroListView(_heroesData, _heroTeamView.currentTeamVO.members);
 			_heroUpgradeView.RefreshHeroUpgradeView(0L);
 			RectTransform targetRect = _currentSelectView.uiComponents.GetComponent<RectTransform>();
             PlayTopAnimation(currentRect, targetRect, 1, delegate
@@ -321,7 +321,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 			_currentSelectView = _heroAdvanceView;
 			_heroAdvanceView.Show();
 			_currentViewType = HeroViewType.advance;
-			RefreshHeroListView(_herosData, _heroTeamView.currentTeamVO.members);
+			RefreshHeroListView(_heroesData, _heroTeamView.currentTeamVO.members);
 			if (currentClickHeroHeadVO == null)
 			{
 				_heroAdvanceView.RefreshAdvanceView(0L);
@@ -347,7 +347,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 			_currentSelectView = _heroMergeView;
 			_currentViewType = HeroViewType.merge;
 			_heroMergeView.Show();
-			RefreshHeroListView(_herosData, _heroTeamView.currentTeamVO.members);
+			RefreshHeroListView(_heroesData, _heroTeamView.currentTeamVO.members);
 			if (currentClickHeroHeadVO == null)
 			{
 				_heroMergeView.RefreshMergeEmptyView();
@@ -373,7 +373,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 			_heroEvolutionView.Show();
 			_currentSelectView = _heroEvolutionView;
 			_currentViewType = HeroViewType.evolution;
-			RefreshHeroListView(_herosData, _heroTeamView.currentTeamVO.members);
+			RefreshHeroListView(_heroesData, _heroTeamView.currentTeamVO.members);
 			RectTransform targetRect = _currentSelectView.uiComponents.GetComponent<RectTransform>();
 			PlayTopAnimation(currentRect, targetRect, 1);
 			PlayHeroListAnimation(1);
@@ -532,7 +532,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 
 	public void RefreshHeroListByCurrentTeam(Dictionary<int, long> currentTeam)
 	{
-		RefreshHeroListView(_herosData, currentTeam);
+		RefreshHeroListView(_heroesData, currentTeam);
 	}
 
 	public void RefreshHeroListChooseState(long actorHeroId, bool isChoose)
@@ -644,7 +644,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 	private void ActorHeroLevelUpCallBack(ActorHero ah)
 	{
 		_heroUpgradeView.RefreshHeroUpgradeView(0L);
-		RefreshHeroListView(_herosData, _heroTeamView.currentTeamVO.members);
+		RefreshHeroListView(_heroesData, _heroTeamView.currentTeamVO.members);
 	}
 
 	private void OnClickAdvanceConfirmButton(GameObject go)
@@ -658,7 +658,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 	private void AdvanceHeroCallBack(ActorHero ah)
 	{
 		_heroAdvanceView.RefreshAdvanceView(0L);
-		RefreshHeroListView(_herosData, _heroTeamView.currentTeamVO.members);
+		RefreshHeroListView(_heroesData, _heroTeamView.currentTeamVO.members);
 	}
 
 	private void OnClickMergeConfirmButton(GameObject go)
@@ -677,7 +677,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 	private void MergeHeroCallBack(ActorHero ah)
 	{
 		_heroMergeView.MergeOverCallBack();
-		RefreshHeroListView(_herosData, _heroTeamView.currentTeamVO.members);
+		RefreshHeroListView(_heroesData, _heroTeamView.currentTeamVO.members);
 	}
 
 	private void OnClickEvolutionButton(GameObject go)

@@ -68,7 +68,7 @@ public class GameObjectPool
         {
             foreach (var item in pool[prefab.name])
             {
-                item.Destory();
+                item.Destroy();
             }
         }
     }
@@ -83,7 +83,7 @@ public class GameObjectPool
             this.obj = obj;
         }
 
-        public void Destory()
+        public void Destroy()
         {
             isUse = false;
             obj.SetActive(false);

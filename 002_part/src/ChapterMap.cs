@@ -23,7 +23,7 @@ public class ChapterMap : CustomComponent
         _buttons = uiComponents.objs[1];
     }
 
-    #region Pubilic
+    #region Public
 
     /// <summary>
     /// Hides all chapter buttons and then calls the callback synchronously; the world id is not

@@ -402,7 +402,7 @@ public class GameConstant{
 	/// <summary>
 	/// 动画-攻击第1个准备
 	/// </summary>
-	public const int PRO_STATE_HIT_REDAY = 4;
+	public const int PRO_STATE_HIT_READY = 4;
 	/// <summary>
 	/// 动画-攻击第1个
 	/// </summary>
@@ -583,7 +583,7 @@ public class GameConstant{
 	/// <summary>
 	/// 战斗事件类型-死亡执行
 	/// </summary>
-	public const int COMBAT_EVENT_TYPE_DIEING=13;
+	public const int COMBAT_EVENT_TYPE_DYING=13;
 	/// <summary>
 	/// 战斗事件-完成死亡
 	/// </summary>
@@ -853,7 +853,7 @@ public class GameConstant{
     /// </summary>
     public const string SOUND_BATTLE_PLAYER_CANCEL = "audio_fd_player_cancel";
     public const string SOUND_BATTLE_COMBAT_WIN = "audio_fd_battle_win";
-    public const string SOUND_BATTLE_CMOBAT_LOSE = "audio_fd_battle_lose";
+    public const string SOUND_BATTLE_COMBAT_LOSE = "audio_fd_battle_lose";
     public const string SOUND_BATTLE_START = "audio_fd_battle_start";
     public const string SOUND_BATTLE_DIE="audio_fd_battle_die";
     public const string SOUND_BATTLE_HURT="audio_fd_battle_hurt";
@@ -1049,7 +1049,7 @@ public class GameConstant{
 	/// <summary>
 	/// 动作-新手引导课程结束
 	/// </summary>
-	public const string ACITON_GUIDE_COURSE_END = "guide_course_end";
+	public const string ACTION_GUIDE_COURSE_END = "guide_course_end";
 	/// <summary>
 	/// 动作-支付取消
 	/// </summary>

@@ -123,7 +123,7 @@ public class GameMain : MonoBehaviour
     {
         Game.GameObjectFactory.InitializeAll(Game.AssetBundleManager.GetAssetBundle(BASE_PREFAB_BUNDLE).AssetNames, () =>
         {
-            LogoView logo = PrefabUtils.Instantial<LogoView>(LOGO_PREFAB);
+            LogoView logo = PrefabUtils.Instantiate<LogoView>(LOGO_PREFAB);
             logo.transform.SetParent(Game.ViewManager.FrontContainer.transform, false);
             logo.OnEnter(() => logo.OnExit(() =>
             {

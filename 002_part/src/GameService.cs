@@ -373,13 +373,13 @@ public static class GameService
 
 
     /// <summary> 英雄遗忘 /param name="actorHeroId">英雄ID</param>
-	/// <param name="consumeHeorId">遗忘者ID</param>
+	/// <param name="consumeHeroId">遗忘者ID</param>
     /// <param name="handler">callback</param>
-    public static void MergeHero(long actorHeroId, long consumeHeorId, ServiceResponseHandler handler)
+    public static void MergeHero(long actorHeroId, long consumeHeroId, ServiceResponseHandler handler)
     {
         var args = CreatePostData("mergeHero");
         args["ahid"] = actorHeroId.ToString();
-        args["chid"] = consumeHeorId.ToString();
+        args["chid"] = consumeHeroId.ToString();
         Game.HttpManager.POST(GAME_SERVER_URL, args, result =>
         {
             Log.Debug("MergeHero result:", result.dataAsText);
@@ -448,14 +448,14 @@ public static class GameService
     }
 
     /// <summary> 技能遗忘 /param name="ahId">英雄ID</param>
-	/// <param name="consumeHeorId">遗忘者ID</param>
+	/// <param name="consumeHeroId">遗忘者ID</param>
 	/// <param name="skills">技能列表</param>
 	/// <param name="handler">callback</param>
-    public static void InheritSkill(long ahId, long consumeHeorId, IEnumerable<int> skills, ServiceResponseHandler handler)
+    public static void InheritSkill(long ahId, long consumeHeroId, IEnumerable<int> skills, ServiceResponseHandler handler)
     {
         var args = CreatePostData("inheritSkill");
         args["ahid"] = ahId.ToString();
-        args["chid"] = consumeHeorId.ToString();
+        args["chid"] = consumeHeroId.ToString();
         args["skills"] = JSON.Encode(skills);
         Game.HttpManager.POST(GAME_SERVER_URL, args, result =>
         {

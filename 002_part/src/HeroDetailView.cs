@@ -405,7 +405,7 @@ public class HeroDetailView : Dialog {
             // When starting from an empty list, this test is always true inside the loop. Exactly
             // HERO_ATTRIBUTE_AMOUNT items are added.
             if (i <= _attributeItemList.Count) {
-                FigureAttributeItem item = PrefabUtils.Instantial<FigureAttributeItem>("AttributeItem");
+                FigureAttributeItem item = PrefabUtils.Instantiate<FigureAttributeItem>("AttributeItem");
                 item.transform.SetParent(_attributeLayout.transform, false);
                 item.Initialize();
                 _attributeItemList.Add(item);
@@ -427,7 +427,7 @@ public class HeroDetailView : Dialog {
     private void CreateSkillItems() {
         for (int i = 0; i < HERO_SKILL_TYPE_AMOUNT; i++) {
             if (i <= _skillItemDic.Count) {
-                SkillItem item = PrefabUtils.Instantial<SkillItem>("SkillItem");
+                SkillItem item = PrefabUtils.Instantiate<SkillItem>("SkillItem");
                 item.transform.SetParent(_skillLayout.transform, false);
                 item.Initialize();
                 item.SetSkillItemType(i + 1);
@@ -609,7 +609,7 @@ public class HeroDetailView : Dialog {
             // This holds only while the pool is still growing. Because each pass adds one item,
             // index i always exists afterward.
             if (_skillDetailItemList.Count < skillDetailList.Count) {
-                SkillDetailItem item = PrefabUtils.Instantial<SkillDetailItem>("SkillDetailItem");
+                SkillDetailItem item = PrefabUtils.Instantiate<SkillDetailItem>("SkillDetailItem");
                 item.transform.SetParent(_skillDetailScrollRect.content, false);
                 _skillDetailItemList.Add(item);
                 item.Initialize();

@@ -131,7 +131,7 @@ public class MainHeroView : BaseView, ITableViewDataSource
 		_heroEvolutionView = new HeroEvolutionView(_heroEvolutionPanel);
 		_heroEvolutionView.BindButton(_evolutionBtn);
 		InitHeroListPanel();
-		_heroHeadItemCell = PrefabUtils.Instantial<HeroHeadItemCell>("HeroHeadItemCell");
+		_heroHeadItemCell = PrefabUtils.Instantiate<HeroHeadItemCell>("HeroHeadItemCell");
 		_heroHeadItemCell.InitComponent();
 		_topBG = uiComponents.objs[9];
 		_clickMask = uiComponents.objs[10];

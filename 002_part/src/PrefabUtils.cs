@@ -30,7 +30,7 @@ public static class PrefabUtils
     /// <summary>
     /// A new instance with its T (added when the prefab has none); the caller initializes it.
     /// </summary>
-    public static T Instantial<T>(string name) where T : Component
+    public static T Instantiate<T>(string name) where T : Component
     {
         GameObject go = GetGameObject(name);
         T component = go.GetComponent<T>();

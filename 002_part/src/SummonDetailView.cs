@@ -141,12 +141,12 @@ public class SummonDetailView : Dialog
         {
             if (heroIndex > _summonDetailHeroes.Count - 1)
             {
-                var sdfh = Instantiate(_summonDetailHero, _heroLayout.transform, false);
-                sdfh.Initialize();
+                var detailHero = Instantiate(_summonDetailHero, _heroLayout.transform, false);
+                detailHero.Initialize();
                 var hero = DataHelper.GetHero(keyValuePair.Key);
-                sdfh.UpdatePrefab(hero);
-                sdfh.gameObject.SetActive(true);
-                _summonDetailHeroes.Add(sdfh);
+                detailHero.UpdatePrefab(hero);
+                detailHero.gameObject.SetActive(true);
+                _summonDetailHeroes.Add(detailHero);
             }
             else
             {

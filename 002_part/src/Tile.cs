@@ -48,7 +48,7 @@ public class Tile : CustomComponent
         UIUtils.SetOnceSprite(_tileImage, "tile_green");
     }
 
-    public void ShowStunttableTile()
+    public void ShowStuntableTile()
     {
         _tileImage.DOFade(0.5f, 0);
         UIUtils.SetOnceSprite(_tileImage, "tile_green");

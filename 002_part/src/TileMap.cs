@@ -163,13 +163,13 @@ public class TileMap : CustomComponent, ITileMap
                     tile.ShowHittableTile();
                     break;
                 case GameConstant.TILE_TYPE_SUPPORTABLE:
-                    tile.ShowStunttableTile();
+                    tile.ShowStuntableTile();
                     break;
                 case GameConstant.TILE_TYPE_REACHABLEEX:
                     tile.ShowReachableExTile(0.5f);
                     break;
                 case GameConstant.TILE_TYPE_SUPPORTTARGET:
-                    tile.ShowStunttableTile();
+                    tile.ShowStuntableTile();
                     break;
                 default:
                     Log.Debug(string.Empty);

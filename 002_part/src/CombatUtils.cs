@@ -17,11 +17,11 @@ public static class CombatUtils
     }
 
     /// <summary>
-    /// Danger outline pieces sit on the cell they outline, at the same centre as the tile.
+    /// Danger outline pieces sit on grid points, where tiles meet: point (x,y) is the top-left
+    /// corner of cell (x,y), e.g. (3,2) gives (270, -180).
     /// </summary>
     public static Vector3 TilePointToDangerTilePoint(int x, int y)
     {
-        Vector2 point = TilePointToLocalPoint(x, y);
-        return new Vector3(point.x, point.y, 0f);
+        return new Vector3(x * TILE_SIZE, -y * TILE_SIZE, 0f);
     }
 }

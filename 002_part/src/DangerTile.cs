@@ -1,7 +1,7 @@
 using UnityEngine.UI;
 
 /// <summary>
-/// This is a reusable tile image placed at a grid tile by a DangerTileVO.
+/// This is a reusable outline piece placed at a grid point, where tiles meet, by a DangerTileVO.
 /// </summary>
 public class DangerTile : CustomComponent {
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Describes how one danger tile is drawn: which sprite it uses, which tile it sits on, and how
+/// Describes how one danger tile is drawn: which sprite it uses, which grid point it sits on, and how
 /// much it is rotated around Z.
 /// </summary>
 public class DangerTileVO {

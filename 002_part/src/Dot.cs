@@ -1,6 +1,6 @@
 /// <summary>
-/// This is one corner of a tile. x and y are world offsets, and tp is the tile that owns the
-/// corner.
+/// This is one corner of a tile. x and y are its offset from the tile's centre, or, once placed
+/// on the map, its position in tiles; tp is then the grid point where the corner lies.
 /// </summary>
 public class Dot {
 
@@ -17,10 +17,9 @@ public class Dot {
         var dot = new Dot();
         dot.x = x;
         dot.y = y;
-        // Subtracting the corner offset again before adding 0.5 and truncating gives back the
-        // owning tile. For example, tp = (3, 4) with x = -0.5 gives (int)(3 - 0.5 + 0.5) = 3.
-        // Negative values truncate toward zero.
-        dot.tp = new Vector5((int)(tp.x + x + 0.5), (int)(tp.y + y + 0.5)) { type = tp.type };
+        // x and y already hold the tile, so adding 0.5 and truncating gives the grid point. For
+        // example, the corner x = -0.5 of tile 3 is x = 2.5, which gives (int)(2.5 + 0.5) = 3.
+        dot.tp = new Vector5((int)(x + 0.5), (int)(y + 0.5)) { type = tp.type };
         dot.sn = sn;
         dot.even = even;
         return dot;

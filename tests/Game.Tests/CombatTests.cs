@@ -231,6 +231,22 @@ public class CombatTests
         Assert.DoesNotContain("[Exception]", TestGame.ErrorLog(() => TestGame.Tap("BtlFacePanel/Danger")));
         WaitForTurn();
         Assert.Contains("BattleMapPanel/Map/Danger/DangerTile", TestGame.Screen());
+        // Each piece stands on a grid point of the 6x8 map (90 a tile), where tiles meet.
+        Assert.All(DangerPieces(), point => Assert.True(point.x % 90 == 0 && point.y % 90 == 0
+            && point.x >= 0 && point.x <= 540 && point.y <= 0 && point.y >= -720, point.ToString()));
+        // The defence's reach of a lone tile (3, 2) is outlined at that tile's four corners.
+        UiPaths.Find("BattleMapPanel/Map/Danger").GetComponent<DangerRange>().RefreshRange(new List<Range> { new Range {
+            id = "lone", teamType = CombatConstant.COMBAT_TEAM_TYPE_DEFENSE,
+            dangerArea = new List<Vector5> { new Vector5(3, 2) }, reachable = new List<Vector5>() } });
+        Assert.Equal(new[] { "(270, -180)", "(270, -270)", "(360, -180)", "(360, -270)" },
+            DangerPieces().Select(point => "(" + point.x + ", " + point.y + ")").OrderBy(point => point));
+    }
+
+    /// <summary>Local points of the danger outline's pieces on screen (blanked ones aside).</summary>
+    static IEnumerable<UnityEngine.Vector3> DangerPieces()
+    {
+        return TestGame.Screen().Split('\n').Where(line => line.StartsWith("BattleMapPanel/Map/Danger/DangerTile") && line.Contains("<tile_"))
+            .Select(line => UiPaths.Find(line.Substring(0, line.IndexOf("/Image"))).transform.localPosition).ToList();
     }
 
     /// <summary>The app opened again: start screen, announcement closed, tap to start.</summary>

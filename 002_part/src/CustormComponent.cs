@@ -28,17 +28,11 @@ public class CustormComponent : MonoBehaviour
     
     }
 
-    private static Material _greyMaterial;
-
     public virtual void GreyImage(Image image)
     {
-        // One grey material is made on first use and shared by every call. UnGreyImage drops it
-        // from the image by setting the material back to null.
-        if (_greyMaterial == null)
-        {
-            _greyMaterial = new Material(Shader.Find("UI/ImageGrey"));
-        }
-        image.material = _greyMaterial;
+        // The one grey material shared by UIUtils.GreyImage. UnGreyImage drops it from the image by
+        // setting the material back to null.
+        UIUtils.GreyImage(image);
     }
 
     public virtual void UnGreyImage(Image image)
